@@ -4,6 +4,10 @@ using UnityEngine;
 [Serializable]
 public partial class Preferences : MonoBehaviour
 {
+    public static string Camera;
+    public static float Damping;
+    public static string PlayerName;
+
     public Preferences()
     {
 

@@ -455,7 +455,7 @@ public class CAIBillardCushion : CAIPool
 	
 	
 	 
-	public override void lineTraceGenerate( CBall cueBall, Vector3 dir, int cushion, int maxRailCnt, CShootMatrixUnit shootMat)
+	public virtual void lineTraceGenerate( CBall cueBall, Vector3 dir, int cushion, int maxRailCnt, CShootMatrixUnit shootMat)
 	{
 		ballRadius = gameLogic.getCueBallRadius();
 		

@@ -19,7 +19,7 @@ public class CGameRuleBillardCushion : CGameRule {
 		Debug.Log("---------->" + cushionCnt + " Cushion");
 	}
 
-	public override void evalShootResult(UnityScript.Lang.Array collisionHist)
+	public virtual void evalShootResult(UnityScript.Lang.Array collisionHist)
 	{
 		
 	}

@@ -1,0 +1,194 @@
+// Stand-ins for Unity 4's rendering types. Nothing is drawn: they hold the state the game sets
+// and reads (enabled, material colour, textures, line points), and the Camera's projection is a
+// plain perspective one, so screen and world points convert the same way every run.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+	public class Shader : Object
+	{
+		public static Shader Find(string name) { return new Shader { name = name }; }
+	}
+
+	public class Material : Object
+	{
+		readonly Dictionary<string, object> properties = new Dictionary<string, object>();
+
+		public Shader shader { get; set; }
+		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+		public Vector2 mainTextureOffset { get; set; }
+		public Vector2 mainTextureScale { get; set; } = Vector2.one;
+		public int renderQueue { get; set; }
+
+		public Material(Shader shader) { this.shader = shader; }
+		public Material(Material source) { shader = source.shader; foreach (KeyValuePair<string, object> p in source.properties) properties[p.Key] = p.Value; }
+
+		public void SetColor(string propertyName, Color c) { properties[propertyName] = c; }
+		public Color GetColor(string propertyName) { object v; return properties.TryGetValue(propertyName, out v) ? (Color)v : Color.white; }
+		public void SetFloat(string propertyName, float f) { properties[propertyName] = f; }
+		public float GetFloat(string propertyName) { object v; return properties.TryGetValue(propertyName, out v) ? (float)v : 0f; }
+		public void SetTexture(string propertyName, Texture t) { properties[propertyName] = t; }
+		public Texture GetTexture(string propertyName) { object v; return properties.TryGetValue(propertyName, out v) ? (Texture)v : null; }
+		public bool HasProperty(string propertyName) { return properties.ContainsKey(propertyName); }
+	}
+
+	public class Texture : Object
+	{
+		public virtual int width { get; set; }
+		public virtual int height { get; set; }
+	}
+
+	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+
+	public class Texture2D : Texture
+	{
+		Color[] pixels;
+		/// <summary>Stand-in extra: the bytes that LoadImage was given (an image file's content).</summary>
+		public byte[] imageBytes { get; private set; }
+
+		public Texture2D(int width, int height) { this.width = width; this.height = height; pixels = new Color[width * height]; }
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
+
+		public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
+		public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color; }
+		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
+		public void SetPixels(Color[] colors) { pixels = (Color[])colors.Clone(); }
+		public void Apply() { }
+		public void Resize(int width, int height) { this.width = width; this.height = height; pixels = new Color[width * height]; }
+
+		/// <summary>Keeps the bytes; a PNG's size is read from its header, other images keep their size.</summary>
+		public bool LoadImage(byte[] data)
+		{
+			if (data == null || data.Length == 0) return false;
+			imageBytes = data;
+			if (data.Length >= 24 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
+				Resize(data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19], data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23]);
+			return true;
+		}
+		public byte[] EncodeToPNG() { return imageBytes; }
+	}
+
+	public class Renderer : Component
+	{
+		Material[] mats = { new Material((Shader)null) };
+
+		public bool enabled { get; set; } = true;
+		public bool castShadows { get; set; }
+		public bool receiveShadows { get; set; }
+		public Material material { get { return mats[0]; } set { mats[0] = value; } }
+		public Material sharedMaterial { get { return mats[0]; } set { mats[0] = value; } }
+		public Material[] materials { get { return mats; } set { mats = value; } }
+		public Material[] sharedMaterials { get { return mats; } set { mats = value; } }
+		public virtual Bounds bounds { get { Vector3 s = transform.lossyScale; return new Bounds(transform.position, s); } }
+		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
+	}
+
+	public class MeshRenderer : Renderer { }
+
+	public class LineRenderer : Renderer
+	{
+		/// <summary>Stand-in extra: the line's points as the game set them.</summary>
+		public readonly List<Vector3> positions = new List<Vector3>();
+		public float startWidth { get; private set; }
+		public float endWidth { get; private set; }
+		public Color startColor { get; private set; }
+		public Color endColor { get; private set; }
+		public bool useWorldSpace { get; set; } = true;
+
+		public void SetVertexCount(int count) { while (positions.Count < count) positions.Add(Vector3.zero); if (positions.Count > count) positions.RemoveRange(count, positions.Count - count); }
+		public void SetPosition(int index, Vector3 position) { if (index >= positions.Count) SetVertexCount(index + 1); positions[index] = position; }
+		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
+		public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
+	}
+
+	public class Projector : Behaviour
+	{
+		public Material material { get; set; }
+		public float orthographicSize { get; set; }
+		public bool orthographic { get; set; }
+	}
+
+	public class Light : Behaviour
+	{
+		public Color color { get; set; } = Color.white;
+		public float intensity { get; set; } = 1f;
+	}
+
+	public class Camera : Behaviour
+	{
+		public float fieldOfView { get; set; } = 60f;
+		public float fov { get { return fieldOfView; } set { fieldOfView = value; } }
+		public float nearClipPlane { get; set; } = 0.3f;
+		public float farClipPlane { get; set; } = 1000f;
+		public bool orthographic { get; set; }
+		public float orthographicSize { get; set; } = 5f;
+		public float depth { get; set; }
+		public int cullingMask { get; set; } = -1;
+		public Color backgroundColor { get; set; }
+		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
+		public float aspect { get { return (float)Screen.width / Screen.height; } }
+		public int pixelWidth { get { return Screen.width; } }
+		public int pixelHeight { get { return Screen.height; } }
+		public Rect pixelRect { get { return new Rect(0f, 0f, Screen.width, Screen.height); } }
+
+		/// <summary>The enabled camera tagged MainCamera.</summary>
+		public static Camera main
+		{
+			get
+			{
+				foreach (GameObject go in GameObject.FindGameObjectsWithTag("MainCamera"))
+				{
+					Camera c = go.GetComponent<Camera>();
+					if (c != null && c.enabled) return c;
+				}
+				return null;
+			}
+		}
+
+		float HalfHeight(float depthAlong) { return orthographic ? orthographicSize : depthAlong * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); }
+
+		public Vector3 WorldToViewportPoint(Vector3 position)
+		{
+			Vector3 p = transform.InverseTransformPoint(position);
+			Vector3 s = transform.lossyScale;
+			p = Vector3.Scale(p, s);
+			float hh = HalfHeight(p.z), hw = hh * aspect;
+			if (hh == 0f) return new Vector3(0.5f, 0.5f, p.z);
+			return new Vector3(0.5f + p.x / (2f * hw), 0.5f + p.y / (2f * hh), p.z);
+		}
+		public Vector3 ViewportToWorldPoint(Vector3 position)
+		{
+			float hh = HalfHeight(position.z), hw = hh * aspect;
+			Vector3 local = new Vector3((position.x - 0.5f) * 2f * hw, (position.y - 0.5f) * 2f * hh, position.z);
+			return transform.position + transform.rotation * local;
+		}
+		public Vector3 WorldToScreenPoint(Vector3 position)
+		{
+			Vector3 v = WorldToViewportPoint(position);
+			return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
+		}
+		public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
+		public Vector3 ScreenToViewportPoint(Vector3 position) { return new Vector3(position.x / Screen.width, position.y / Screen.height, position.z); }
+		public Vector3 ViewportToScreenPoint(Vector3 position) { return new Vector3(position.x * Screen.width, position.y * Screen.height, position.z); }
+		public Ray ViewportPointToRay(Vector3 position)
+		{
+			if (orthographic) return new Ray(ViewportToWorldPoint(new Vector3(position.x, position.y, 0f)), transform.forward);
+			return new Ray(transform.position, ViewportToWorldPoint(new Vector3(position.x, position.y, 1f)) - transform.position);
+		}
+		public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
+	}
+
+	public static class Resources
+	{
+		/// <summary>No asset bundle is here: a prefab asked for by path is a blank object of that name, kept out of the scene.</summary>
+		public static Object Load(string path)
+		{
+			GameObject go = new GameObject(Path.GetFileName(path));
+			go.SetActive(false);
+			return go;
+		}
+	}
+}
