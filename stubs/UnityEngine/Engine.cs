@@ -238,6 +238,12 @@ namespace UnityEngine
 				Debug.LogException(e.InnerException);
 				return null;
 			}
+			catch (ArgumentException e)
+			{
+				exceptions.Add(e);
+				Debug.LogError("Failed to call function " + name + " of class " + c.GetType().Name + ": " + e.Message);
+				return null;
+			}
 		}
 
 		/// <summary>SendMessage: calls the method on every MonoBehaviour of the object.</summary>

@@ -39,6 +39,7 @@ namespace UnityEngine
 			if (t > 0f) Engine.Schedule(Time.time + t, () => Destroy(obj));
 			else Engine.DeferDestroy(obj);
 		}
+		public static void DestroyObject(Object obj) { Destroy(obj); }
 		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{

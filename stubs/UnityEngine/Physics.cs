@@ -71,6 +71,9 @@ namespace UnityEngine
 	{
 		public float dynamicFriction { get; set; } = 0.6f;
 		public float staticFriction { get; set; } = 0.6f;
+		public float dynamicFriction2 { get; set; }
+		public float staticFriction2 { get; set; }
+		public Vector3 frictionDirection2 { get; set; }
 		public float bounciness { get; set; }
 		public PhysicMaterialCombine frictionCombine { get; set; }
 		public PhysicMaterialCombine bounceCombine { get; set; }

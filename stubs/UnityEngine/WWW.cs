@@ -26,6 +26,7 @@ namespace UnityEngine
 			get { return !task.IsCompleted ? null : task.IsFaulted ? task.Exception.GetBaseException().Message : task.IsCanceled ? "canceled" : null; }
 		}
 		public byte[] bytes { get { return isDone && error == null ? task.Result : new byte[0]; } }
+		public int bytesDownloaded { get { return bytes.Length; } }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 		public Texture2D texture
 		{
@@ -48,6 +49,8 @@ namespace UnityEngine
 		}
 
 		public bool isDone { get { return task.IsCompleted; } }
+		/// <summary>Unity frees the ping; here the answer, if one comes, is left alone.</summary>
+		public void DestroyPing() { }
 		/// <summary>The round trip in milliseconds, or -1 while waiting or when it failed.</summary>
 		public int time
 		{
