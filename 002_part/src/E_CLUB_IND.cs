@@ -14,5 +14,10 @@ public enum E_CLUB_IND
     /// <summary>
     /// CLUB_IND_UNDEF shares value 6 with CLUB_IND_VIRTUAL, so the two compare equal.
     /// </summary>
-    CLUB_IND_UNDEF = 6
+    CLUB_IND_UNDEF = 6,
+    /// <summary>
+    /// Time attack play (value 7), not one of ScClubStore's clubs; ScGameMenu tests for it before it
+    /// indexes the club store.
+    /// </summary>
+    CLUB_IND_TIME_ATTACK
 }

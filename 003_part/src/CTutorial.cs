@@ -210,7 +210,7 @@ public class CTutorial
             // keeps the clip to one play per show.
             if (sound_panel_next_once)
             {
-                gameCtrlScript.GetGameMusic().playClip(E_CLIP_ID.CLIP17);
+                gameCtrlScript.GetGameMusic().playClip(E_CLIP_ID.TUTOR_NEXT);
                 sound_panel_next_once = false;
             }
         }
@@ -325,7 +325,7 @@ public class CTutorial
                 if (click_sound_en)
                 {
                     click_sound_en = false;
-                    gameCtrlScript.GetGameMusic().playClip(E_CLIP_ID.CLIP18);
+                    gameCtrlScript.GetGameMusic().playClip(E_CLIP_ID.TUTOR_CLICK);
                 }
 
                 NGUITools.SetActive(tutor_obj.objects[3], true);

@@ -71,8 +71,8 @@ public class ScCueUpgradeController
 	{
 		CCue cue_inv = player_store.getObject().getLocalPlayerCue();
 		
-		player_store.getObject().setCoin( E_PLAYER_COIN.PERSISTENT,
-				player_store.getObject().getCoin(E_PLAYER_COIN.PERSISTENT) - upgrade_cost );
+		player_store.getObject().setCoin( (int)E_PLAYER_IND.PLAYER_IND_MAIN,
+				player_store.getObject().getCoin((int)E_PLAYER_IND.PLAYER_IND_MAIN) - upgrade_cost );
 				
 		menu_script.RefreshMainMenuCoin();
 	}
@@ -104,7 +104,7 @@ public class ScCueUpgradeController
 	
 		// Equal coins and cost counts as affordable; only a strictly higher cost opens the store
 		// prompt.
-		if( cost > player_store.getObject().getCoin(E_PLAYER_COIN.PERSISTENT) )
+		if( cost > player_store.getObject().getCoin((int)E_PLAYER_IND.PLAYER_IND_MAIN) )
 		{
 			question_box.AskQuestion( true,
 					GetKey("key_dont_have_enough_coin_for_proceed"),

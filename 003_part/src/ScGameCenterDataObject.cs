@@ -579,14 +579,14 @@ public class ScGameCenterDataObject : MonoBehaviour
 		ScGameLogicPoolGames gameScript = GlobalVar.GameScript;
 
         // Turn is mirrored between devices. The sender's player 0 is this device's player 1, so a
-        // sent turn of 0 becomes PLAYER_1 here.
+        // sent turn of 0 becomes PLAYER_NO_SECOND here.
         if (sync.turn == 0)
         {
-            gameScript.getGamePly().setPlayerTurn(E_PLAYER_NO.PLAYER_1);
+            gameScript.getGamePly().setPlayerTurn(E_PLAYER_NO.PLAYER_NO_SECOND);
         }
         else
         {
-            gameScript.getGamePly().setPlayerTurn(E_PLAYER_NO.PLAYER_0);
+            gameScript.getGamePly().setPlayerTurn(E_PLAYER_NO.PLAYER_NO_FIRST);
         }
 
 		if(gameScript.isCaromType())
@@ -622,10 +622,10 @@ public class ScGameCenterDataObject : MonoBehaviour
 		}
 		// Scores are swapped on receipt: the sender's own score is this device's player 1, and the
 		// opponent score is player 0.
-		gameScript.getGamePly().setMPGameScore(E_PLAYER_NO.PLAYER_0, sync.opponentGameScore);
-		gameScript.getGamePly().setMPGameScore(E_PLAYER_NO.PLAYER_1, sync.ownGameScore);
-		gameScript.getGamePly().setMPMatchScore(E_PLAYER_NO.PLAYER_0, sync.opponentMatchScore);
-		gameScript.getGamePly().setMPMatchScore(E_PLAYER_NO.PLAYER_1, sync.ownMatchScore);
+		gameScript.getGamePly().setMPGameScore(E_PLAYER_NO.PLAYER_NO_FIRST, sync.opponentGameScore);
+		gameScript.getGamePly().setMPGameScore(E_PLAYER_NO.PLAYER_NO_SECOND, sync.ownGameScore);
+		gameScript.getGamePly().setMPMatchScore(E_PLAYER_NO.PLAYER_NO_FIRST, sync.opponentMatchScore);
+		gameScript.getGamePly().setMPMatchScore(E_PLAYER_NO.PLAYER_NO_SECOND, sync.ownMatchScore);
 		bool isFaul = false;
 		if(sync.isFaul != 0)
 		{
@@ -667,7 +667,7 @@ public class ScGameCenterDataObject : MonoBehaviour
             byte ball_type = (byte)(sync.ballTypeOwnAndOpponent >> 4);
 			// 1st lead rule assignment, means, that the target ball types 
 			// are given to the both players
-			if(gameScript.getGamePly().getPlayer(0).getTargetBallType() == E_TARGET_BALL_TYPE.TBALL_TYPE_NOT_SET && (E_TARGET_BALL_TYPE)ball_type != E_TARGET_BALL_TYPE.TBALL_TYPE_NOT_SET)
+			if(gameScript.getGamePly().getPlayer(0).getTargetBallType() == E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_NONE && (E_TARGET_BALL_TYPE)ball_type != E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_NONE)
 			{
 				GameScoreChanged = true;
 			}  
@@ -711,7 +711,7 @@ public class ScGameCenterDataObject : MonoBehaviour
 		if(GlobalVar.GameScript.isCaromType())
 		{
 			int turn = (int)GlobalVar.GameScript.getGamePly().getPlayerTurn();
-			if(GlobalVar.GameScript.getGamePly().getPlayer(turn).getTargetBallType() == E_TARGET_BALL_TYPE.TBALL_TYPE_OWN)
+			if(GlobalVar.GameScript.getGamePly().getPlayer(turn).getTargetBallType() == E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_WHITE)
 			{
 				GlobalVar.GameScript.getBalls().setCueBallInd(0);	
 			}
@@ -732,11 +732,11 @@ public class ScGameCenterDataObject : MonoBehaviour
 
 		if(sync.turn == 0)
 		{
-			gameScript.getGamePly().setMPTurn(E_PLAYER_NO.PLAYER_1);
+			gameScript.getGamePly().setMPTurn(E_PLAYER_NO.PLAYER_NO_SECOND);
 		}
 		else
 		{
-			gameScript.getGamePly().setMPTurn(E_PLAYER_NO.PLAYER_0);
+			gameScript.getGamePly().setMPTurn(E_PLAYER_NO.PLAYER_NO_FIRST);
 		}
 		CueBallChange(sync);
 		if(sync.isGameEnd == 1)
@@ -1321,13 +1321,13 @@ public class ScGameCenterDataObject : MonoBehaviour
 		// takes the turn from the config message.
 		if(MatchCount > 0)
 		{
-			if(StartUpTurn == E_PLAYER_NO.PLAYER_0)
+			if(StartUpTurn == E_PLAYER_NO.PLAYER_NO_FIRST)
 			{
-				StartUpTurn = E_PLAYER_NO.PLAYER_1;
+				StartUpTurn = E_PLAYER_NO.PLAYER_NO_SECOND;
 			}
 			else
 			{
-				StartUpTurn = E_PLAYER_NO.PLAYER_0;
+				StartUpTurn = E_PLAYER_NO.PLAYER_NO_FIRST;
 			}
 		}
 		else
@@ -1336,11 +1336,11 @@ public class ScGameCenterDataObject : MonoBehaviour
 
 			if(num >= 0.5)
 			{
-				StartUpTurn = E_PLAYER_NO.PLAYER_0;
+				StartUpTurn = E_PLAYER_NO.PLAYER_NO_FIRST;
 			}
 			else
 			{
-				StartUpTurn = E_PLAYER_NO.PLAYER_1;
+				StartUpTurn = E_PLAYER_NO.PLAYER_NO_SECOND;
 			}  
 		}
 		Debug.Log("*StartUpTurn: " + StartUpTurn + "MatchMaster: " + MatchMaster + " MatchCount: " + MatchCount);
@@ -1363,21 +1363,21 @@ public class ScGameCenterDataObject : MonoBehaviour
 
 	void SendMatchConfig()
 	{
-		E_TARGET_BALL_TYPE ownType = E_TARGET_BALL_TYPE.TBALL_TYPE_NOT_SET;
-		E_TARGET_BALL_TYPE oppType = E_TARGET_BALL_TYPE.TBALL_TYPE_NOT_SET;        
+		E_TARGET_BALL_TYPE ownType = E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_NONE;
+		E_TARGET_BALL_TYPE oppType = E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_NONE;        
 		// In carom the starting player gets the OWN ball type, which later selects cue ball index
 		// 0 in CueBallChange.
 		if ( GlobalVar.GameScript.isCaromType())
 		{						
-			if ( StartUpTurn == E_PLAYER_NO.PLAYER_0)
+			if ( StartUpTurn == E_PLAYER_NO.PLAYER_NO_FIRST)
             {
-				ownType = E_TARGET_BALL_TYPE.TBALL_TYPE_OWN;
-				oppType = E_TARGET_BALL_TYPE.TBALL_TYPE_OPP;
+				ownType = E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_WHITE;
+				oppType = E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_YELLOW;
 			}
             else
             {
-				ownType = E_TARGET_BALL_TYPE.TBALL_TYPE_OPP;
-				oppType = E_TARGET_BALL_TYPE.TBALL_TYPE_OWN;
+				ownType = E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_YELLOW;
+				oppType = E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_WHITE;
 			}			            
 		}
 		else

@@ -371,7 +371,7 @@ public class ScGameCtrl : MonoBehaviour
 
 		// MainAd is assigned only when Chartboost is the main ad network. On other networks it
 		// stays null, and ShowAd reaches MainAd.HasCashed on every platform except Android.
-		if (GetMainAd () == E_MAIN_AD.CHARTBOOST) {
+		if (GetMainAd () == E_MAIN_AD.CHART_BOOST) {
 			MainAd = (ScAdChartBoost) GameObject.Find("GameCenter").GetComponent("ScAdChartBoost");
 		}
 
@@ -571,8 +571,8 @@ public class ScGameCtrl : MonoBehaviour
 
 		ShowPush(false);
 		// With ballNo 1 and en false, every user ball sprite is hidden for both players.
-		ShowOnlySpecificUserBall (E_PLAYER_NO.PLAYER1, 1, false);
-		ShowOnlySpecificUserBall (E_PLAYER_NO.PLAYER2, 1, false);
+		ShowOnlySpecificUserBall (E_PLAYER_NO.PLAYER_NO_FIRST, 1, false);
+		ShowOnlySpecificUserBall (E_PLAYER_NO.PLAYER_NO_SECOND, 1, false);
 
 		OwnedBallVis = new bool[4];
 		OwnedBallNo = new int[4];
@@ -624,8 +624,8 @@ public class ScGameCtrl : MonoBehaviour
 
 		// The turn timer panel is hidden only for local games with no shot clock. Remote games
 		// keep it even when no time count is set.
-		if (gameData.getGamePlayerType () != E_GAME_PLAYER_TYPE.GAMED_PLAYER_TYPE_PLAYER_VS_REMOTE
-		    && gameData.getShotDuration () == E_SHOT_DURATION.NO_TIME_COUNT) {
+		if (gameData.getGamePlayerType () != E_GAME_PLAYER_TYPE.PLAYER_TYPE_TWO_PLAYER_ONLINE
+		    && gameData.getShotDuration () == E_SHOT_DURATION.SHOT_DURATION_INFINITE) {
 			NGUITools.SetActive(panelTimer, false);
 		}
 
@@ -722,10 +722,10 @@ public class ScGameCtrl : MonoBehaviour
         // is added on top. Solo modes show "-".
         int coin_prize = GameAchv.GetClubStore().Clubs[(int)gameData.getClubInd()].EntranceFee;
 
-        if (gameLogic.getGamePly().getGamePlayerType() == E_GAME_PLAYER_TYPE.GAMED_PLAYER_TYPE_SINGLE_PLAYER ||
-            gameLogic.getGamePly().getGamePlayerType() == E_GAME_PLAYER_TYPE.GAMED_PLAYER_TYPE_SINGLE_PLAYER_VS_COMPUTER) {
+        if (gameLogic.getGamePly().getGamePlayerType() == E_GAME_PLAYER_TYPE.PLAYER_TYPE_SINGLE_PLAYER ||
+            gameLogic.getGamePly().getGamePlayerType() == E_GAME_PLAYER_TYPE.PLAYER_TYPE_AI_TO_AI) {
             ScGameMenu.SetLabel("PanelPlayerScores/prize_val", "-");
-        } else if (gameLogic.getGamePly().getGamePlayerType() == E_GAME_PLAYER_TYPE.GAMED_PLAYER_TYPE_PLAYER_VS_COMPUTER) {
+        } else if (gameLogic.getGamePly().getGamePlayerType() == E_GAME_PLAYER_TYPE.PLAYER_TYPE_REAL_TO_AI) {
             ScGameMenu.SetLabel("PanelPlayerScores/prize_val", (2 * coin_prize + gameLogic.getGamePly().getChallengeCoin(coin_prize)).ToString());
         } else {
             ScGameMenu.SetLabel("PanelPlayerScores/prize_val", (2 * coin_prize).ToString());
@@ -1184,7 +1184,7 @@ public class ScGameCtrl : MonoBehaviour
                         guiRematchClear();
                         ResultPresentationForPlayers(false, false);
                     } else {
-						if (gameData.getGamePlayerType () != E_GAME_PLAYER_TYPE.GAMED_PLAYER_TYPE_PLAYER_VS_REMOTE)
+						if (gameData.getGamePlayerType () != E_GAME_PLAYER_TYPE.PLAYER_TYPE_TWO_PLAYER_ONLINE)
                             ShowAd ();
 
                         BallPanelScriptInit();
@@ -1253,8 +1253,8 @@ public class ScGameCtrl : MonoBehaviour
 	{
 		// Leaving before the set ends costs coins only against the computer or a remote player.
 		if (gameLogic.getGamePly().getSetFinished() == false) {
-			if (gameLogic.getGamePly().getGamePlayerType() == E_GAME_PLAYER_TYPE.GAMED_PLAYER_TYPE_PLAYER_VS_COMPUTER ||
-			    gameLogic.getGamePly().getGamePlayerType() == E_GAME_PLAYER_TYPE.GAMED_PLAYER_TYPE_PLAYER_VS_REMOTE) {
+			if (gameLogic.getGamePly().getGamePlayerType() == E_GAME_PLAYER_TYPE.PLAYER_TYPE_REAL_TO_AI ||
+			    gameLogic.getGamePly().getGamePlayerType() == E_GAME_PLAYER_TYPE.PLAYER_TYPE_TWO_PLAYER_ONLINE) {
 				return true;
 			}
 		} else {
@@ -1292,7 +1292,7 @@ public class ScGameCtrl : MonoBehaviour
 	{
 		// The quit message is sent twice on purpose to make delivery more likely. Both sends must
 		// come before OwnQuited.
-		if (gameData.getGamePlayerType() == E_GAME_PLAYER_TYPE.GAMED_PLAYER_TYPE_PLAYER_VS_REMOTE) {
+		if (gameData.getGamePlayerType() == E_GAME_PLAYER_TYPE.PLAYER_TYPE_TWO_PLAYER_ONLINE) {
 			if (gameLogic.getGamePly().getSetFinished() == false) {
 				// lets send it twice to make sure it sends once
 				// Send quit needs to be called prior to OwnQuit call
@@ -1385,7 +1385,7 @@ public class ScGameCtrl : MonoBehaviour
 		if (NGUITools.GetActive (gameCtrl [btnMoveInd]) == false)
 			return;
 
-		NotifyTutorialEvent (E_TUTOR_EVENT.TUTOR_EVENT_MOVE_CLICK);
+		NotifyTutorialEvent (E_TUTOR_EVENT.LAST_MOVE_CTRL_CLICK);
 
 		gameLogic.guiMove ();
 		MoveColorChange();
@@ -1396,7 +1396,7 @@ public class ScGameCtrl : MonoBehaviour
 		if (guiSpinEn == false)
 			return;
 
-		NotifyTutorialEvent (E_TUTOR_EVENT.TUTOR_EVENT_SPIN_CLICK);
+		NotifyTutorialEvent (E_TUTOR_EVENT.LAST_SPIN_CTRL_CLICK);
 		// The aim rects are passed to game logic on each spin click so it uses the latest layout.
 		SetAimSelectAimIncRects ();
 		gameLogic.guiSpin();
@@ -1421,7 +1421,7 @@ public class ScGameCtrl : MonoBehaviour
 		if (guiTopViewEn == false)
 			return;
 
-		NotifyTutorialEvent (E_TUTOR_EVENT.TUTOR_EVENT_TOP_VIEW_CLICK);
+		NotifyTutorialEvent (E_TUTOR_EVENT.LAST_TOPVIEW_CTRL_CLICK);
 		bool curTop = gameLogic.guiGetTopView();
 		gameLogic.guiSetTopView(!curTop, true);
 		TopViewColorChange();
@@ -1565,15 +1565,15 @@ public class ScGameCtrl : MonoBehaviour
 
             // 8-ball and pool map solids and stripes to their marker sprites. The carom types map
             // white and yellow.
-            if (gameLogic.getGameType() == E_GAME_TYPE.GAMED_TYPE_8_BALL || gameLogic.getGameType() == E_GAME_TYPE.GAMED_TYPE_POOL)
+            if (gameLogic.getGameType() == E_GAME_TYPE.GAME_TYPE_8_BALL || gameLogic.getGameType() == E_GAME_TYPE.GAME_TYPE_8_BALL_UK)
             {
-                if (gameLogic.getGamePly().getPlayerTargetBallType(ind) == E_TARGET_BALL_TYPE.BALL_TYPE_8_BALL_SOLIDS)
+                if (gameLogic.getGamePly().getPlayerTargetBallType(ind) == E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_SOLID)
                 {
                     OwnedBallVis[ind] = true;
                     OwnedBallNo[ind] = SOLID_SPRITE_IND;
 
                 }
-                else if (gameLogic.getGamePly().getPlayerTargetBallType(ind) == E_TARGET_BALL_TYPE.BALL_TYPE_8_BALL_STRIPES)
+                else if (gameLogic.getGamePly().getPlayerTargetBallType(ind) == E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_STRIP)
                 {
                     OwnedBallVis[ind] = true;
                     OwnedBallNo[ind] = STRIPE_SPRITE_IND;
@@ -1584,15 +1584,15 @@ public class ScGameCtrl : MonoBehaviour
                 }
             }
 
-            if (gameLogic.getGameType() == E_GAME_TYPE.GAMED_TYPE_SNOOKER || gameLogic.getGameType() == E_GAME_TYPE.GAMED_TYPE_CARAMBOLE || gameLogic.getGameType() == E_GAME_TYPE.GAMED_TYPE_BILIARD)
+            if (gameLogic.getGameType() == E_GAME_TYPE.GAME_TYPE_1_CUSHION || gameLogic.getGameType() == E_GAME_TYPE.GAME_TYPE_0_CUSHION || gameLogic.getGameType() == E_GAME_TYPE.GAME_TYPE_3_CUSHION)
             {
-                if (gameLogic.getGamePly().getPlayerTargetBallType(ind) == E_TARGET_BALL_TYPE.BALL_CAMBOLE_WHITE)
+                if (gameLogic.getGamePly().getPlayerTargetBallType(ind) == E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_WHITE)
                 {
                     OwnedBallVis[ind] = true;
                     OwnedBallNo[ind] = WHITE_SPRITE_IND;
 
                 }
-                else if (gameLogic.getGamePly().getPlayerTargetBallType(ind) == E_TARGET_BALL_TYPE.BALL_CAMBOLE_YELLOW)
+                else if (gameLogic.getGamePly().getPlayerTargetBallType(ind) == E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_YELLOW)
                 {
                     OwnedBallVis[ind] = true;
                     OwnedBallNo[ind] = YELLOW_SPRITE_IND;
@@ -1610,7 +1610,7 @@ public class ScGameCtrl : MonoBehaviour
 
         // Owned ball sprites are drawn only in games that are not 8-ball, pool, 9-ball or 10-ball.
         // Those games show their balls in the ball panels instead.
-        if (gameLogic.getGameType() != E_GAME_TYPE.GAMED_TYPE_8_BALL && gameLogic.getGameType() != E_GAME_TYPE.GAMED_TYPE_POOL && gameLogic.getGameType() != E_GAME_TYPE.GAMED_TYPE_9_BALL && gameLogic.getGameType() != E_GAME_TYPE.GAMED_TYPE_10_BALL)
+        if (gameLogic.getGameType() != E_GAME_TYPE.GAME_TYPE_8_BALL && gameLogic.getGameType() != E_GAME_TYPE.GAME_TYPE_8_BALL_UK && gameLogic.getGameType() != E_GAME_TYPE.GAME_TYPE_9_BALL && gameLogic.getGameType() != E_GAME_TYPE.GAME_TYPE_10_BALL)
         {
             HandleOwnedBall(2, OwnedBallVis, OwnedBallNo);
         }
@@ -1744,12 +1744,12 @@ public class ScGameCtrl : MonoBehaviour
 		
 		E_GAME_TYPE type = gameData.getGameType ();
 		
-		if (playerNo == E_PLAYER_NO.PLAYER1) {
+		if (playerNo == E_PLAYER_NO.PLAYER_NO_FIRST) {
 			tmp = panelPlayer1.transform.localPosition;
 			tmp.y -= BALL_DISP_OFFSET;
 			ShowBallSprite(ballNo, en, tmp);
 		}else
-			if (playerNo == E_PLAYER_NO.PLAYER2)
+			if (playerNo == E_PLAYER_NO.PLAYER_NO_SECOND)
 			{
 				tmp = panelPlayer2.transform.localPosition;
 				tmp.y -= BALL_DISP_OFFSET; 
@@ -1774,8 +1774,8 @@ public class ScGameCtrl : MonoBehaviour
 		if (!gameLogic.getSimEnded())
 			return;
 		
-		if (gameLogic.getGameType() == E_GAME_TYPE.GAMED_TYPE_9_BALL ||
-		    gameLogic.getGameType() == E_GAME_TYPE.GAMED_TYPE_10_BALL)
+		if (gameLogic.getGameType() == E_GAME_TYPE.GAME_TYPE_9_BALL ||
+		    gameLogic.getGameType() == E_GAME_TYPE.GAME_TYPE_10_BALL)
 		{
 			int ballNo = gameLogic.getGamePly().getCurrentBallToShoot();
 		}
@@ -1947,7 +1947,7 @@ public class ScGameCtrl : MonoBehaviour
 				} else {
 					string tmp;
 					
-					if (gameLogic.getGamePly().getGamePlayerType() == E_GAME_PLAYER_TYPE.GAMED_PLAYER_TYPE_SINGLE_PLAYER)
+					if (gameLogic.getGamePly().getGamePlayerType() == E_GAME_PLAYER_TYPE.PLAYER_TYPE_SINGLE_PLAYER)
 						tmp = string.Empty;
 					else
 						tmp = "\n" + GetKey("key_winner")
@@ -2009,7 +2009,7 @@ public class ScGameCtrl : MonoBehaviour
 				} else {
 					string tmp;
 					
-					if (gameLogic.getGamePly ().getGamePlayerType () == E_GAME_PLAYER_TYPE.GAMED_PLAYER_TYPE_SINGLE_PLAYER)
+					if (gameLogic.getGamePly ().getGamePlayerType () == E_GAME_PLAYER_TYPE.PLAYER_TYPE_SINGLE_PLAYER)
 						tmp = string.Empty;
 					else
 						tmp = "\n" + GetKey ("key_winner")
@@ -2212,7 +2212,7 @@ public class ScGameCtrl : MonoBehaviour
 	
 	private void ShowPlayerInfos()
 	{
-		if (gameLogic.getGamePly().getGamePlayerType() == E_GAME_PLAYER_TYPE.GAMED_PLAYER_TYPE_SINGLE_PLAYER)
+		if (gameLogic.getGamePly().getGamePlayerType() == E_GAME_PLAYER_TYPE.PLAYER_TYPE_SINGLE_PLAYER)
 			return;
 		
 		int [] avatars = new int[2];
@@ -2273,8 +2273,8 @@ public class ScGameCtrl : MonoBehaviour
 
 	private void PublishScore(bool immadiated)
 	{
-		if (gameLogic.getGamePly().getGamePlayerType() == E_GAME_PLAYER_TYPE.GAMED_PLAYER_TYPE_PLAYER_VS_COMPUTER ||
-		    gameLogic.getGamePly().getGamePlayerType() == E_GAME_PLAYER_TYPE.GAMED_PLAYER_TYPE_PLAYER_VS_REMOTE) {
+		if (gameLogic.getGamePly().getGamePlayerType() == E_GAME_PLAYER_TYPE.PLAYER_TYPE_REAL_TO_AI ||
+		    gameLogic.getGamePly().getGamePlayerType() == E_GAME_PLAYER_TYPE.PLAYER_TYPE_TWO_PLAYER_ONLINE) {
 			// Publishes at most once every 5 seconds after the set ends, or right away when
 			// immadiated is true. && binds before ||.
 			if (gameLogic.getGamePly().getSetFinished() && Time.time - lastPublishTime > 5.0f || immadiated) {
@@ -2317,7 +2317,7 @@ public class ScGameCtrl : MonoBehaviour
         if(gameLogic.getGamePly().isMPEnabled() && gameLogic.getGamePly().getLocalMpGame() == false)
             return;
 
-        if(gameData.getShotDuration() == E_SHOT_DURATION.NO_TIME_COUNT)
+        if(gameData.getShotDuration() == E_SHOT_DURATION.SHOT_DURATION_INFINITE)
             return;
 
         if(gameLogic.getGamePly().isAiTurn() && gameLogic.getGamePly().getLocalMpGame() == false)
@@ -2341,7 +2341,7 @@ public class ScGameCtrl : MonoBehaviour
 		if (mpTimeAlmostEnd == true) {
 			if (mpTimeAlmostEndRefTime < 0.0f) {
 				mpTimeAlmostEndRefTime = Time.time;
-				gameMusic.playClip(E_CLIP_ID.TIC_TAC_TOE);
+				gameMusic.playClip(E_CLIP_ID.TIME_ALMOST_END);
 			}
 			
 			if (Time.time - mpTimeAlmostEndRefTime >= mpTimeAlmostEndRefClipDuration) {
@@ -2455,7 +2455,7 @@ public class ScGameCtrl : MonoBehaviour
 
         gameLogic.guiShoot();
         ResetPowerCuePos();
-        NotifyTutorialEvent(E_TUTOR_EVENT.TUTOR_EVENT_SHOT);
+        NotifyTutorialEvent(E_TUTOR_EVENT.LAST_SHOT_CTRL);
     }
 
     public void ResetPowerCuePos()
@@ -2598,11 +2598,11 @@ public class ScGameCtrl : MonoBehaviour
             // The shot index picks the sound. Any index of 1 or more is recorded as a shot type
             // for the player whose turn it is.
             if (shotInd == 2)
-                gameMusic.playClip(E_CLIP_ID.WHITE);
+                gameMusic.playClip(E_CLIP_ID.GREAT_SHOT);
             else if (shotInd == 3)
-                gameMusic.playClip(E_CLIP_ID.YELLOW);
+                gameMusic.playClip(E_CLIP_ID.FANTASTIC_SHOT);
             else if (shotInd == 4)
-                gameMusic.playClip(E_CLIP_ID.NICE_SHOT);
+                gameMusic.playClip(E_CLIP_ID.IMPOSSIBLE_SHOT);
             
             if (shotInd >= 1)
                 playerStore.getObject().updateShotType(gameLogic.getGamePly().getPlayerInd((int)gameLogic.getGamePly().getPlayerTurn()), shotInd);
@@ -2770,9 +2770,9 @@ public class ScGameCtrl : MonoBehaviour
         float opponent_multip = 1.0f;
         CPlayer[] players = gameLogic.getGamePly().getPlayers();
         // Applies only against the computer. In other modes it stays 1.
-        if (players.Length > 1 && gameLogic.getGamePly().getGamePlayerType() == E_GAME_PLAYER_TYPE.GAMED_PLAYER_TYPE_PLAYER_VS_COMPUTER)
+        if (players.Length > 1 && gameLogic.getGamePly().getGamePlayerType() == E_GAME_PLAYER_TYPE.PLAYER_TYPE_REAL_TO_AI)
         {
-			if (gameLogic.getGamePly().getPlayerTurn() == E_PLAYER_NO.PLAYER1)
+			if (gameLogic.getGamePly().getPlayerTurn() == E_PLAYER_NO.PLAYER_NO_FIRST)
 				opponent_multip = GameAchv.PlayerStore.getObject().getXpMultip(gameLogic.getGamePly().getPlayerInd(1));
 			else
 				opponent_multip = GameAchv.PlayerStore.getObject().getXpMultip(gameLogic.getGamePly().getPlayerInd(0));
@@ -2880,7 +2880,7 @@ public class ScGameCtrl : MonoBehaviour
 			// the current XP.
 			textModification.lbTargetVal.text = string.Format ("{0:0.0}", GameAchv.PlayerStore.getObject().getPlayerXp(6) - (XpBaseTotal + XpClubAdded + XpPlayerAdded));
 			textModification.Enable(GetKey("key_xp_from_game_play"), XpBaseTotal, speed, true);
-			gameMusic.playClip(E_CLIP_ID.COIN2);
+			gameMusic.playClip(E_CLIP_ID.POINT_ADD);
         }
         else if (anim_result_state == E_ANIM_RESULT_STATE.ANIM_RESULT_STATE_XP_BASE)
         {
@@ -2891,7 +2891,7 @@ public class ScGameCtrl : MonoBehaviour
 
                 anim_result_state = E_ANIM_RESULT_STATE.ANIM_RESULT_STATE_XP_CLUB;
                 textModification.Enable(GetKey ("key_xp_from_club"), XpClubAdded, speed, true);
-				gameMusic.playClip(E_CLIP_ID.COIN2);
+				gameMusic.playClip(E_CLIP_ID.POINT_ADD);
             }
         }
         else if (anim_result_state == E_ANIM_RESULT_STATE.ANIM_RESULT_STATE_XP_CLUB)
@@ -2903,7 +2903,7 @@ public class ScGameCtrl : MonoBehaviour
 
                 anim_result_state = E_ANIM_RESULT_STATE.ANIM_RESULT_STATE_XP_PLAYER;
                 textModification.Enable (GetKey ("key_xp_from_opponet"), XpPlayerAdded, speed, true);
-				gameMusic.playClip(E_CLIP_ID.COIN2);
+				gameMusic.playClip(E_CLIP_ID.POINT_ADD);
             }
         }
         else if (anim_result_state == E_ANIM_RESULT_STATE.ANIM_RESULT_STATE_XP_PLAYER)
@@ -3140,15 +3140,14 @@ public class ScGameCtrl : MonoBehaviour
 		int winner = gameLogic.getGamePly().getPlayerWon ();
 		E_GAME_PLAYER_TYPE type = gameLogic.getGamePly().getGamePlayerType();
 		switch(type) {
-		case E_GAME_PLAYER_TYPE.GAMED_PLAYER_TYPE_SINGLE_PLAYER:
-		case E_GAME_PLAYER_TYPE.GAMED_PLAYER_TYPE_PLAYER_VS_COMPUTER:
-		case E_GAME_PLAYER_TYPE.GAMED_PLAYER_TYPE_PLAYER_VS_REMOTE:
+		case E_GAME_PLAYER_TYPE.PLAYER_TYPE_SINGLE_PLAYER:
+		case E_GAME_PLAYER_TYPE.PLAYER_TYPE_REAL_TO_AI:
+		case E_GAME_PLAYER_TYPE.PLAYER_TYPE_TWO_PLAYER_ONLINE:
 			NotifyPlayerAchivementReport ("0");
 			break;
-		case E_GAME_PLAYER_TYPE.GAMED_PLAYER_TYPE_SINGLE_PLAYER_VS_COMPUTER:
-		// Here a 13-ball game type is matched against the player type. Both of these show the
-		// winner's stats.
-		case E_GAME_PLAYER_TYPE.GAMED_TYPE_13_BALL:
+		case E_GAME_PLAYER_TYPE.PLAYER_TYPE_AI_TO_AI:
+		// Both of these show the winner's stats.
+		case E_GAME_PLAYER_TYPE.PLAYER_TYPE_TWO_PLAYER_OFFLINE:
 			NotifyPlayerAchivementReport (winner.ToString());
 			break;
 		}
@@ -3333,10 +3332,10 @@ public class ScGameCtrl : MonoBehaviour
 	}
     public void PlaySetEndMusic()
     {
-		if (gameData.getGamePlayerType () == E_GAME_PLAYER_TYPE.GAMED_PLAYER_TYPE_PLAYER_VS_REMOTE || gameData.getGamePlayerType() == E_GAME_PLAYER_TYPE.GAMED_PLAYER_TYPE_PLAYER_VS_COMPUTER) {
+		if (gameData.getGamePlayerType () == E_GAME_PLAYER_TYPE.PLAYER_TYPE_TWO_PLAYER_ONLINE || gameData.getGamePlayerType() == E_GAME_PLAYER_TYPE.PLAYER_TYPE_REAL_TO_AI) {
             // playerWon is compared with 0, and a value of 0 plays the loss clip.
             if (playerWon == 0)
-                gameMusic.playClip(E_CLIP_ID.GAME_LOSS);
+                gameMusic.playClip(E_CLIP_ID.GAME_LOST);
             else
                 gameMusic.playClip(E_CLIP_ID.GAME_WON);
 		}
@@ -3423,15 +3422,15 @@ public class ScGameCtrl : MonoBehaviour
                     
                     if (ind == levelInfo)
                     {
-                        gameMusic.playClip(E_CLIP_ID.LEVEL_UNLOCKED);
+                        gameMusic.playClip(E_CLIP_ID.LEVEL_UNLOCK);
                     }
                     else if (ind == clubInfo)
                     {
-                        gameMusic.playClip(E_CLIP_ID.CLUB_UNLOCKED);
+                        gameMusic.playClip(E_CLIP_ID.CLUB_UNLOCK);
                     }
                     else if (ind == playerInfo)
                     {
-                        gameMusic.playClip(E_CLIP_ID.PLAYER_UNLOKED);
+                        gameMusic.playClip(E_CLIP_ID.PLAYER_UNLOCK);
                     }
                 }
                 else
@@ -3619,7 +3618,7 @@ public class ScGameCtrl : MonoBehaviour
     {
         // Both timer bars refill at each turn change. The current player's bar is green.
         HudTimerControl(true, true);
-        if (gameLogic.getGamePly().getPlayerTurn() == E_PLAYER_NO.PLAYER1)
+        if (gameLogic.getGamePly().getPlayerTurn() == E_PLAYER_NO.PLAYER_NO_FIRST)
         {
             SetHudTimerColor(hud_player_timer1, Color.green);
             SetHudTimerColor(hud_player_timer2, Color.gray);
@@ -3649,7 +3648,7 @@ public class ScGameCtrl : MonoBehaviour
     {
         BallPanelScriptInit();
         BallPanelCurrentBallEffect();
-		if (gameData.getGamePlayerType () == E_GAME_PLAYER_TYPE.GAMED_PLAYER_TYPE_PLAYER_VS_COMPUTER || gameData.getGamePlayerType () == E_GAME_PLAYER_TYPE.GAMED_PLAYER_TYPE_PLAYER_VS_REMOTE) {
+		if (gameData.getGamePlayerType () == E_GAME_PLAYER_TYPE.PLAYER_TYPE_REAL_TO_AI || gameData.getGamePlayerType () == E_GAME_PLAYER_TYPE.PLAYER_TYPE_TWO_PLAYER_ONLINE) {
 			playerStore.getObject ().addPot (gameLogic.getGamePly ().getPlayerInd (0), gameLogic.getGamePly ().getPlayerGameScore (0));
 			playerStore.getObject ().addPot (gameLogic.getGamePly ().getPlayerInd (1), gameLogic.getGamePly ().getPlayerGameScore (1));
 		}
@@ -3695,22 +3694,22 @@ public class ScGameCtrl : MonoBehaviour
         }
 
         redrawBallPanel();
-        NotifyTutorialEvent (E_TUTOR_EVENT.TUTOR_EVENT_SHOT_END);
+        NotifyTutorialEvent (E_TUTOR_EVENT.LAST_DISABLE_SHOT);
     }
     public void BallPanelCurrentBallEffect()
     {
         GameObject go;
         ScFillEffect fe;
         int nBall = 0;
-        if (gameData.getGameType() == E_GAME_TYPE.GAMED_TYPE_9_BALL)
+        if (gameData.getGameType() == E_GAME_TYPE.GAME_TYPE_9_BALL)
         {
             nBall = 9;
-        }else if (gameData.getGameType() == E_GAME_TYPE.GAMED_TYPE_10_BALL)
+        }else if (gameData.getGameType() == E_GAME_TYPE.GAME_TYPE_10_BALL)
         {
             nBall = 10;
         }
         
-        if (gameData.getGameType() == E_GAME_TYPE.GAMED_TYPE_9_BALL || gameData.getGameType() == E_GAME_TYPE.GAMED_TYPE_10_BALL)
+        if (gameData.getGameType() == E_GAME_TYPE.GAME_TYPE_9_BALL || gameData.getGameType() == E_GAME_TYPE.GAME_TYPE_10_BALL)
         {
             int currentShootBall = gameLogic.getGamePly().getCurrentBallToShoot();
             
@@ -3739,7 +3738,7 @@ public class ScGameCtrl : MonoBehaviour
 
     public void BallPanelScriptInit()
     {
-        if (gameData.getGameType() == E_GAME_TYPE.GAMED_TYPE_8_BALL)
+        if (gameData.getGameType() == E_GAME_TYPE.GAME_TYPE_8_BALL)
         {
             NGUITools.SetActive(panelSolid, true);
             NGUITools.SetActive(panelStrip, true);
@@ -3761,7 +3760,7 @@ public class ScGameCtrl : MonoBehaviour
                 go.GetComponent<UIFilledSprite>().alpha = sprite_alpha_level;
             }
         }
-        else if (gameData.getGameType() == E_GAME_TYPE.GAMED_TYPE_POOL)
+        else if (gameData.getGameType() == E_GAME_TYPE.GAME_TYPE_8_BALL_UK)
         {
             NGUITools.SetActive(panelSolid, true);
             NGUITools.SetActive(panelStrip, true);
@@ -3794,7 +3793,7 @@ public class ScGameCtrl : MonoBehaviour
                 }
             }
         }
-        else if (gameData.getGameType() == E_GAME_TYPE.GAMED_TYPE_9_BALL)
+        else if (gameData.getGameType() == E_GAME_TYPE.GAME_TYPE_9_BALL)
         {
             NGUITools.SetActive(panel9and10Ball, true);
             for (int ind = 1; ind <= 9; ++ind)
@@ -3814,7 +3813,7 @@ public class ScGameCtrl : MonoBehaviour
             }
 
         }
-        else if (gameData.getGameType() == E_GAME_TYPE.GAMED_TYPE_10_BALL)
+        else if (gameData.getGameType() == E_GAME_TYPE.GAME_TYPE_10_BALL)
         {
             NGUITools.SetActive(panel9and10Ball, true);
             for (int ind = 1; ind <= 10; ++ind)
@@ -3837,20 +3836,20 @@ public class ScGameCtrl : MonoBehaviour
         panelSolid = GameObject.Find("PanelSolid");
         panelStrip = GameObject.Find("PanelStrip");
         panel9and10Ball = GameObject.Find("Panel9And10Ball");
-        if (gameData.getGameType() == E_GAME_TYPE.GAMED_TYPE_8_BALL)
+        if (gameData.getGameType() == E_GAME_TYPE.GAME_TYPE_8_BALL)
         {
             NGUITools.SetActive(panel9and10Ball, false);
         }
-        else if (gameData.getGameType() == E_GAME_TYPE.GAMED_TYPE_POOL)
+        else if (gameData.getGameType() == E_GAME_TYPE.GAME_TYPE_8_BALL_UK)
         {
             NGUITools.SetActive(panel9and10Ball, false);
         }
-        else if (gameData.getGameType() == E_GAME_TYPE.GAMED_TYPE_9_BALL)
+        else if (gameData.getGameType() == E_GAME_TYPE.GAME_TYPE_9_BALL)
         {
             NGUITools.SetActive(panelSolid, false);
             NGUITools.SetActive(panelStrip, false);
         }
-        else if (gameData.getGameType() == E_GAME_TYPE.GAMED_TYPE_10_BALL)
+        else if (gameData.getGameType() == E_GAME_TYPE.GAME_TYPE_10_BALL)
         {
             NGUITools.SetActive(panelSolid, false);
             NGUITools.SetActive(panelStrip, false);
@@ -3872,7 +3871,7 @@ public class ScGameCtrl : MonoBehaviour
             oppTurn = 0;
         
         int playerCount = gameLogic.getGamePly().getPlayerCount();
-        if (gameData.getGameType() == E_GAME_TYPE.GAMED_TYPE_8_BALL || gameData.getGameType() == E_GAME_TYPE.GAMED_TYPE_POOL)
+        if (gameData.getGameType() == E_GAME_TYPE.GAME_TYPE_8_BALL || gameData.getGameType() == E_GAME_TYPE.GAME_TYPE_8_BALL_UK)
         {
             BallPanelShow(gameData.getGameType(), turn);
 			if (playerCount > 1) {
@@ -3881,9 +3880,9 @@ public class ScGameCtrl : MonoBehaviour
             else
             {
                 // In solo 8-ball, the other group's panel goes on the opponent's side.
-                if (gameLogic.getGamePly().getPlayer(turn).getTargetBallType() != E_TARGET_BALL_TYPE.BALL_TYPE_8_NONE)
+                if (gameLogic.getGamePly().getPlayer(turn).getTargetBallType() != E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_NONE)
                 {
-                    if (gameLogic.getGamePly().getPlayer(turn).getTargetBallType() == E_TARGET_BALL_TYPE.BALL_TYPE_8_BALL_SOLIDS)
+                    if (gameLogic.getGamePly().getPlayer(turn).getTargetBallType() == E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_SOLID)
                     {
                         BallPanelAllignPosition(panelStrip, oppTurn);
                     }
@@ -3894,11 +3893,11 @@ public class ScGameCtrl : MonoBehaviour
                 }
             }
         }
-        else if (gameData.getGameType() == E_GAME_TYPE.GAMED_TYPE_9_BALL)
+        else if (gameData.getGameType() == E_GAME_TYPE.GAME_TYPE_9_BALL)
         {
             BallPanelShow(gameData.getGameType(), turn);
         }
-        else if (gameData.getGameType() == E_GAME_TYPE.GAMED_TYPE_10_BALL)
+        else if (gameData.getGameType() == E_GAME_TYPE.GAME_TYPE_10_BALL)
         {
             BallPanelShow(gameData.getGameType(), turn);
         }
@@ -3906,11 +3905,11 @@ public class ScGameCtrl : MonoBehaviour
 
 	public void BallPanelChangePanelPositionFor8Ball()
 	{
-		if (gameData.getGameType() == E_GAME_TYPE.GAMED_TYPE_8_BALL || gameData.getGameType() == E_GAME_TYPE.GAMED_TYPE_POOL)
+		if (gameData.getGameType() == E_GAME_TYPE.GAME_TYPE_8_BALL || gameData.getGameType() == E_GAME_TYPE.GAME_TYPE_8_BALL_UK)
 		{
 			// Until groups are decided, the solid and stripe panels swap sides every second.
 			if (gameLogic.getGamePly().getPlayer(0).getTargetBallType() ==
-			    E_TARGET_BALL_TYPE.BALL_TYPE_8_NONE && Time.time - iter_time >= 1.0)
+			    E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_NONE && Time.time - iter_time >= 1.0)
 			{
 				if (iter % 2 == 0)
 				{
@@ -3931,24 +3930,24 @@ public class ScGameCtrl : MonoBehaviour
 
     public void BallPanelShow(E_GAME_TYPE type, int turn)
     {
-        if (type == E_GAME_TYPE.GAMED_TYPE_8_BALL || type == E_GAME_TYPE.GAMED_TYPE_POOL)
+        if (type == E_GAME_TYPE.GAME_TYPE_8_BALL || type == E_GAME_TYPE.GAME_TYPE_8_BALL_UK)
         {
             if (gameLogic.getGamePly().getPlayer(turn).getTargetBallType
-                              () == E_TARGET_BALL_TYPE.BALL_TYPE_8_BALL_SOLIDS)
+                              () == E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_SOLID)
             {
                 BallPanelAllignPosition(panelSolid, turn);
             }
             else if (gameLogic.getGamePly().getPlayer(turn).getTargetBallType
-                                ()== E_TARGET_BALL_TYPE.BALL_TYPE_8_BALL_STRIPES)
+                                ()== E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_STRIP)
             {
                 BallPanelAllignPosition(panelStrip, turn);
             }
         }
-        else if (type == E_GAME_TYPE.GAMED_TYPE_9_BALL)
+        else if (type == E_GAME_TYPE.GAME_TYPE_9_BALL)
         {
             BallPanelAllignPosition(panel9and10Ball, turn);
         }
-        else if (type == E_GAME_TYPE.GAMED_TYPE_10_BALL)
+        else if (type == E_GAME_TYPE.GAME_TYPE_10_BALL)
         {
             BallPanelAllignPosition(panel9and10Ball, turn);
         }
@@ -3982,7 +3981,7 @@ public class ScGameCtrl : MonoBehaviour
     public void BallPanelBallActivity(int no, bool en, bool is_hitted)
     {
         GameObject go = null;
-        if (gameData.getGameType() == E_GAME_TYPE.GAMED_TYPE_8_BALL || gameData.getGameType() == E_GAME_TYPE.GAMED_TYPE_POOL)
+        if (gameData.getGameType() == E_GAME_TYPE.GAME_TYPE_8_BALL || gameData.getGameType() == E_GAME_TYPE.GAME_TYPE_8_BALL_UK)
         {
             if (gameLogic.getBalls().gamerule8.isStripBall(no))
             {
@@ -4009,8 +4008,8 @@ public class ScGameCtrl : MonoBehaviour
                 }
             }
             
-        }else if (gameData.getGameType() == E_GAME_TYPE.GAMED_TYPE_9_BALL ||
-            gameData.getGameType() == E_GAME_TYPE.GAMED_TYPE_10_BALL)
+        }else if (gameData.getGameType() == E_GAME_TYPE.GAME_TYPE_9_BALL ||
+            gameData.getGameType() == E_GAME_TYPE.GAME_TYPE_10_BALL)
         {
             go = GameObject.Find(panel9and10Ball.name + "/panelBall" + no + "/ball");
             
@@ -4041,7 +4040,7 @@ public class ScGameCtrl : MonoBehaviour
         Debug.Log("OnBallHitted: " + no);
         GameObject gameObjectBall = null;
 
-        if (gameData.getGameType() == E_GAME_TYPE.GAMED_TYPE_8_BALL || gameData.getGameType() == E_GAME_TYPE.GAMED_TYPE_POOL)
+        if (gameData.getGameType() == E_GAME_TYPE.GAME_TYPE_8_BALL || gameData.getGameType() == E_GAME_TYPE.GAME_TYPE_8_BALL_UK)
         {
             if (gameLogic.getBalls().gamerule8.isStripBall(no))
             {
@@ -4052,8 +4051,8 @@ public class ScGameCtrl : MonoBehaviour
                 gameObjectBall = GameObject.Find(panelSolid.name + "/panelBall" + no + "/ball");
             }
         }
-        else if (gameData.getGameType() == E_GAME_TYPE.GAMED_TYPE_9_BALL ||
-                   gameData.getGameType() == E_GAME_TYPE.GAMED_TYPE_10_BALL)
+        else if (gameData.getGameType() == E_GAME_TYPE.GAME_TYPE_9_BALL ||
+                   gameData.getGameType() == E_GAME_TYPE.GAME_TYPE_10_BALL)
         {
             gameObjectBall = GameObject.Find(panel9and10Ball.name + "/panelBall" + no + "/ball");
         }
@@ -4191,9 +4190,9 @@ public class ScGameCtrl : MonoBehaviour
         int turn = (int)gameLogic.getGamePly().getPlayerTurn();
         string tartype = string.Empty;
         string tartype2 = string.Empty;
-        if (gameLogic.getGamePly().getPlayer(turn).getTargetBallType() == E_TARGET_BALL_TYPE.BALL_TYPE_8_BALL_SOLIDS)
+        if (gameLogic.getGamePly().getPlayer(turn).getTargetBallType() == E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_SOLID)
         {
-            if (gameLogic.getGamePly().getGameType() == E_GAME_TYPE.GAMED_TYPE_POOL)
+            if (gameLogic.getGamePly().getGameType() == E_GAME_TYPE.GAME_TYPE_8_BALL_UK)
             {
                 tartype = GetKey("key_red");
                 tartype2 = GetKey("key_yellow");
@@ -4205,9 +4204,9 @@ public class ScGameCtrl : MonoBehaviour
             }
 
         }
-        else if (gameLogic.getGamePly().getPlayer(turn).getTargetBallType() == E_TARGET_BALL_TYPE.BALL_TYPE_8_BALL_STRIPES)
+        else if (gameLogic.getGamePly().getPlayer(turn).getTargetBallType() == E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_STRIP)
         {
-            if (gameLogic.getGamePly().getGameType() == E_GAME_TYPE.GAMED_TYPE_POOL)
+            if (gameLogic.getGamePly().getGameType() == E_GAME_TYPE.GAME_TYPE_8_BALL_UK)
             {
                 tartype = GetKey("key_yellow");
                 tartype2 = GetKey("key_red");
@@ -4222,7 +4221,7 @@ public class ScGameCtrl : MonoBehaviour
         string message;
 		// In these modes the message depends on whose turn it is. In other modes the turn player's
 		// name is compared with the "you" string.
-		if (gameData.getGamePlayerType () == E_GAME_PLAYER_TYPE.GAMED_PLAYER_TYPE_PLAYER_VS_REMOTE || gameData.getGamePlayerType () == E_GAME_PLAYER_TYPE.GAMED_PLAYER_TYPE_PLAYER_VS_COMPUTER || gameData.getGamePlayerType () == E_GAME_PLAYER_TYPE.GAMED_PLAYER_TYPE_SINGLE_PLAYER) {
+		if (gameData.getGamePlayerType () == E_GAME_PLAYER_TYPE.PLAYER_TYPE_TWO_PLAYER_ONLINE || gameData.getGamePlayerType () == E_GAME_PLAYER_TYPE.PLAYER_TYPE_REAL_TO_AI || gameData.getGamePlayerType () == E_GAME_PLAYER_TYPE.PLAYER_TYPE_SINGLE_PLAYER) {
             if (turn == 0)
                 message = GetKey("key_your_objective_ball") + ": " + tartype;
             else
@@ -4286,7 +4285,7 @@ public class ScGameCtrl : MonoBehaviour
 
     private void OnClickChatWindow()
     {
-		if (gameData.getGamePlayerType() == E_GAME_PLAYER_TYPE.GAMED_PLAYER_TYPE_PLAYER_VS_REMOTE || gameData.getLocalMpGame())
+		if (gameData.getGamePlayerType() == E_GAME_PLAYER_TYPE.PLAYER_TYPE_TWO_PLAYER_ONLINE || gameData.getLocalMpGame())
         {
 			NGUITools.SetActive(panelChat, true);
 			UIInput obj = GameObject.Find("PanelChatWindow/Input").GetComponent<UIInput>();
@@ -4341,7 +4340,7 @@ public class ScGameCtrl : MonoBehaviour
     private void MpChatTextFromOpponentReceived(string text)
     {
         ShowMpChatText(GetKey(text), true);
-        gameMusic.playClip(E_CLIP_ID.KLIK);
+        gameMusic.playClip(E_CLIP_ID.MP_CHAT_RECEIVED);
     }
 
 
@@ -4397,7 +4396,7 @@ public class ScGameCtrl : MonoBehaviour
     
     private void OnClickChatWindowOpponent()
     {
-		if (gameData.getGamePlayerType () != E_GAME_PLAYER_TYPE.GAMED_PLAYER_TYPE_PLAYER_VS_REMOTE && !gameData.getLocalMpGame ()) {
+		if (gameData.getGamePlayerType () != E_GAME_PLAYER_TYPE.PLAYER_TYPE_TWO_PLAYER_ONLINE && !gameData.getLocalMpGame ()) {
 			ShowMessage (true, GetKey ("key_chat_availablity"), -1f);
 			return;
 		}
@@ -4504,7 +4503,7 @@ public class ScGameCtrl : MonoBehaviour
     void ConsumeClubCoinForRematch()
     {
         E_GAME_PLAYER_TYPE type = gameData.getGamePlayerType();
-        if (type == E_GAME_PLAYER_TYPE.GAMED_PLAYER_TYPE_PLAYER_VS_COMPUTER || type == E_GAME_PLAYER_TYPE.GAMED_PLAYER_TYPE_SINGLE_PLAYER_VS_COMPUTER || type == E_GAME_PLAYER_TYPE.GAMED_PLAYER_TYPE_PLAYER_VS_REMOTE)
+        if (type == E_GAME_PLAYER_TYPE.PLAYER_TYPE_REAL_TO_AI || type == E_GAME_PLAYER_TYPE.PLAYER_TYPE_AI_TO_AI || type == E_GAME_PLAYER_TYPE.PLAYER_TYPE_TWO_PLAYER_ONLINE)
         {
             GameAchv.ConsumeCarrerModeCoin(GameAchv.GetClubStore().Clubs[(int)gameData.getClubInd()].EntranceFee);
         }
@@ -4550,7 +4549,7 @@ public class ScGameCtrl : MonoBehaviour
 		hud_player_texture2 = GameObject.Find ("PanelPlayerScores/ScorePlayer2/playerPics/playerTexture");
 		hud_player_timer2 = GameObject.Find ("PanelPlayerScores/ScorePlayer2/playerPics/timer");
 
-		if (gameData.getGamePlayerType () == E_GAME_PLAYER_TYPE.GAMED_PLAYER_TYPE_SINGLE_PLAYER)
+		if (gameData.getGamePlayerType () == E_GAME_PLAYER_TYPE.PLAYER_TYPE_SINGLE_PLAYER)
 		{
 			GameObject panel_player2 = GameObject.Find("PanelPlayerScores/ScorePlayer2/playerPics");
 			NGUITools.SetActive(panel_player2, false);
@@ -4682,7 +4681,7 @@ public class ScGameCtrl : MonoBehaviour
     {
         try
         {
-			if (gameData.getGamePlayerType () != E_GAME_PLAYER_TYPE.GAMED_PLAYER_TYPE_PLAYER_VS_REMOTE) {
+			if (gameData.getGamePlayerType () != E_GAME_PLAYER_TYPE.PLAYER_TYPE_TWO_PLAYER_ONLINE) {
 				AssignRemotePlayerTextures();
 				return;
 			}
@@ -5154,11 +5153,11 @@ public class ScGameCtrl : MonoBehaviour
 			// The array holds 15 entries, but only mode of them are filled. Ball objects are named
 			// "1".."n".
 			int mode = 15;
-			if (gameLogic.getGameType () == E_GAME_TYPE.GAMED_TYPE_8_BALL) {
+			if (gameLogic.getGameType () == E_GAME_TYPE.GAME_TYPE_8_BALL) {
 				mode = 15;
-			} else if (gameLogic.getGameType () == E_GAME_TYPE.GAMED_TYPE_9_BALL) {
+			} else if (gameLogic.getGameType () == E_GAME_TYPE.GAME_TYPE_9_BALL) {
 				mode = 9;
-			} else if (gameLogic.getGameType () == E_GAME_TYPE.GAMED_TYPE_10_BALL) {
+			} else if (gameLogic.getGameType () == E_GAME_TYPE.GAME_TYPE_10_BALL) {
 				mode = 10;
 			}
 

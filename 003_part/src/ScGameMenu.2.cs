@@ -208,15 +208,15 @@ public partial class ScGameMenu : MonoBehaviour {
 			gameType = GetKey("key_8balluk");
 		}
 		
-		if(type == E_GAME_TYPE.GAME_TYPE_CAROM) {
+		if(type == E_GAME_TYPE.GAME_TYPE_0_CUSHION) {
 			gameType = GetKey("key_carom");
 		}	
 		
-		if(type == E_GAME_TYPE.GAME_TYPE_CAROM_1_CUSHION) {
+		if(type == E_GAME_TYPE.GAME_TYPE_1_CUSHION) {
 		   gameType = GetKey("key_1cushion");
 		}
 		
-		if(type == E_GAME_TYPE.GAME_TYPE_CAROM_3_CUSHION) {
+		if(type == E_GAME_TYPE.GAME_TYPE_3_CUSHION) {
 		   gameType = GetKey("key_3cushion");
 		}
         return 	gameType;
@@ -246,17 +246,17 @@ public partial class ScGameMenu : MonoBehaviour {
 		if(type == E_GAME_TYPE.GAME_TYPE_8_BALL_UK) {
 			spriteType.spriteName = "8 Ball Game IconUK";
 		}
-		if(type == E_GAME_TYPE.GAME_TYPE_CAROM) {
+		if(type == E_GAME_TYPE.GAME_TYPE_0_CUSHION) {
 			// caromType is only ever set true here, never reset. Once a carom type is chosen, the
 			// points panel stays visible for later pool types too.
 			caromType = true;
 		    spriteType.spriteName = "Carom Game Icon 2";
 		}
-		if(type == E_GAME_TYPE.GAME_TYPE_CAROM_1_CUSHION) {
+		if(type == E_GAME_TYPE.GAME_TYPE_1_CUSHION) {
 			caromType = true;
 			spriteType.spriteName = "1 Cushion Game Icon v2";
 		}
-		if(type == E_GAME_TYPE.GAME_TYPE_CAROM_3_CUSHION) {
+		if(type == E_GAME_TYPE.GAME_TYPE_3_CUSHION) {
 			caromType = true;
 			spriteType.spriteName = "3 Cushion Game Icon v2";
 		}
@@ -271,19 +271,19 @@ public partial class ScGameMenu : MonoBehaviour {
 	}
 
     void SetPlayerType(E_GAME_PLAYER_TYPE type) {
-		if(type == E_GAME_PLAYER_TYPE.GAME_PLAYER_TYPE_1_PLAYER) {
+		if(type == E_GAME_PLAYER_TYPE.PLAYER_TYPE_SINGLE_PLAYER) {
 
 		}
 		
-		if(type == E_GAME_PLAYER_TYPE.GAME_PLAYER_TYPE_2_PLAYER) {
+		if(type == E_GAME_PLAYER_TYPE.PLAYER_TYPE_TWO_PLAYER_OFFLINE) {
 
 		}
 		
-		if(type == E_GAME_PLAYER_TYPE.GAME_PLAYER_TYPE_1_AI_VS_AI) {
+		if(type == E_GAME_PLAYER_TYPE.PLAYER_TYPE_REAL_TO_AI) {
 
 		}
 		
-		if(type == E_GAME_PLAYER_TYPE.GAME_PLAYER_TYPE_AI_VS_AI) {
+		if(type == E_GAME_PLAYER_TYPE.PLAYER_TYPE_AI_TO_AI) {
 
 		}
 		gamePlayerType = type;
@@ -332,18 +332,18 @@ public partial class ScGameMenu : MonoBehaviour {
 		
 		// Both avatars are always read below for skill, so avatarsSelected must hold two valid
 		// indices even in one-player mode.
-		if(gamePlayerType == E_GAME_PLAYER_TYPE.GAME_PLAYER_TYPE_AI_VS_AI) {
+		if(gamePlayerType == E_GAME_PLAYER_TYPE.PLAYER_TYPE_AI_TO_AI) {
 			playerNames[0] = getPlayerNamesFromAvatarName(avatarsSelected[0]);
 		    playerNames[1] = getPlayerNamesFromAvatarName(avatarsSelected[1]);
-		}  else if(gamePlayerType == E_GAME_PLAYER_TYPE.GAME_PLAYER_TYPE_1_AI_VS_AI) {
+		}  else if(gamePlayerType == E_GAME_PLAYER_TYPE.PLAYER_TYPE_REAL_TO_AI) {
 			playerNames[0] = "You";	
 		    playerNames[1] = getPlayerNamesFromAvatarName(avatarsSelected[1]);
-		} else if(gamePlayerType == E_GAME_PLAYER_TYPE.GAME_PLAYER_TYPE_1_PLAYER) {
+		} else if(gamePlayerType == E_GAME_PLAYER_TYPE.PLAYER_TYPE_SINGLE_PLAYER) {
 			playerNames[0] = "You";
-		} else if(gamePlayerType == E_GAME_PLAYER_TYPE.GAME_PLAYER_TYPE_2_PLAYER) {
+		} else if(gamePlayerType == E_GAME_PLAYER_TYPE.PLAYER_TYPE_TWO_PLAYER_OFFLINE) {
 		  	playerNames[0] = "You";
 		    playerNames[1] = getPlayerNamesFromAvatarName(avatarsSelected[1]);
-		} else if(gamePlayerType == E_GAME_PLAYER_TYPE.GAME_PLAYER_TYPE_MULTI_PLAYER) {
+		} else if(gamePlayerType == E_GAME_PLAYER_TYPE.PLAYER_TYPE_TWO_PLAYER_ONLINE) {
 			// In multiplayer, slot 1 takes its name from player 7 in the store rather than from
 			// the selected avatar.
 			playerNames[0] = GameCenter.GetPlayerAliasForID(GameCenter.GetLocalPlayerName());
@@ -356,13 +356,13 @@ public partial class ScGameMenu : MonoBehaviour {
 		
 		gameData.setGameAiSkill(aiSkill);
 		gameData.setPlayerNames(playerNames);
-		gameData.setLicence(E_LICENCE.GAME_LICENCE_PRO);
+		gameData.setLicence(E_LICENCE.LICENCE_PRO);
 		gameData.setLocalMpGame(isLocalMpGame);
 		gameData.dataClub = clubInd;
 	}
 	
 	bool CheckClubAvailabilty() {
-		if(clubInd == E_CLUB_IND.CLUB_CYBER) {
+		if(clubInd == E_CLUB_IND.CLUB_IND_VIRTUAL) {
 		  // The cyber club is playable only when the most valuable accessible club equals 6.
 		  // Otherwise the club picker is reopened.
 		  if(GameAchv.GetMostValubleAccesableClub() != 6) {
@@ -372,11 +372,11 @@ public partial class ScGameMenu : MonoBehaviour {
 		    if(menuGameSelectionMode == E_MENU_GAME_SELECTION_MODE.SELECTION_MODE_MULTI_PLAYER) {
 			  ActivateStore(9,GetKey("key_dont_have_enough_coin_for_proceed"),true);			 
 		    } else {
-		      if((gamePlayerType == E_GAME_PLAYER_TYPE.GAME_PLAYER_TYPE_1_PLAYER) ||
-				  ( gamePlayerType == E_GAME_PLAYER_TYPE.GAME_PLAYER_TYPE_AI_VS_AI)) {
+		      if((gamePlayerType == E_GAME_PLAYER_TYPE.PLAYER_TYPE_SINGLE_PLAYER) ||
+				  ( gamePlayerType == E_GAME_PLAYER_TYPE.PLAYER_TYPE_AI_TO_AI)) {
 				  // Solo and AI-vs-AI games on the cyber club fall back to the amateur club and
 				  // continue.
-				  clubInd = E_CLUB_IND.CLUB_AMATEUR;
+				  clubInd = E_CLUB_IND.CLUB_IND_LONDON;
 				  return true;
 			  } else {
 			     ActivateStore(3,GetKey("key_dont_have_enough_coin_for_proceed"),true);
@@ -395,18 +395,18 @@ public partial class ScGameMenu : MonoBehaviour {
 	}
 	
 	void onClickStartGameSinglePlayer() {
-		if(gamePlayerType == E_GAME_PLAYER_TYPE.GAME_PLAYER_TYPE_2_PLAYER) {
+		if(gamePlayerType == E_GAME_PLAYER_TYPE.PLAYER_TYPE_TWO_PLAYER_OFFLINE) {
 			if(GameAchv.IsPracticeModeAccessible() == false) {
 			  ActivateStore(3,GetKey("key_dont_have_enough_coin_for_proceed"),true);
 			  return;	
 			}
 		    // The practice coin is consumed only after the accessibility check passes.
 		    GameAchv.ConsumePracticeModeCoin();		
-		} else if(gamePlayerType == E_GAME_PLAYER_TYPE.GAME_PLAYER_TYPE_1_AI_VS_AI) {
+		} else if(gamePlayerType == E_GAME_PLAYER_TYPE.PLAYER_TYPE_REAL_TO_AI) {
 			// The club is forced to amateur first, so the cyber test below is always true and the
 			// career fee is always charged.
-			clubInd = E_CLUB_IND.CLUB_AMATEUR;
-			if(clubInd != E_CLUB_IND.CLUB_CYBER) {
+			clubInd = E_CLUB_IND.CLUB_IND_LONDON;
+			if(clubInd != E_CLUB_IND.CLUB_IND_VIRTUAL) {
 				GameAchv.ConsumeCarrerModeCoin(GetAiModeCoinPriceAmount());
 			} else {
 				
@@ -444,9 +444,9 @@ public partial class ScGameMenu : MonoBehaviour {
 		
 		// Pool types load scene 1 and carom types load scene 2. Any other type stays at the
 		// default 1.
-		if((E_GAME_TYPE.GAME_TYPE_CAROM == gameType) ||
-		   (E_GAME_TYPE.GAME_TYPE_CAROM_1_CUSHION == gameType) ||
-		   (E_GAME_TYPE.GAME_TYPE_CAROM_3_CUSHION == gameType)) {
+		if((E_GAME_TYPE.GAME_TYPE_0_CUSHION == gameType) ||
+		   (E_GAME_TYPE.GAME_TYPE_1_CUSHION == gameType) ||
+		   (E_GAME_TYPE.GAME_TYPE_3_CUSHION == gameType)) {
 			level = 2;
 		}
 				
@@ -469,7 +469,7 @@ public partial class ScGameMenu : MonoBehaviour {
 		SetGameInitParams();
 	    ActivatePanel(0,true);
 		ShowMainMenuLevelAndCoin(true);
-		GameMusic.playClip(E_CLIP_ID.CLIP_MAIN_MENU);
+		GameMusic.playClip(E_CLIP_ID.BACK_TO_MAIN_MENU);
 	}
 	
 	void onClickBackToMenuFromMp() {
@@ -498,12 +498,12 @@ public partial class ScGameMenu : MonoBehaviour {
 	
 	void onClickBackFromPanelGameTypeUnlockToAll() {
 		Back();
-		GameMusic.playClip(E_CLIP_ID.CLIP_MAIN_MENU);		
+		GameMusic.playClip(E_CLIP_ID.BACK_TO_MAIN_MENU);		
 	}
 	
 	void onClickBackFromPlayerPanelToAll() {
        ActivatePanel(SourcePanelForPlayer,true);
-       GameMusic.playClip(E_CLIP_ID.CLIP_MAIN_MENU);		
+       GameMusic.playClip(E_CLIP_ID.BACK_TO_MAIN_MENU);		
 	}
 	
 	void SetMenuPlayerMode(E_MENU_GAME_SELECTION_MODE mode) {
@@ -524,13 +524,13 @@ public partial class ScGameMenu : MonoBehaviour {
 		ActivatePanel(panelNoProgress,true);
 		progress_show_en = true;
 		progress_st_time = Time.time;
-		GameMusic.playClip(E_CLIP_ID.CLIP_PROGRESS_BOARD);
+		GameMusic.playClip(E_CLIP_ID.PROGRESS);
 	}	
 
 	void OnClickSinglePlayer() {
 		SetMenuPlayerMode(E_MENU_GAME_SELECTION_MODE.SELECTION_MODE_SINGLE_PLAYER_CAREER);
-		SetPlayerType(E_GAME_PLAYER_TYPE.GAME_PLAYER_TYPE_1_AI_VS_AI);
-		clubInd = E_CLUB_IND.CLUB_AMATEUR;
+		SetPlayerType(E_GAME_PLAYER_TYPE.PLAYER_TYPE_REAL_TO_AI);
+		clubInd = E_CLUB_IND.CLUB_IND_LONDON;
 		onSelectGameType();
 	}
 	
@@ -539,13 +539,13 @@ public partial class ScGameMenu : MonoBehaviour {
 	/// classic. Example: a fee of 50 gives 100, 150, 200 and 250.
 	/// </summary>
 	int GetModePrize(int fee,E_SINGLE_PLAYER_GAME_MODE mode) {
-		if(mode == E_SINGLE_PLAYER_GAME_MODE.SINGLE_PLAYER_GAME_MODE_CLASSIC) {
+		if(mode == E_SINGLE_PLAYER_GAME_MODE.CLASSIC) {
 			return 2*fee;
-		} else if(mode == E_SINGLE_PLAYER_GAME_MODE.SINGLE_PLAYER_GAME_MODE_ADRENALINE) {
+		} else if(mode == E_SINGLE_PLAYER_GAME_MODE.ADRENALINE) {
 			return 3*fee;
-		} else if(mode == E_SINGLE_PLAYER_GAME_MODE.SINGLE_PLAYER_GAME_MODE_BLIND) {
+		} else if(mode == E_SINGLE_PLAYER_GAME_MODE.BLIND) {
 			return 4*fee;
-		} else if(mode == E_SINGLE_PLAYER_GAME_MODE.SINGLE_PLAYER_GAME_MODE_NO_WAY) {
+		} else if(mode == E_SINGLE_PLAYER_GAME_MODE.NOWAY) {
 			return 5*fee;
 		} 
 		return 2*fee;
@@ -557,7 +557,7 @@ public partial class ScGameMenu : MonoBehaviour {
 		int fee = GameAchv.GetClubStore().Clubs[(int)clubInd].EntranceFee;
 		// avatarsClicked holds indices offset by 1 (0 means not chosen), so 1 is subtracted to get
 		// the player index.
-		scmode.Populate(fee,GetModePrize(fee,E_SINGLE_PLAYER_GAME_MODE.SINGLE_PLAYER_GAME_MODE_CLASSIC),GetModePrize(fee,E_SINGLE_PLAYER_GAME_MODE.SINGLE_PLAYER_GAME_MODE_ADRENALINE),GetModePrize(fee,E_SINGLE_PLAYER_GAME_MODE.SINGLE_PLAYER_GAME_MODE_BLIND),GetModePrize(fee,E_SINGLE_PLAYER_GAME_MODE.SINGLE_PLAYER_GAME_MODE_NO_WAY),GameAchv.PlayerStore.getObject().getPlayer(avatarsClicked[0]-1).playerSprite);
+		scmode.Populate(fee,GetModePrize(fee,E_SINGLE_PLAYER_GAME_MODE.CLASSIC),GetModePrize(fee,E_SINGLE_PLAYER_GAME_MODE.ADRENALINE),GetModePrize(fee,E_SINGLE_PLAYER_GAME_MODE.BLIND),GetModePrize(fee,E_SINGLE_PLAYER_GAME_MODE.NOWAY),GameAchv.PlayerStore.getObject().getPlayer(avatarsClicked[0]-1).playerSprite);
 	}
 	
 	void SetSinglePlayerMode(E_SINGLE_PLAYER_GAME_MODE mode) {
@@ -586,22 +586,22 @@ public partial class ScGameMenu : MonoBehaviour {
 	}
 	
 	void HandleClassicGameMode() {
-	    SetSinglePlayerMode(E_SINGLE_PLAYER_GAME_MODE.SINGLE_PLAYER_GAME_MODE_CLASSIC);
+	    SetSinglePlayerMode(E_SINGLE_PLAYER_GAME_MODE.CLASSIC);
 		OnModeSelected();
 	}
 	
 	void HandleAdrenalineGameMode() {
-	    SetSinglePlayerMode(E_SINGLE_PLAYER_GAME_MODE.SINGLE_PLAYER_GAME_MODE_ADRENALINE);
+	    SetSinglePlayerMode(E_SINGLE_PLAYER_GAME_MODE.ADRENALINE);
 		OnModeSelected();
 	}
 	
 	void HandleBlindGameMode() {
-	    SetSinglePlayerMode(E_SINGLE_PLAYER_GAME_MODE.SINGLE_PLAYER_GAME_MODE_BLIND);
+	    SetSinglePlayerMode(E_SINGLE_PLAYER_GAME_MODE.BLIND);
 		OnModeSelected();
 	}
 	
 	void HandleNoWayGameMode() {
-	    SetSinglePlayerMode(E_SINGLE_PLAYER_GAME_MODE.SINGLE_PLAYER_GAME_MODE_NO_WAY);
+	    SetSinglePlayerMode(E_SINGLE_PLAYER_GAME_MODE.NOWAY);
 		OnModeSelected();
 	}
 	
@@ -621,12 +621,12 @@ public partial class ScGameMenu : MonoBehaviour {
 	
 	void OnClickSinglePlayerPractice() {
 		SetMenuPlayerMode(E_MENU_GAME_SELECTION_MODE.SELECTION_MODE_SINGLE_PLAYER_PRACTICE);
-		SetPlayerType(E_GAME_PLAYER_TYPE.GAME_PLAYER_TYPE_1_PLAYER);
+		SetPlayerType(E_GAME_PLAYER_TYPE.PLAYER_TYPE_SINGLE_PLAYER);
 		ActivatePanel(panelNoMainMatchType,true);
 	}
 	
 	void SetSelectedClubThumb() {
-			if(clubInd != E_CLUB_IND.CLUB_CYBER) {
+			if(clubInd != E_CLUB_IND.CLUB_IND_VIRTUAL) {
 				UISprite clubIcon = GameObject.Find("btnClub/Background").GetComponent<UISprite>();
 				clubIcon.spriteName = GameAchv.GetClubStore().GetSpriteName((int)clubInd);
 			}	
@@ -637,7 +637,7 @@ public partial class ScGameMenu : MonoBehaviour {
 	}
 	
 	void OnChooseClub() {
-		if(clubInd != E_CLUB_IND.CLUB_CYBER) {
+		if(clubInd != E_CLUB_IND.CLUB_IND_VIRTUAL) {
 		  if(menuGameSelectionMode == E_MENU_GAME_SELECTION_MODE.SELECTION_MODE_SINGLE_PLAYER_CAREER) {
 		      ActivatePanel(panelNoMainMatchPlayClassic,true);  
 		  } else if(menuGameSelectionMode == E_MENU_GAME_SELECTION_MODE.SELECTION_MODE_SINGLE_PLAYER_PRACTICE) {
@@ -693,7 +693,7 @@ public partial class ScGameMenu : MonoBehaviour {
 		if(last_accesible_club != 6) {
 		     CenterOnClub(clubs[last_accesible_club]);
 		     SelectClub(last_accesible_club,false);
-		} else if(gamePlayerType == E_GAME_PLAYER_TYPE.GAME_PLAYER_TYPE_1_PLAYER) {
+		} else if(gamePlayerType == E_GAME_PLAYER_TYPE.PLAYER_TYPE_SINGLE_PLAYER) {
 		     CenterOnClub(clubs[0]);
 	         SelectClub(0,true);		
 		}
@@ -743,20 +743,20 @@ public partial class ScGameMenu : MonoBehaviour {
 	}
 	
 	void onClickPlayerType1Player()  {
-		SetPlayerType(E_GAME_PLAYER_TYPE.GAME_PLAYER_TYPE_1_PLAYER);
-		clubInd = E_CLUB_IND.CLUB_AMATEUR;
+		SetPlayerType(E_GAME_PLAYER_TYPE.PLAYER_TYPE_SINGLE_PLAYER);
+		clubInd = E_CLUB_IND.CLUB_IND_LONDON;
 		ActivatePanel(panelNoMainGameType,true);
 	}
 	
 	void onClickPlayerType2Player() {
-		SetPlayerType(E_GAME_PLAYER_TYPE.GAME_PLAYER_TYPE_2_PLAYER);
-		clubInd = E_CLUB_IND.CLUB_AMATEUR;
+		SetPlayerType(E_GAME_PLAYER_TYPE.PLAYER_TYPE_TWO_PLAYER_OFFLINE);
+		clubInd = E_CLUB_IND.CLUB_IND_LONDON;
 		ActivatePanel(panelNoMainGameType,true);
 	}
 	
 	void onClickPlayerTypeAivsAi() {
 		ActivatePanel(panelNoMainMatchPlayClassic,true);
-		SetPlayerType(E_GAME_PLAYER_TYPE.GAME_PLAYER_TYPE_AI_VS_AI);
+		SetPlayerType(E_GAME_PLAYER_TYPE.PLAYER_TYPE_AI_TO_AI);
 		PanelShowWrtGameMode();
 		showSelectedAvatarThumbs();
 	}
@@ -792,7 +792,7 @@ public partial class ScGameMenu : MonoBehaviour {
 	
 	
 	bool isCaromType() {
-		if((gameType == E_GAME_TYPE.GAME_TYPE_CAROM_1_CUSHION) || ( gameType == E_GAME_TYPE.GAME_TYPE_CAROM_3_CUSHION) || (gameType == E_GAME_TYPE.GAME_TYPE_CAROM))
+		if((gameType == E_GAME_TYPE.GAME_TYPE_1_CUSHION) || ( gameType == E_GAME_TYPE.GAME_TYPE_3_CUSHION) || (gameType == E_GAME_TYPE.GAME_TYPE_0_CUSHION))
 		{
 			return true;
 		}
@@ -817,20 +817,20 @@ public partial class ScGameMenu : MonoBehaviour {
 	}
 	
 	void onClickGameType1Cushion() {
-		onClickGameType(E_GAME_TYPE.GAME_TYPE_CAROM_1_CUSHION);
+		onClickGameType(E_GAME_TYPE.GAME_TYPE_1_CUSHION);
 	}
 	
 	void onClickGameType3Cushion() {
-		onClickGameType(E_GAME_TYPE.GAME_TYPE_CAROM_3_CUSHION);
+		onClickGameType(E_GAME_TYPE.GAME_TYPE_3_CUSHION);
 	}
 	
 	void onClickGameTypeCarom() {
-		onClickGameType(E_GAME_TYPE.GAME_TYPE_CAROM);
+		onClickGameType(E_GAME_TYPE.GAME_TYPE_0_CUSHION);
 	}
 	
 	
 	void setAvatarPlayerName(int no,GameObject label) {
-		if(gamePlayerType == E_GAME_PLAYER_TYPE.GAME_PLAYER_TYPE_1_AI_VS_AI) {
+		if(gamePlayerType == E_GAME_PLAYER_TYPE.PLAYER_TYPE_REAL_TO_AI) {
 			return;
 		}
 		Vector3 tr = avatars[no].transform.localPosition;
@@ -856,9 +856,9 @@ public partial class ScGameMenu : MonoBehaviour {
 	
 	int getAvatarCount() {
 		int count = 2;
-		if(gamePlayerType == E_GAME_PLAYER_TYPE.GAME_PLAYER_TYPE_1_PLAYER) {
+		if(gamePlayerType == E_GAME_PLAYER_TYPE.PLAYER_TYPE_SINGLE_PLAYER) {
 			count = 1;
-		} else if(gamePlayerType == E_GAME_PLAYER_TYPE.GAME_PLAYER_TYPE_1_AI_VS_AI) {
+		} else if(gamePlayerType == E_GAME_PLAYER_TYPE.PLAYER_TYPE_REAL_TO_AI) {
 		}
 		return count;
 	}
@@ -866,11 +866,11 @@ public partial class ScGameMenu : MonoBehaviour {
 	int getMustSelectAvatarCount() {
 		// Only AI-vs-AI and multiplayer require two selections; the other modes need one.
 		int count = 2;
-		if(gamePlayerType == E_GAME_PLAYER_TYPE.GAME_PLAYER_TYPE_1_PLAYER) {
+		if(gamePlayerType == E_GAME_PLAYER_TYPE.PLAYER_TYPE_SINGLE_PLAYER) {
 			count = 1;
-		} else if(gamePlayerType == E_GAME_PLAYER_TYPE.GAME_PLAYER_TYPE_1_AI_VS_AI) {
+		} else if(gamePlayerType == E_GAME_PLAYER_TYPE.PLAYER_TYPE_REAL_TO_AI) {
 			count = 1;
-		} else if(gamePlayerType == E_GAME_PLAYER_TYPE.GAME_PLAYER_TYPE_2_PLAYER) {
+		} else if(gamePlayerType == E_GAME_PLAYER_TYPE.PLAYER_TYPE_TWO_PLAYER_OFFLINE) {
 			count = 1;
 		}
 		return count;
@@ -951,7 +951,7 @@ public partial class ScGameMenu : MonoBehaviour {
 		// The balance was checked in OnClikcPlayerUnlockWithCoin before the prompt was shown.
 		GameAchv.PlayerStore.getObject().setCoin(6,GameAchv.PlayerStore.getObject().getCoin(6)-coin_to_deduct);
 		GetPlayer(player_wanted_unlock).setUnlocked(true);
-		GameMusic.playClip(E_CLIP_ID.CLIP_WINNER);
+		GameMusic.playClip(E_CLIP_ID.PLAYER_UNLOCK);
 		ShowMessage(true,GetKey("key_you_unlocked_player") + " :" + GetPlayer(player_wanted_unlock).getName());
 		SetMessageBoxCloseDelegate(PlayerUnlockCloseCallback);
 	}

@@ -134,12 +134,12 @@ public partial class ScGameMenu : MonoBehaviour {
 	private bool isAvatarSelectCapableGameType()
 	{
 		switch (gamePlayerType) {
-		case E_GAME_PLAYER_TYPE.TWO_PLAYER_AI:
-		case E_GAME_PLAYER_TYPE.MP_SINGLE_PLAYER_REMOTE:
-		case E_GAME_PLAYER_TYPE.TWO_PLAYERS:
+		case E_GAME_PLAYER_TYPE.PLAYER_TYPE_REAL_TO_AI:
+		case E_GAME_PLAYER_TYPE.PLAYER_TYPE_TWO_PLAYER_ONLINE:
+		case E_GAME_PLAYER_TYPE.PLAYER_TYPE_AI_TO_AI:
 			return true;
-		case E_GAME_PLAYER_TYPE.SINGLE_PLAYER_AI	:
-		case E_GAME_PLAYER_TYPE.PRACTICE :
+		case E_GAME_PLAYER_TYPE.PLAYER_TYPE_SINGLE_PLAYER	:
+		case E_GAME_PLAYER_TYPE.PLAYER_TYPE_TWO_PLAYER_OFFLINE :
 			return false;
 		default :
 			return false;
@@ -149,15 +149,15 @@ public partial class ScGameMenu : MonoBehaviour {
 	private string getPlayerSelectPanelTitle()
 	{
 		switch (gamePlayerType) {
-		case E_GAME_PLAYER_TYPE.TWO_PLAYERS:
+		case E_GAME_PLAYER_TYPE.PLAYER_TYPE_AI_TO_AI:
 			return GetKey ("key_choose_two_players");
-		case E_GAME_PLAYER_TYPE.TWO_PLAYER_AI:
+		case E_GAME_PLAYER_TYPE.PLAYER_TYPE_REAL_TO_AI:
 			return GetKey ("key_player_list");
-		case E_GAME_PLAYER_TYPE.PRACTICE :
+		case E_GAME_PLAYER_TYPE.PLAYER_TYPE_TWO_PLAYER_OFFLINE :
 			return GetKey ("key_choose_your_and_friends");
-		case E_GAME_PLAYER_TYPE.MP_SINGLE_PLAYER_REMOTE :
+		case E_GAME_PLAYER_TYPE.PLAYER_TYPE_TWO_PLAYER_ONLINE :
 			return GetKey ("key_choose_two_players");
-		case E_GAME_PLAYER_TYPE.SINGLE_PLAYER_AI	:
+		case E_GAME_PLAYER_TYPE.PLAYER_TYPE_SINGLE_PLAYER	:
 			return GetKey ("key_choose_your_avatar");
 		default:
 			return string.Empty;
@@ -229,7 +229,7 @@ public partial class ScGameMenu : MonoBehaviour {
 		
 		// In remote multiplayer the second score label is left as it is. The remote avatars and
 		// textures are reset instead, and the remote stats are filled in later by matchmaking.
-		if (gamePlayerType != E_GAME_PLAYER_TYPE.MP_SINGLE_PLAYER_REMOTE) {
+		if (gamePlayerType != E_GAME_PLAYER_TYPE.PLAYER_TYPE_TWO_PLAYER_ONLINE) {
 			lb4.text = string.Empty;
 		}
 		else {
@@ -240,26 +240,26 @@ public partial class ScGameMenu : MonoBehaviour {
 		Debug.Log ("Selectd Charaters[1]: " + avatarsSelected [1]) ;
 		
 		
-		if (gamePlayerType == E_GAME_PLAYER_TYPE.SINGLE_PLAYER_AI) {
+		if (gamePlayerType == E_GAME_PLAYER_TYPE.PLAYER_TYPE_SINGLE_PLAYER) {
 			lb1.text = GetKey ("key_you");
 			// Player slot 6 holds the local player's coins and level. Slot 7 is used for the
 			// remote or simulated opponent.
 			lb3.text = string.Empty + GamePlayerStore.getObject ().getCoin (6);
 			
-		} else if (gamePlayerType == E_GAME_PLAYER_TYPE.PRACTICE) {
+		} else if (gamePlayerType == E_GAME_PLAYER_TYPE.PLAYER_TYPE_TWO_PLAYER_OFFLINE) {
 			lb1.text = GetKey ("key_you");
 			lb2.text = GamePlayerStore.getObject ().getAvatarName (avatarsSelected [1]);
 			lb3.text = string.Empty + GamePlayerStore.getObject ().getCoin (6);
 			lb4.text = string.Empty + GamePlayerStore.getObject ().getCoin (avatarsSelected [1]);
-		} else if (gamePlayerType == E_GAME_PLAYER_TYPE.MP_SINGLE_PLAYER_REMOTE) {
+		} else if (gamePlayerType == E_GAME_PLAYER_TYPE.PLAYER_TYPE_TWO_PLAYER_ONLINE) {
 			lb1.text = GetKey ("key_you");
 			lb2.text = GamePlayerStore.getObject ().getAvatarName (avatarsSelected [1]);
-		} else if (gamePlayerType == E_GAME_PLAYER_TYPE.TWO_PLAYER_AI) {
+		} else if (gamePlayerType == E_GAME_PLAYER_TYPE.PLAYER_TYPE_REAL_TO_AI) {
 			lb1.text = GetKey ("key_you");
 			lb2.text = GamePlayerStore.getObject ().getAvatarName (avatarsSelected [1]);
 			lb3.text = string.Empty + GamePlayerStore.getObject ().getCoin (6);
 			lb4.text = string.Empty + GamePlayerStore.getObject ().getCoin (avatarsSelected [1]);
-		} else if (gamePlayerType == E_GAME_PLAYER_TYPE.TWO_PLAYERS) {
+		} else if (gamePlayerType == E_GAME_PLAYER_TYPE.PLAYER_TYPE_AI_TO_AI) {
 			lb1.text = GamePlayerStore.getObject().getAvatarName(avatarsSelected[0]);
 			lb2.text = GamePlayerStore.getObject().getAvatarName(avatarsSelected[1]);
 			lb3.text = string.Empty + GamePlayerStore.getObject().getCoin(avatarsSelected[0]);
@@ -307,7 +307,7 @@ public partial class ScGameMenu : MonoBehaviour {
 		
 		internetConn.SetEnabled(true);
 		SetMenuPlayerMode(E_MENU_GAME_SELECTION_MODE.SELECTION_MODE_MULTI_PLAYER);	
-		SetPlayerType(E_GAME_PLAYER_TYPE.MP_SINGLE_PLAYER_REMOTE);
+		SetPlayerType(E_GAME_PLAYER_TYPE.PLAYER_TYPE_TWO_PLAYER_ONLINE);
 		// Fixed slots for multiplayer: 6 is the local player and 7 is the remote one.
 		avatarsSelected [0] = 6;
 		avatarsSelected [1] = 7;
@@ -529,7 +529,7 @@ public partial class ScGameMenu : MonoBehaviour {
 		
 		gameCount = 1;
 		pointPerGameCount = panelNoConfig;
-		if(gamePlayerType == E_GAME_PLAYER_TYPE.MP_SINGLE_PLAYER_REMOTE) {
+		if(gamePlayerType == E_GAME_PLAYER_TYPE.PLAYER_TYPE_TWO_PLAYER_ONLINE) {
 			GameAchv.ConsumeCarrerModeCoin(GameAchv.GetClubStore().Clubs[(int)clubInd].EntranceFee);
 		}
 		
@@ -792,7 +792,7 @@ public partial class ScGameMenu : MonoBehaviour {
 		// rand is between 0 and 99, so rand / 11 gives a skill from 0 to 9. For example, rand 45
 		// gives skill 4.
 		int rand = UnityEngine.Random.Range (0, 100);
-		E_GAME_AI_SKILL skill = E_GAME_AI_SKILL.SKILL_BEGINNER;
+		E_GAME_AI_SKILL skill = E_GAME_AI_SKILL.GAME_AI_SKILL_JUNIOR;
 		int coin = 500;
 		float xp = 500;
 		int level = 5;
@@ -833,9 +833,9 @@ public partial class ScGameMenu : MonoBehaviour {
 	
 	private void startMpLocalGame()
 	{
-		gamePlayerType = E_GAME_PLAYER_TYPE.TWO_PLAYER_AI;
+		gamePlayerType = E_GAME_PLAYER_TYPE.PLAYER_TYPE_REAL_TO_AI;
 		GameAchv.ConsumeCarrerModeCoin(GameAchv.GetClubStore().Clubs[ (int)clubInd].EntranceFee);
-		gameShotDuration = E_SHOT_DURATION.ADVANCED;
+		gameShotDuration = E_SHOT_DURATION.SHOT_DURATION_LOCAL_MP;
 		
 		gameCount = 1;
 		isLocalMpGame = true;

@@ -308,13 +308,13 @@ public partial class ScGameMenu : MonoBehaviour
 	// Single player
 	string GetSinglePlayerModeIcon(E_SINGLE_PLAYER_GAME_MODE mode)
 	{
-		if (mode == E_SINGLE_PLAYER_GAME_MODE.SINGLE_PLAYER_GAME_MODE_CLASSIC) {
+		if (mode == E_SINGLE_PLAYER_GAME_MODE.CLASSIC) {
 			return "game_mode_classic";
-		} else if (mode == E_SINGLE_PLAYER_GAME_MODE.SINGLE_PLAYER_GAME_MODE_ADRENALINE) {
+		} else if (mode == E_SINGLE_PLAYER_GAME_MODE.ADRENALINE) {
 			return "game_mode_adrenaline";
-		} else if (mode == E_SINGLE_PLAYER_GAME_MODE.SINGLE_PLAYER_GAME_MODE_BLIND) {
+		} else if (mode == E_SINGLE_PLAYER_GAME_MODE.BLIND) {
 			return "game_mode_blind";
-		} else if (mode == E_SINGLE_PLAYER_GAME_MODE.SINGLE_PLAYER_GAME_MODE_NO_WAY) {
+		} else if (mode == E_SINGLE_PLAYER_GAME_MODE.NOWAY) {
 			return "game_mode_noway";
 		}
 		return "game_mode_classic";
@@ -324,13 +324,13 @@ public partial class ScGameMenu : MonoBehaviour
 	
 	string GetSinglePlayerModeString(E_SINGLE_PLAYER_GAME_MODE mode)
 	{
-		if (mode == E_SINGLE_PLAYER_GAME_MODE.SINGLE_PLAYER_GAME_MODE_CLASSIC) {
+		if (mode == E_SINGLE_PLAYER_GAME_MODE.CLASSIC) {
 			return GetKey ("key_classic");
-		} else if (mode == E_SINGLE_PLAYER_GAME_MODE.SINGLE_PLAYER_GAME_MODE_ADRENALINE) {
+		} else if (mode == E_SINGLE_PLAYER_GAME_MODE.ADRENALINE) {
 			return GetKey ("key_adrenaline");
-		} else if (mode == E_SINGLE_PLAYER_GAME_MODE.SINGLE_PLAYER_GAME_MODE_BLIND) {
+		} else if (mode == E_SINGLE_PLAYER_GAME_MODE.BLIND) {
 			return GetKey ("key_blind");
-		} else if (mode == E_SINGLE_PLAYER_GAME_MODE.SINGLE_PLAYER_GAME_MODE_NO_WAY) {
+		} else if (mode == E_SINGLE_PLAYER_GAME_MODE.NOWAY) {
 			return GetKey ("key_no_way");
 		}
 		return "game_mode_classic";
@@ -344,21 +344,21 @@ public partial class ScGameMenu : MonoBehaviour
 	int GetSinglePlayerPrize (E_SINGLE_PLAYER_GAME_MODE mode, int player_fee)
 	{
 		int additional_prize =0;
-		if (mode == E_SINGLE_PLAYER_GAME_MODE.SINGLE_PLAYER_GAME_MODE_CLASSIC) {
+		if (mode == E_SINGLE_PLAYER_GAME_MODE.CLASSIC) {
 			gameGuideLinesEn = true;
-			gameShotDuration = E_SHOT_DURATION.SHOT_DURATION_30_SECOND;
+			gameShotDuration = E_SHOT_DURATION.SHOT_DURATION_NORMAL;
 			
-		} else if (mode == E_SINGLE_PLAYER_GAME_MODE.SINGLE_PLAYER_GAME_MODE_ADRENALINE) {
+		} else if (mode == E_SINGLE_PLAYER_GAME_MODE.ADRENALINE) {
 			gameGuideLinesEn = true;
-			gameShotDuration = E_SHOT_DURATION.SHOT_DURATION_10_SECOND;
+			gameShotDuration = E_SHOT_DURATION.SHOT_DURATION_SHORT;
 			
-		} else if (mode == E_SINGLE_PLAYER_GAME_MODE.SINGLE_PLAYER_GAME_MODE_BLIND) {
+		} else if (mode == E_SINGLE_PLAYER_GAME_MODE.BLIND) {
 			gameGuideLinesEn = false;
-			gameShotDuration = E_SHOT_DURATION.SHOT_DURATION_30_SECOND;
+			gameShotDuration = E_SHOT_DURATION.SHOT_DURATION_NORMAL;
 			
-		} else if (mode == E_SINGLE_PLAYER_GAME_MODE.SINGLE_PLAYER_GAME_MODE_NO_WAY) {
+		} else if (mode == E_SINGLE_PLAYER_GAME_MODE.NOWAY) {
 			gameGuideLinesEn = false;
-			gameShotDuration = E_SHOT_DURATION.SHOT_DURATION_10_SECOND;
+			gameShotDuration = E_SHOT_DURATION.SHOT_DURATION_SHORT;
 			
 		}
 		
@@ -673,7 +673,7 @@ public partial class ScGameMenu : MonoBehaviour
 				return true;
 			}else {				
 				
-				if (gamePlayerType == E_GAME_PLAYER_TYPE.GAME_PLAYER_TYPE_MULTI_PLAYER){
+				if (gamePlayerType == E_GAME_PLAYER_TYPE.PLAYER_TYPE_TWO_PLAYER_ONLINE){
 					MakeClubDisplayAsSelected(ind);
 					SetClubInd((E_CLUB_IND)ind);
 					CenterOnClub(clubs[ind]);
@@ -871,13 +871,13 @@ public partial class ScGameMenu : MonoBehaviour
 			
 			SetAchText(ind, GameAchv.GetAchvText(ind));			
 			SetAchLevel(ind ,  GameAchv.GetLastAcquiredMultiplierInd(ind) , true);
-			GameMusic.playClip(E_CLIP_ID.CLIP_ID_ACHV_UP);
+			GameMusic.playClip(E_CLIP_ID.ACHIVEMENT_UPDATE);
 			
 			RefreshMainMenuCoin();
 			
 		} else {
 			ActivateStore ( panelNoAchievment , GetKey( "key_dont_have_enough_coin_for_update"), true);
-			GameMusic.playClip(E_CLIP_ID.CLIP_ID_ACHV_DOWN);
+			GameMusic.playClip(E_CLIP_ID.ERROR);
 		}
 		
 	}
@@ -991,41 +991,41 @@ public partial class ScGameMenu : MonoBehaviour
 	
 	void onClickGameTypeUnlock1Cushion ()
 	{
-		ClickUnlockGameType((int)E_GAME_TYPE_IND.GAME_TYPE_IND_1_CUSHION);
+		ClickUnlockGameType((int)E_GAME_TYPE.GAME_TYPE_1_CUSHION);
 	}
 	void onClickGameTypeUnlock3Cushion ()
 	{
-		ClickUnlockGameType((int)E_GAME_TYPE_IND.GAME_TYPE_IND_3_CUSHION);
+		ClickUnlockGameType((int)E_GAME_TYPE.GAME_TYPE_3_CUSHION);
 	}
 	void onClickGameTypeUnlockCarom ()
 	{
-		ClickUnlockGameType((int)E_GAME_TYPE_IND.GAME_TYPE_IND_CAROM);
+		ClickUnlockGameType((int)E_GAME_TYPE.GAME_TYPE_0_CUSHION);
 	}
 	
 	void onClickGameTypeUnlock9Ball ()
 	{
-		ClickUnlockGameType((int)E_GAME_TYPE_IND.GAME_TYPE_IND_9_BALL);
+		ClickUnlockGameType((int)E_GAME_TYPE.GAME_TYPE_9_BALL);
 	}
 	
 	void onClickGameTypeUnlock8Ball ()
 	{
-		ClickUnlockGameType((int)E_GAME_TYPE_IND.GAME_TYPE_IND_8_BALL);
+		ClickUnlockGameType((int)E_GAME_TYPE.GAME_TYPE_8_BALL);
 	}
 	void onClickGameTypeUnlock8BallUK ()
 	{
-		ClickUnlockGameType((int)E_GAME_TYPE_IND.GAME_TYPE_IND_8_BALL_UK);
+		ClickUnlockGameType((int)E_GAME_TYPE.GAME_TYPE_8_BALL_UK);
 	}
 	void onClickGameTypeUnlock10Ball ()
 	{
-		ClickUnlockGameType((int)E_GAME_TYPE_IND.GAME_TYPE_IND_10_BALL);
+		ClickUnlockGameType((int)E_GAME_TYPE.GAME_TYPE_10_BALL);
 	}
 	
 	void selectMostValuableClub()
 	{
 		clubInd = (E_CLUB_IND) GameAchv.GetMostValubleAccesableClub();
 		
-		// E_CLUB_IND.MP is excluded from the thumbnail update.
-		if (clubInd != E_CLUB_IND.MP ) 
+		// E_CLUB_IND.CLUB_IND_VIRTUAL is excluded from the thumbnail update.
+		if (clubInd != E_CLUB_IND.CLUB_IND_VIRTUAL ) 
 			SetSelectedClubThumb();	
 	}
 	
@@ -1033,7 +1033,7 @@ public partial class ScGameMenu : MonoBehaviour
 	void onClickStoreBack()
 	{
 		Back();
-		GameMusic.playClip(E_CLIP_ID.CLIP_ID_MUSIC);
+		GameMusic.playClip(E_CLIP_ID.BACK_TO_MAIN_MENU);
 	}
 	
 	void ActivateStore( int panel_no_source ,string text, bool show_mes )
@@ -1118,13 +1118,13 @@ public partial class ScGameMenu : MonoBehaviour
 			
 			NotifyProductPurshaced(GameStoreKit.GetLastPurshacedItemID() , true);
 			
-			GameMusic.playClip(E_CLIP_ID.CLIP_ID_ACHV_UP);
+			GameMusic.playClip(E_CLIP_ID.COIN_PURSHACED);
 			
 		} else if(pstat == E_PURSHACE_STAT.PURSHACE_STAT_FAIL) {
 			
 			GameStoreKit.SetPurshaceStat(E_PURSHACE_STAT.PURSHACE_STAT_IDLE);
 			NotifyProductPurshaceFailed (GameStoreKit.GetLastPurshacedItemID());
-			GameMusic.playClip(E_CLIP_ID.CLIP_ID_ACHV_DOWN);
+			GameMusic.playClip(E_CLIP_ID.ERROR);
 			
 		} else if(pstat == E_PURSHACE_STAT.PURSHACE_STAT_CANCELED) {
 			GameStoreKit.SetPurshaceStat(E_PURSHACE_STAT.PURSHACE_STAT_IDLE);

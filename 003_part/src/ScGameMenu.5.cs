@@ -14,39 +14,39 @@ public partial class ScGameMenu : MonoBehaviour
         switch (id)
         {
             case E_PRODUCT_ID.PRODUCT_ID_PLAYER_CINDY:
-                GameAchv.PlayerStore.getObject().setPlayerUnlocked((int)E_PLAYER.CINDY);
+                GameAchv.PlayerStore.getObject().setPlayerUnlocked((int)E_AVATAR_IND.AVATAR_IND_CINDY);
                 break;
             case E_PRODUCT_ID.PRODUCT_ID_PLAYER_WILL:
-                GameAchv.PlayerStore.getObject().setPlayerUnlocked((int)E_PLAYER.WILL);
+                GameAchv.PlayerStore.getObject().setPlayerUnlocked((int)E_AVATAR_IND.AVATAR_IND_WILL);
                 break;
             case E_PRODUCT_ID.PRODUCT_ID_PLAYER_MAGGIE:
-                GameAchv.PlayerStore.getObject().setPlayerUnlocked((int)E_PLAYER.MAGGIE);
+                GameAchv.PlayerStore.getObject().setPlayerUnlocked((int)E_AVATAR_IND.AVATAR_IND_MAGGIE);
                 break;
             case E_PRODUCT_ID.PRODUCT_ID_PLAYER_FREE:
-                GameAchv.PlayerStore.getObject().setPlayerUnlocked((int)E_PLAYER.FREE);
+                GameAchv.PlayerStore.getObject().setPlayerUnlocked((int)E_AVATAR_IND.AVATAR_IND_RPG);
                 break;
             case E_PRODUCT_ID.PRODUCT_ID_PLAYER_XAIVER:
-                GameAchv.PlayerStore.getObject().setPlayerUnlocked((int)E_PLAYER.XAIVER);
+                GameAchv.PlayerStore.getObject().setPlayerUnlocked((int)E_AVATAR_IND.AVATAR_IND_PRADA);
                 break;
 
             // non-consumbale ball
             case E_PRODUCT_ID.PRODUCT_ID_1_CUSHION:
-                GameAchv.GetGameTypeStore().SetUnlocked((int)E_GAME_TYPE.ONE_CUSHION);
+                GameAchv.GetGameTypeStore().SetUnlocked((int)E_GAME_TYPE.GAME_TYPE_1_CUSHION);
                 break;
             case E_PRODUCT_ID.PRODUCT_ID_3_CUSHION:
-                GameAchv.GetGameTypeStore().SetUnlocked((int)E_GAME_TYPE.THREE_CUSHION);
+                GameAchv.GetGameTypeStore().SetUnlocked((int)E_GAME_TYPE.GAME_TYPE_3_CUSHION);
                 break;
             case E_PRODUCT_ID.PRODUCT_ID_8_BALL:
-                GameAchv.GetGameTypeStore().SetUnlocked((int)E_GAME_TYPE.EIGHT_BALL);
+                GameAchv.GetGameTypeStore().SetUnlocked((int)E_GAME_TYPE.GAME_TYPE_8_BALL);
                 break;
             case E_PRODUCT_ID.PRODUCT_ID_8_BALL_UK:
-                GameAchv.GetGameTypeStore().SetUnlocked((int)E_GAME_TYPE.EIGHT_BALL_UK);
+                GameAchv.GetGameTypeStore().SetUnlocked((int)E_GAME_TYPE.GAME_TYPE_8_BALL_UK);
                 break;
             case E_PRODUCT_ID.PRODUCT_ID_9_BALL:
-                GameAchv.GetGameTypeStore().SetUnlocked((int)E_GAME_TYPE.NINE_BALL);
+                GameAchv.GetGameTypeStore().SetUnlocked((int)E_GAME_TYPE.GAME_TYPE_9_BALL);
                 break;
             case E_PRODUCT_ID.PRODUCT_ID_10_BALL:
-                GameAchv.GetGameTypeStore().SetUnlocked((int)E_GAME_TYPE.TEN_BALL);
+                GameAchv.GetGameTypeStore().SetUnlocked((int)E_GAME_TYPE.GAME_TYPE_10_BALL);
                 break;
             case E_PRODUCT_ID.PRODUCT_ID_REMOVE_AD:
                 GameAchv.PlayerStore.getObject().setAdRemoved();
@@ -131,11 +131,11 @@ public partial class ScGameMenu : MonoBehaviour
 
     private bool AddEditorCoin(int coin)
     {
-        // Only the macOS editor takes this shortcut. It adds coins straight to the DOJO balance
+        // Only the macOS editor takes this shortcut. It adds coins straight to the local balance
         // and skips the store.
         if (Application.platform == RuntimePlatform.OSXEditor)
         {
-            GameAchv.PlayerStore.getObject().setCoin((int)E_CLUB_IND.DOJO, coin + GameAchv.PlayerStore.getObject().getCoin((int)E_CLUB_IND.DOJO));
+            GameAchv.PlayerStore.getObject().setCoin((int)E_PLAYER_IND.PLAYER_IND_MAIN, coin + GameAchv.PlayerStore.getObject().getCoin((int)E_PLAYER_IND.PLAYER_IND_MAIN));
             RefreshMainMenuCoin();
             ShowMessage(true, coin + " Editor Coin Added");
             return true;
@@ -152,7 +152,7 @@ public partial class ScGameMenu : MonoBehaviour
         if (!BuyProduct(id))
         {
             ShowMessage(true, GetKey("key_check_internet_connection"));
-            GameMusic.playClip(E_CLIP_ID.MENU_BACK_BUTTON);
+            GameMusic.playClip(E_CLIP_ID.ERROR);
         }
     }
 
@@ -162,7 +162,7 @@ public partial class ScGameMenu : MonoBehaviour
         if (!BuyProduct(id))
         {
             ShowMessage(true, GetKey("key_check_internet_connection"));
-            GameMusic.playClip(E_CLIP_ID.MENU_BACK_BUTTON);
+            GameMusic.playClip(E_CLIP_ID.ERROR);
         }
     }
 
@@ -172,7 +172,7 @@ public partial class ScGameMenu : MonoBehaviour
         if (!BuyProduct(id))
         {
             ShowMessage(true, GetKey("key_check_internet_connection"));
-            GameMusic.playClip(E_CLIP_ID.MENU_BACK_BUTTON);
+            GameMusic.playClip(E_CLIP_ID.ERROR);
         }
     }
 
@@ -182,7 +182,7 @@ public partial class ScGameMenu : MonoBehaviour
         if (!BuyProduct(id))
         {
             ShowMessage(true, GetKey("key_check_internet_connection"));
-            GameMusic.playClip(E_CLIP_ID.MENU_BACK_BUTTON);
+            GameMusic.playClip(E_CLIP_ID.ERROR);
         }
     }
 
@@ -192,7 +192,7 @@ public partial class ScGameMenu : MonoBehaviour
         if (!BuyProduct(id))
         {
             ShowMessage(true, GetKey("key_check_internet_connection"));
-            GameMusic.playClip(E_CLIP_ID.MENU_BACK_BUTTON);
+            GameMusic.playClip(E_CLIP_ID.ERROR);
         }
     }
 
@@ -202,7 +202,7 @@ public partial class ScGameMenu : MonoBehaviour
         if (!BuyProduct(id))
         {
             ShowMessage(true, GetKey("key_check_internet_connection"));
-            GameMusic.playClip(E_CLIP_ID.MENU_BACK_BUTTON);
+            GameMusic.playClip(E_CLIP_ID.ERROR);
         }
     }
 
@@ -212,7 +212,7 @@ public partial class ScGameMenu : MonoBehaviour
         if (!BuyProduct(id))
         {
             ShowMessage(true, GetKey("key_check_internet_connection"));
-            GameMusic.playClip(E_CLIP_ID.MENU_BACK_BUTTON);
+            GameMusic.playClip(E_CLIP_ID.ERROR);
         }
     }
 
@@ -308,19 +308,19 @@ public partial class ScGameMenu : MonoBehaviour
         E_PRODUCT_ID id = E_PRODUCT_ID.PRODUCT_ID_PLAYER_XAIVER;
         switch (player_wanted_unlock)
         {
-            case (int)E_PLAYER.CINDY:
+            case (int)E_AVATAR_IND.AVATAR_IND_CINDY:
                 id = E_PRODUCT_ID.PRODUCT_ID_PLAYER_CINDY;
                 break;
-            case (int)E_PLAYER.MAGGIE:
+            case (int)E_AVATAR_IND.AVATAR_IND_MAGGIE:
                 id = E_PRODUCT_ID.PRODUCT_ID_PLAYER_MAGGIE;
                 break;
-            case (int)E_PLAYER.FREE:
+            case (int)E_AVATAR_IND.AVATAR_IND_RPG:
                 id = E_PRODUCT_ID.PRODUCT_ID_PLAYER_FREE;
                 break;
-            case (int)E_PLAYER.XAIVER:
+            case (int)E_AVATAR_IND.AVATAR_IND_PRADA:
                 id = E_PRODUCT_ID.PRODUCT_ID_PLAYER_XAIVER;
                 break;
-            case (int)E_PLAYER.WILL:
+            case (int)E_AVATAR_IND.AVATAR_IND_WILL:
                 id = E_PRODUCT_ID.PRODUCT_ID_PLAYER_WILL;
                 break;
         }
@@ -344,22 +344,22 @@ public partial class ScGameMenu : MonoBehaviour
 
         switch (no)
         {
-            case (int)E_GAME_TYPE.ONE_CUSHION:
+            case (int)E_GAME_TYPE.GAME_TYPE_1_CUSHION:
                 id = E_PRODUCT_ID.PRODUCT_ID_1_CUSHION;
                 break;
-            case (int)E_GAME_TYPE.THREE_CUSHION:
+            case (int)E_GAME_TYPE.GAME_TYPE_3_CUSHION:
                 id = E_PRODUCT_ID.PRODUCT_ID_3_CUSHION;
                 break;
-            case (int)E_GAME_TYPE.EIGHT_BALL:
+            case (int)E_GAME_TYPE.GAME_TYPE_8_BALL:
                 id = E_PRODUCT_ID.PRODUCT_ID_8_BALL;
                 break;
-            case (int)E_GAME_TYPE.EIGHT_BALL_UK:
+            case (int)E_GAME_TYPE.GAME_TYPE_8_BALL_UK:
                 id = E_PRODUCT_ID.PRODUCT_ID_8_BALL_UK;
                 break;
-            case (int)E_GAME_TYPE.NINE_BALL:
+            case (int)E_GAME_TYPE.GAME_TYPE_9_BALL:
                 id = E_PRODUCT_ID.PRODUCT_ID_9_BALL;
                 break;
-            case (int)E_GAME_TYPE.TEN_BALL:
+            case (int)E_GAME_TYPE.GAME_TYPE_10_BALL:
                 id = E_PRODUCT_ID.PRODUCT_ID_10_BALL;
                 break;
         }
@@ -382,9 +382,9 @@ public partial class ScGameMenu : MonoBehaviour
     {
         // The opponent preview only cycles for AI games outside time attack; FinalizeOppentSelect
         // applies the same two rules.
-        if (gamePlayerType != E_GAME_PLAYER_TYPE.AI)
+        if (gamePlayerType != E_GAME_PLAYER_TYPE.PLAYER_TYPE_REAL_TO_AI)
             return;
-        if (clubInd == E_CLUB_IND.POOL_CLUB_TIME_ATTACK)
+        if (clubInd == E_CLUB_IND.CLUB_IND_TIME_ATTACK)
             return;
         players_allowed = GameAchv.GetClubStore().Clubs[(int)clubInd].GetAllowedPlayers();
         if (players_allowed == null)
@@ -456,11 +456,11 @@ public partial class ScGameMenu : MonoBehaviour
     /// </summary>
     private int FinalizeOppentSelect()
     {
-        if (gamePlayerType != E_GAME_PLAYER_TYPE.AI)
+        if (gamePlayerType != E_GAME_PLAYER_TYPE.PLAYER_TYPE_REAL_TO_AI)
         {
             return -1;
         }
-        if (clubInd == E_CLUB_IND.POOL_CLUB_TIME_ATTACK)
+        if (clubInd == E_CLUB_IND.CLUB_IND_TIME_ATTACK)
         {
             return -1;
         }
@@ -476,7 +476,7 @@ public partial class ScGameMenu : MonoBehaviour
         // the flag.
         delayed_single_player_ref_time = Time.time;
         delayed_single_player_duration = duration;
-        GameMusic.playClip(E_CLIP_ID.MENU_START_BUTTON);
+        GameMusic.playClip(E_CLIP_ID.MATCH_START);
 
         // The start and menu buttons are hidden so they cannot be pressed again during the delay.
         GameObject obj = GameObject.Find("btnStartGame");
@@ -526,10 +526,10 @@ public partial class ScGameMenu : MonoBehaviour
             GameAchv.PlayerStore.getObject().setVersionChange(false);
             ShowMessage(true, GetKey("key_update_award"));
             //first time update 
-            GameAchv.PlayerStore.getObject().resetFreeCoinSessionCount((int)E_CLUB_IND.DOJO);
-            GameAchv.PlayerStore.getObject().setCoinInc((int)E_CLUB_IND.DOJO, 100, false);
+            GameAchv.PlayerStore.getObject().resetFreeCoinSessionCount((int)E_PLAYER_IND.PLAYER_IND_MAIN);
+            GameAchv.PlayerStore.getObject().setCoinInc((int)E_PLAYER_IND.PLAYER_IND_MAIN, 100, false);
             RefreshMainMenuCoin();
-            GameMusic.playClip(E_CLIP_ID.MENU_SELECT_BUTTON);
+            GameMusic.playClip(E_CLIP_ID.COIN_ADD);
             return;
         }
 
@@ -539,7 +539,7 @@ public partial class ScGameMenu : MonoBehaviour
         if (!NGUITools.GetActive(panels[0]))
             return;
 
-        int cnt_a = GameAchv.PlayerStore.getObject().getFreeCoinSessionCount((int)E_CLUB_IND.DOJO);
+        int cnt_a = GameAchv.PlayerStore.getObject().getFreeCoinSessionCount((int)E_PLAYER_IND.PLAYER_IND_MAIN);
 
         // The timer appears only when free-coin sessions remain and the run-out timer has started.
         if (cnt_a > 0 && time > 0)
@@ -583,15 +583,15 @@ public partial class ScGameMenu : MonoBehaviour
 
             if (time >= time_for_free_coin)
             {
-                // The DOJO balance is set to 50, not increased by 50, and then one free-coin
+                // The local balance is set to 50, not increased by 50, and then one free-coin
                 // session is used up.
-                GameAchv.PlayerStore.getObject().setCoin((int)E_CLUB_IND.DOJO, 50);
-                GameAchv.PlayerStore.getObject().consumeFreeCoinSessionCount((int)E_CLUB_IND.DOJO);
+                GameAchv.PlayerStore.getObject().setCoin((int)E_PLAYER_IND.PLAYER_IND_MAIN, 50);
+                GameAchv.PlayerStore.getObject().consumeFreeCoinSessionCount((int)E_PLAYER_IND.PLAYER_IND_MAIN);
                 ShowMessage(true, GetKey("key_timer_run_award"));
                 NGUITools.SetActive(panelFreeCoin, false);
                 RefreshMainMenuCoin();
                 ShowMainMenuLevelAndCoin(true);
-                GameMusic.playClip(E_CLIP_ID.MENU_SELECT_BUTTON);
+                GameMusic.playClip(E_CLIP_ID.COIN_ADD);
             }
         }
     }
@@ -774,9 +774,9 @@ public partial class ScGameMenu : MonoBehaviour
             Debug.Log("SetLocalPlayerPhotoPath :" + path);
             // A path is always recorded. The old photo file is deleted and the texture reloaded
             // only while the user has not chosen a custom photo.
-            if (!GameAchv.PlayerStore.getObject().getPlayer((int)E_CLUB_IND.ONLINE).getUseUserPhoto())
+            if (!GameAchv.PlayerStore.getObject().getPlayer((int)E_PLAYER_IND.PLAYER_IND_MAIN).getUseUserPhoto())
             {
-                string remove_path = GameAchv.PlayerStore.getObject().getPhotoPathGameCenter((int)E_CLUB_IND.ONLINE);
+                string remove_path = GameAchv.PlayerStore.getObject().getPhotoPathGameCenter((int)E_PLAYER_IND.PLAYER_IND_MAIN);
                 // The old file is deleted only when it differs from the new path, so re-delivering
                 // the same photo keeps the file.
                 if (remove_path != string.Empty && remove_path != path)
@@ -785,7 +785,7 @@ public partial class ScGameMenu : MonoBehaviour
                     Debug.Log("photo is deleted, prev: " + remove_path + " current: " + path);
                 }
 
-                GameAchv.PlayerStore.getObject().getPlayer((int)E_CLUB_IND.ONLINE).setGameCenterPhoto(path);
+                GameAchv.PlayerStore.getObject().getPlayer((int)E_PLAYER_IND.PLAYER_IND_MAIN).setGameCenterPhoto(path);
                 if (Etc.IsAsyncTextureLoadingSupported())
                     StartCoroutine(Etc.TextureFromFileAtPathAsync(path, textureLoadedGameCenter, textureLoadFailedGameCenter));
                 else
@@ -793,7 +793,7 @@ public partial class ScGameMenu : MonoBehaviour
             }
             else
             {
-                GameAchv.PlayerStore.getObject().getPlayer((int)E_CLUB_IND.ONLINE).setGameCenterPhoto(path);
+                GameAchv.PlayerStore.getObject().getPlayer((int)E_PLAYER_IND.PLAYER_IND_MAIN).setGameCenterPhoto(path);
             }
         }
         catch (Exception e)
@@ -806,14 +806,14 @@ public partial class ScGameMenu : MonoBehaviour
     {
         try
         {
-            string remove_path = GameAchv.PlayerStore.getObject().getPhotoPathGameCenter((int)E_CLUB_IND.ONLINE_OPPONENT);
+            string remove_path = GameAchv.PlayerStore.getObject().getPhotoPathGameCenter((int)E_PLAYER_IND.PLAYER_IND_REMOTE);
             if (remove_path != string.Empty)
             {
                 DeleteFile(remove_path);
                 Debug.Log("photo is deleted for Remote, prev: " + remove_path);
             }
 
-            GameAchv.PlayerStore.getObject().getPlayer((int)E_CLUB_IND.ONLINE_OPPONENT).setGameCenterPhoto(string.Empty);
+            GameAchv.PlayerStore.getObject().getPlayer((int)E_PLAYER_IND.PLAYER_IND_REMOTE).setGameCenterPhoto(string.Empty);
 
         }
         catch (Exception e)
@@ -826,14 +826,14 @@ public partial class ScGameMenu : MonoBehaviour
     {
         try
         {
-            string remove_path = GameAchv.PlayerStore.getObject().getPhotoPathGameCenter((int)E_CLUB_IND.ONLINE);
+            string remove_path = GameAchv.PlayerStore.getObject().getPhotoPathGameCenter((int)E_PLAYER_IND.PLAYER_IND_MAIN);
             if (remove_path != string.Empty)
             {
                 DeleteFile(remove_path);
                 Debug.Log("photo is deleted for Remote, prev: " + remove_path);
             }
 
-            GameAchv.PlayerStore.getObject().getPlayer((int)E_CLUB_IND.ONLINE).setGameCenterPhoto(string.Empty);
+            GameAchv.PlayerStore.getObject().getPlayer((int)E_PLAYER_IND.PLAYER_IND_MAIN).setGameCenterPhoto(string.Empty);
 
         }
         catch (Exception e)
@@ -848,7 +848,7 @@ public partial class ScGameMenu : MonoBehaviour
         try
         {
             Debug.Log("SetRemotePlayerPhotoPath :" + path);
-            string remove_path = GameAchv.PlayerStore.getObject().getPhotoPathGameCenter((int)E_CLUB_IND.ONLINE_OPPONENT);
+            string remove_path = GameAchv.PlayerStore.getObject().getPhotoPathGameCenter((int)E_PLAYER_IND.PLAYER_IND_REMOTE);
             // The opponent's old photo file is deleted only when the new path differs, so repeat
             // calls with the same path keep the file.
             if (remove_path != string.Empty && path != remove_path)
@@ -856,7 +856,7 @@ public partial class ScGameMenu : MonoBehaviour
                 DeleteFile(remove_path);
                 Debug.Log("photo is deleted for Remote, prev: " + remove_path + " current: " + path);
             }
-            GameAchv.PlayerStore.getObject().getPlayer((int)E_CLUB_IND.ONLINE_OPPONENT).setGameCenterPhoto(path);
+            GameAchv.PlayerStore.getObject().getPlayer((int)E_PLAYER_IND.PLAYER_IND_REMOTE).setGameCenterPhoto(path);
             if (Etc.IsAsyncTextureLoadingSupported())
                 StartCoroutine(Etc.TextureFromFileAtPathAsync(path, textureLoadedGameCenterForRemotePlayer, textureLoadFailedGameCenterForRemotePlayer));
             else
@@ -884,7 +884,7 @@ public partial class ScGameMenu : MonoBehaviour
     {
         try
         {
-            string path_gc = GameAchv.PlayerStore.getObject().getPhotoPathGameCenter((int)E_CLUB_IND.ONLINE);
+            string path_gc = GameAchv.PlayerStore.getObject().getPhotoPathGameCenter((int)E_PLAYER_IND.PLAYER_IND_MAIN);
             // An empty stored path means no platform photo was received yet, so an alert is shown
             // and the photo choice is left unchanged.
             if (path_gc == string.Empty)
@@ -894,11 +894,11 @@ public partial class ScGameMenu : MonoBehaviour
                 return;
             }
             // Flag 0 selects the platform photo; EtcImagePickerChose sets 1 for a custom photo.
-            GameAchv.PlayerStore.getObject().getPlayer((int)E_CLUB_IND.ONLINE).setUseUserPhoto(0);
+            GameAchv.PlayerStore.getObject().getPlayer((int)E_PLAYER_IND.PLAYER_IND_MAIN).setUseUserPhoto(0);
             if (Etc.IsAsyncTextureLoadingSupported())
-                StartCoroutine(Etc.TextureFromFileAtPathAsync(GameAchv.PlayerStore.getObject().getPhotoPath((int)E_CLUB_IND.ONLINE), textureLoadedGameCenter, textureLoadFailedGameCenter));
+                StartCoroutine(Etc.TextureFromFileAtPathAsync(GameAchv.PlayerStore.getObject().getPhotoPath((int)E_PLAYER_IND.PLAYER_IND_MAIN), textureLoadedGameCenter, textureLoadFailedGameCenter));
             else
-                Etc.TextureFromFileAtPath(GameAchv.PlayerStore.getObject().getPhotoPath((int)E_CLUB_IND.ONLINE), textureLoadedGameCenter, textureLoadFailedGameCenter);
+                Etc.TextureFromFileAtPath(GameAchv.PlayerStore.getObject().getPhotoPath((int)E_PLAYER_IND.PLAYER_IND_MAIN), textureLoadedGameCenter, textureLoadFailedGameCenter);
         }
         catch (Exception e)
         {
@@ -911,7 +911,7 @@ public partial class ScGameMenu : MonoBehaviour
     {
         // The platform photo is selected before the reload, so SetLocalPlayerPhotoPath loads the
         // new picture instead of only storing its path.
-        GameAchv.PlayerStore.getObject().getPlayer((int)E_CLUB_IND.ONLINE).setUseUserPhoto(0);
+        GameAchv.PlayerStore.getObject().getPlayer((int)E_PLAYER_IND.PLAYER_IND_MAIN).setUseUserPhoto(0);
         GameCenter.LoadProfilePhotoForLocalPlayer();
     }
 
@@ -966,14 +966,14 @@ public partial class ScGameMenu : MonoBehaviour
         try
         {
             Debug.Log("image picker chose image: " + imagePath);
-            string remove_path = GameAchv.PlayerStore.getObject().getPhotoPathUser((int)E_CLUB_IND.ONLINE);
+            string remove_path = GameAchv.PlayerStore.getObject().getPhotoPathUser((int)E_PLAYER_IND.PLAYER_IND_MAIN);
             // The previous custom photo file is removed unless the same file was picked again.
             if (remove_path != string.Empty && remove_path != imagePath)
             {
                 DeleteFile(remove_path);
             }
-            GameAchv.PlayerStore.getObject().getPlayer((int)E_CLUB_IND.ONLINE).setUseUserPhoto(1);
-            GameAchv.PlayerStore.getObject().getPlayer((int)E_CLUB_IND.ONLINE).setUserPhoto(imagePath);
+            GameAchv.PlayerStore.getObject().getPlayer((int)E_PLAYER_IND.PLAYER_IND_MAIN).setUseUserPhoto(1);
+            GameAchv.PlayerStore.getObject().getPlayer((int)E_PLAYER_IND.PLAYER_IND_MAIN).setUserPhoto(imagePath);
             if (Etc.IsAsyncTextureLoadingSupported())
                 StartCoroutine(Etc.TextureFromFileAtPathAsync(imagePath, textureLoadedGameCenter, textureLoadFailedGameCenter));
             else
@@ -989,7 +989,7 @@ public partial class ScGameMenu : MonoBehaviour
     {
         try
         {
-            string path = GameAchv.PlayerStore.getObject().getPhotoPath((int)E_CLUB_IND.ONLINE);
+            string path = GameAchv.PlayerStore.getObject().getPhotoPath((int)E_PLAYER_IND.PLAYER_IND_MAIN);
             // The existence check runs first, so an empty or stale stored path returns here
             // without loading.
             if (!File.Exists(path))

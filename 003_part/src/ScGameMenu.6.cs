@@ -44,8 +44,6 @@ public partial class ScGameMenu : MonoBehaviour
 		
 	}
 	
-	GameObject center_obj = null;
-	
 	/// <summary>
 	/// Ignores new requests while a centering animation is still running. center_obj is cleared
 	/// only by ClubCenterOnFinished.
@@ -236,19 +234,19 @@ public partial class ScGameMenu : MonoBehaviour
 		SetLabelInt( "StatLineOverAll/lbWinStreak", player.winStreak);
 		SetLabelFloat( "StatLineOverAll/lbWinPercent", "{0:0.00}", player.winPercent);
 		
-		CGameStat stat = player.gameStat[ (int)E_GAME_TYPE.GT_8BALL];
+		CGameStat stat = player.gameStat[ (int)E_GAME_TYPE.GAME_TYPE_8_BALL];
 		UpdateGameTypeStats("StatLine8Ball", stat.gameCount, stat.winCount, stat.winStreak);
-		stat = player.gameStat[ (int)E_GAME_TYPE.GT_8_BALL_UK];
+		stat = player.gameStat[ (int)E_GAME_TYPE.GAME_TYPE_8_BALL_UK];
 		UpdateGameTypeStats("StatLine8BallUK", stat.gameCount, stat.winCount, stat.winStreak);
-		stat = player.gameStat[ (int)E_GAME_TYPE.GT_9BALL];
+		stat = player.gameStat[ (int)E_GAME_TYPE.GAME_TYPE_9_BALL];
 		UpdateGameTypeStats("StatLine9Ball", stat.gameCount, stat.winCount, stat.winStreak);
-		stat = player.gameStat[ (int)E_GAME_TYPE.GT_10BALL];
+		stat = player.gameStat[ (int)E_GAME_TYPE.GAME_TYPE_10_BALL];
 		UpdateGameTypeStats("StatLine10Ball", stat.gameCount, stat.winCount, stat.winStreak);
-		stat = player.gameStat[ (int)E_GAME_TYPE.GT_CAROM];
+		stat = player.gameStat[ (int)E_GAME_TYPE.GAME_TYPE_0_CUSHION];
 		UpdateGameTypeStats("StatLineCarom", stat.gameCount, stat.winCount, stat.winStreak);
-		stat = player.gameStat[ (int)E_GAME_TYPE.GT_1CUSHION];
+		stat = player.gameStat[ (int)E_GAME_TYPE.GAME_TYPE_1_CUSHION];
 		UpdateGameTypeStats("StatLine1Cushion", stat.gameCount, stat.winCount, stat.winStreak);
-		stat = player.gameStat[ (int)E_GAME_TYPE.GT_3CUSHION];
+		stat = player.gameStat[ (int)E_GAME_TYPE.GAME_TYPE_3_CUSHION];
 		UpdateGameTypeStats("StatLine3Cushion", stat.gameCount, stat.winCount, stat.winStreak);
 		
 		UpdateShotStats( "StatShot", player.niceShotCount, player.greatShotCount, player.fantasticShotCount, player.impossibleShotCount);
@@ -503,22 +501,22 @@ public partial class ScGameMenu : MonoBehaviour
 	
 	public void OnClickTimeModeInf()
 	{
-		SetTimeMode( E_SHOT_DURATION.SD_INF);
+		SetTimeMode( E_SHOT_DURATION.SHOT_DURATION_INFINITE);
 	}
 	
 	public void OnClickTimeModeNormal()
 	{
-		SetTimeMode( E_SHOT_DURATION.SD_NORMAL);
+		SetTimeMode( E_SHOT_DURATION.SHOT_DURATION_NORMAL);
 	}
 	
 	public void OnClickTimeModeShort()
 	{
-		SetTimeMode( E_SHOT_DURATION.SD_SHORT);
+		SetTimeMode( E_SHOT_DURATION.SHOT_DURATION_SHORT);
 	}
 	
 	public void OnClickTimeModeExtremelyShort()
 	{
-		SetTimeMode( E_SHOT_DURATION.SD_XSHORT);
+		SetTimeMode( E_SHOT_DURATION.SHOT_DURATION_EXTREMELY_SHORT);
 	}
 	
 	/// <summary>
@@ -584,7 +582,7 @@ public partial class ScGameMenu : MonoBehaviour
 		
 		// Prize and club icon apply only against the AI. Other player types show "---" as the
 		// prize.
-		if( gamePlayerType == E_GAME_PLAYER_TYPE.GPT_AI)
+		if( gamePlayerType == E_GAME_PLAYER_TYPE.PLAYER_TYPE_REAL_TO_AI)
 		{
 			int prize = GetSinglePlayerPrize( GetSinglePlayerMode(), GameAchv.GetClubStore().Clubs[ (int)clubInd].EntranceFee);
 			SetLabel( "PanelMoney/labelPrize", prize.ToString());
@@ -613,7 +611,7 @@ public partial class ScGameMenu : MonoBehaviour
 		
 		string time_str;
 		// The infinite mode has no duration to show, so a text key replaces the seconds value.
-		if( gameShotDuration == E_SHOT_DURATION.SD_INF)
+		if( gameShotDuration == E_SHOT_DURATION.SHOT_DURATION_INFINITE)
 		{
 			time_str = GetKey( "key_no_time_limit");
 		}
@@ -641,7 +639,7 @@ public partial class ScGameMenu : MonoBehaviour
 	
 	void OnClickShotDurGuildeLineEn()
 	{
-		if( gamePlayerType == E_GAME_PLAYER_TYPE.GPT_AI)
+		if( gamePlayerType == E_GAME_PLAYER_TYPE.PLAYER_TYPE_REAL_TO_AI)
 		{
 			ActivatePanel( panelNoTimeMode, true);
 		}
@@ -674,14 +672,14 @@ public partial class ScGameMenu : MonoBehaviour
 		gamePlayerType = default(E_GAME_PLAYER_TYPE);
 		gameData.setGamePlayerType( default(E_GAME_PLAYER_TYPE));
 		
-		gameShotDuration = E_SHOT_DURATION.SD_INF;
+		gameShotDuration = E_SHOT_DURATION.SHOT_DURATION_INFINITE;
 		if( load_level)
 		{
-			gameData.setGameType( E_GAME_TYPE.GT_8BALL);	
-			gameData.dataClub = E_CLUB_IND.EI_BRONZE;
+			gameData.setGameType( E_GAME_TYPE.GAME_TYPE_8_BALL);	
+			gameData.dataClub = E_CLUB_IND.CLUB_IND_LONDON;
 			// The second player name is left null for the tutorial match.
 			gameData.setPlayerNames( new string[2]{"You", null});
-			gameData.setShotDuration( E_SHOT_DURATION.SD_INF);
+			gameData.setShotDuration( E_SHOT_DURATION.SHOT_DURATION_INFINITE);
 			gameData.setGuideLinesEn( true);
 			LoadLevel( 1);
 		}
@@ -710,8 +708,8 @@ public partial class ScGameMenu : MonoBehaviour
 		
 		int cur_level = GameAchv.PlayerStore.getObject().getPlayer( 6).level;
 		
-		long cur_req_xp = GameAchv.PlayerStore.getObject().getXpRequiredForNextLevel( cur_level);
-		long  match_req_xp = GameAchv.PlayerStore.getObject().getXpRequiredForNextLevelForPlayer( 6);
+		long cur_req_xp = (long)GameAchv.PlayerStore.getObject().getXpRequiredForNextLevel( cur_level);
+		long  match_req_xp = (long)GameAchv.PlayerStore.getObject().getXpRequiredForNextLevelForPlayer( 6);
 		
 		int cur_player_xp = (int)GameAchv.PlayerStore.getObject().getPlayerXp( 6);
 		
@@ -849,14 +847,14 @@ public partial class ScGameMenu : MonoBehaviour
 		// Plays the search tick about once per second while matchmaking is on.
 		if( Time.time - mp_find_match_sound_ref > 1)
 		{
-			GameMusic.playClip( E_CLIP_ID.ID_BUTTON_MENU_SELECT);
+			GameMusic.playClip( E_CLIP_ID.MP_FIND_MATCH);
 			mp_find_match_sound_ref = Time.time;
 		}
 	}
 	
 	private void HandleMPMatchFoundSound()
 	{
-		GameMusic.playClip( E_CLIP_ID.ID_MP_MATCH_FOUND);
+		GameMusic.playClip( E_CLIP_ID.MP_MATCH_FOUND);
 	}
 	
 	public void UpdateMainAdType( E_MAIN_AD type)
@@ -1127,7 +1125,7 @@ public partial class ScGameMenu : MonoBehaviour
 	bool IsAIMode()
 	{
 		
-		if( gamePlayerType == E_GAME_PLAYER_TYPE.GPT_AI)
+		if( gamePlayerType == E_GAME_PLAYER_TYPE.PLAYER_TYPE_REAL_TO_AI)
 		{
 			return true;
 		}

@@ -161,7 +161,7 @@ public partial class ScGameMenu : MonoBehaviour {
         int discount = PlayerPrefs.GetInt("pref_discount");
         if (discount < 2) { 
             this.ShowNotification(true);
-            GameMusic.playClip(E_CLIP_ID.UI_BUTTON_CLICK);
+            GameMusic.playClip(E_CLIP_ID.BUTTON_CLICK);
             DiscountOnce = true;
             PlayerPrefs.SetInt("pref_discount", discount + 1);
         }
@@ -189,8 +189,8 @@ public partial class ScGameMenu : MonoBehaviour {
         Prize Prize = PrizeGenerator.GetPrize();
         if(Prize == null)
             return;
-        if (Prize.GetPrizeType() == Prize.E_PRIZE_TYPE.COIN) {
-            GameAchv.PlayerStore.getObject().setCoin((int)CCoin.E_COIN.coin_type_pool, GameAchv.PlayerStore.getObject().getCoin((int)CCoin.E_COIN.coin_type_pool) + Prize.GetQuantity());
+        if (Prize.GetPrizeType() == E_PRIZE_TYPE.COIN) {
+            GameAchv.PlayerStore.getObject().setCoin((int)E_PLAYER_IND.PLAYER_IND_MAIN, GameAchv.PlayerStore.getObject().getCoin((int)E_PLAYER_IND.PLAYER_IND_MAIN) + Prize.GetQuantity());
         }
         ActivatePanel(0, true);
         RefreshMainMenuCoin();
@@ -205,7 +205,7 @@ public partial class ScGameMenu : MonoBehaviour {
 
     public void TimeToSpinGetter(string val) {
         if (GetActivePanel() == 0) { 
-            this.SetLabel("btnSpin/timeToNextSpin", val);
+            SetLabel("btnSpin/timeToNextSpin", val);
         }
     }
 #endregion    

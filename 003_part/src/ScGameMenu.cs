@@ -2,7 +2,7 @@ using UnityEngine;
 
 public partial class ScGameMenu: MonoBehaviour
 {   
-	private const E_LICENCE gameLicence               = E_LICENCE.LICENCE_PREMIUM_FULL;
+	private const E_LICENCE gameLicence               = E_LICENCE.LICENCE_PRO;
 
 	private const int panelNoMainMenu                 = 0;
 	private const int panelNoSinglePlayer             = 3;
@@ -34,6 +34,9 @@ public partial class ScGameMenu: MonoBehaviour
     private const int panelNoNotification             = 27;
     private const int PanelNoSinglePlayerGameModes    = 28;
     private const int PanelNoSpin                     = 29;
+    private const int panelNoMainGameType             = 1;
+    private const int panelNoMainMatchType            = 2;
+    private const int panelNoMainMatchPlayClassic     = 3;
     private GameObject UpgradeCueAssets;
     private GameObject UpgradeXPMiltipAssets;
     private GameObject UpgradeCueSprite;
@@ -89,11 +92,11 @@ public partial class ScGameMenu: MonoBehaviour
     ScAdColony                  AdColonyObj            = null;
 
 	E_GAME_PLAYER_TYPE gamePlayerType;
-	E_GAME_TYPE gameType                              = E_GAME_TYPE.GAME_TYPE_POOL_8;
+	E_GAME_TYPE gameType                              = E_GAME_TYPE.GAME_TYPE_8_BALL;
 	int gameCount;
 	int pointPerGameCount;
 	bool isLocalMpGame                               = false;
-	E_SHOT_DURATION gameShotDuration                  = E_SHOT_DURATION.SHOT_DURATION_EIGHT;
+	E_SHOT_DURATION gameShotDuration                  = E_SHOT_DURATION.SHOT_DURATION_SHORT;
 
 	GameObject panelSummary                           = null;
     
@@ -137,7 +140,7 @@ public partial class ScGameMenu: MonoBehaviour
 	UICheckbox firstPlayerRandomize                  = null;
     bool loadAtStartup                              = true;
     bool gameGuideLinesEn                           = true;
-    E_CLUB_IND clubInd                              = E_CLUB_IND.E_CLUB_IND_NY;
+    E_CLUB_IND clubInd                              = E_CLUB_IND.CLUB_IND_NEW_YORK;
     //Loading Level
 	bool LoadLevelOnClick                             = false;
 	int sourcePanelForBuy                             = -1;
@@ -305,12 +308,12 @@ public partial class ScGameMenu: MonoBehaviour
 	{
 		gameCount                       = 2;
 		isLocalMpGame                   = false;
-		gameShotDuration                = E_SHOT_DURATION.SHOT_DURATION_EIGHT;
+		gameShotDuration                = E_SHOT_DURATION.SHOT_DURATION_SHORT;
 		pointPerGameCount               = 10;
 		SetGameSliders();
-		gamePlayerType                  = E_GAME_PLAYER_TYPE.PLAYER_1_IS_COMPUTER_LEVEL_3;
+		gamePlayerType                  = E_GAME_PLAYER_TYPE.PLAYER_TYPE_REAL_TO_AI;
 
-		gameType                        = E_GAME_TYPE.GAME_TYPE_POOL_8;
+		gameType                        = E_GAME_TYPE.GAME_TYPE_8_BALL;
 		SetGameType(gameType);
 
 		avatarsSelected[ 0 ]            = 6;
@@ -355,7 +358,7 @@ public partial class ScGameMenu: MonoBehaviour
 		GameStoreKit                  = ( (ScLiveUserPlayServices)(GameObject.Find("GameCenter").GetComponent("ScLiveUserPlayServices"))).GetStoreKit();
 
 		GameMusic                     = (ScMusic)(GameObject.Find("Music").GetComponent("ScMusic"));
-        if( GetMainAd() == E_MAIN_AD.MAIN_AD_CHARTBOOST )
+        if( GetMainAd() == E_MAIN_AD.CHART_BOOST )
         {
 		    AdMain                   = (ScAdChartBoost)(GameObject.Find("GameCenter").GetComponent("ScAdChartBoost"));
         }

@@ -100,40 +100,40 @@ public class ScGameTypeStore
             Games[i] = new ScGameType();
         }
 
-        Games[(int)E_GAME_TYPE.EIGHT_BALL_AMERICAN].Name = "8Ball";
-        Games[(int)E_GAME_TYPE.EIGHT_BALL_AMERICAN].IsLocked = false;
-        Games[(int)E_GAME_TYPE.EIGHT_BALL_AMERICAN].UnlockLevel = 22;
-        Games[(int)E_GAME_TYPE.EIGHT_BALL_AMERICAN].Price = 0.99f;
+        Games[(int)E_GAME_TYPE.GAME_TYPE_8_BALL].Name = "8Ball";
+        Games[(int)E_GAME_TYPE.GAME_TYPE_8_BALL].IsLocked = false;
+        Games[(int)E_GAME_TYPE.GAME_TYPE_8_BALL].UnlockLevel = 22;
+        Games[(int)E_GAME_TYPE.GAME_TYPE_8_BALL].Price = 0.99f;
 
-        Games[(int)E_GAME_TYPE.EIGHT_BALL_UK].Name = "8BallUK";
-        Games[(int)E_GAME_TYPE.EIGHT_BALL_UK].IsLocked = false;
-        Games[(int)E_GAME_TYPE.EIGHT_BALL_UK].UnlockLevel = 22;
-        Games[(int)E_GAME_TYPE.EIGHT_BALL_UK].Price = 0.99f;
+        Games[(int)E_GAME_TYPE.GAME_TYPE_8_BALL_UK].Name = "8BallUK";
+        Games[(int)E_GAME_TYPE.GAME_TYPE_8_BALL_UK].IsLocked = false;
+        Games[(int)E_GAME_TYPE.GAME_TYPE_8_BALL_UK].UnlockLevel = 22;
+        Games[(int)E_GAME_TYPE.GAME_TYPE_8_BALL_UK].Price = 0.99f;
 
-        Games[(int)E_GAME_TYPE.NINE_BALL].Name = "9Ball";
-        Games[(int)E_GAME_TYPE.NINE_BALL].IsLocked = true;
-        Games[(int)E_GAME_TYPE.NINE_BALL].UnlockLevel = 22;
-        Games[(int)E_GAME_TYPE.NINE_BALL].Price = 0.99f;
+        Games[(int)E_GAME_TYPE.GAME_TYPE_9_BALL].Name = "9Ball";
+        Games[(int)E_GAME_TYPE.GAME_TYPE_9_BALL].IsLocked = true;
+        Games[(int)E_GAME_TYPE.GAME_TYPE_9_BALL].UnlockLevel = 22;
+        Games[(int)E_GAME_TYPE.GAME_TYPE_9_BALL].Price = 0.99f;
 
-        Games[(int)E_GAME_TYPE.TEN_BALL].Name = "10Ball";
-        Games[(int)E_GAME_TYPE.TEN_BALL].IsLocked = false;
-        Games[(int)E_GAME_TYPE.TEN_BALL].UnlockLevel = 22;
-        Games[(int)E_GAME_TYPE.TEN_BALL].Price = 0.99f;
+        Games[(int)E_GAME_TYPE.GAME_TYPE_10_BALL].Name = "10Ball";
+        Games[(int)E_GAME_TYPE.GAME_TYPE_10_BALL].IsLocked = false;
+        Games[(int)E_GAME_TYPE.GAME_TYPE_10_BALL].UnlockLevel = 22;
+        Games[(int)E_GAME_TYPE.GAME_TYPE_10_BALL].Price = 0.99f;
 
-        Games[(int)E_GAME_TYPE.ZEROCUSHION].Name = "0Cushion";
-        Games[(int)E_GAME_TYPE.ZEROCUSHION].IsLocked = false;
-        Games[(int)E_GAME_TYPE.ZEROCUSHION].UnlockLevel = 22;
-        Games[(int)E_GAME_TYPE.ZEROCUSHION].Price = 0.99f;
+        Games[(int)E_GAME_TYPE.GAME_TYPE_0_CUSHION].Name = "0Cushion";
+        Games[(int)E_GAME_TYPE.GAME_TYPE_0_CUSHION].IsLocked = false;
+        Games[(int)E_GAME_TYPE.GAME_TYPE_0_CUSHION].UnlockLevel = 22;
+        Games[(int)E_GAME_TYPE.GAME_TYPE_0_CUSHION].Price = 0.99f;
 
-        Games[(int)E_GAME_TYPE.ONECUSHION].Name = "1Cushion";
-        Games[(int)E_GAME_TYPE.ONECUSHION].IsLocked = false;
-        Games[(int)E_GAME_TYPE.ONECUSHION].UnlockLevel = 22;
-        Games[(int)E_GAME_TYPE.ONECUSHION].Price = 0.99f;
+        Games[(int)E_GAME_TYPE.GAME_TYPE_1_CUSHION].Name = "1Cushion";
+        Games[(int)E_GAME_TYPE.GAME_TYPE_1_CUSHION].IsLocked = false;
+        Games[(int)E_GAME_TYPE.GAME_TYPE_1_CUSHION].UnlockLevel = 22;
+        Games[(int)E_GAME_TYPE.GAME_TYPE_1_CUSHION].Price = 0.99f;
 
-        Games[(int)E_GAME_TYPE.THREECUSHION].Name = "3Cushion";
-        Games[(int)E_GAME_TYPE.THREECUSHION].IsLocked = false;
-        Games[(int)E_GAME_TYPE.THREECUSHION].UnlockLevel = 22;
-        Games[(int)E_GAME_TYPE.THREECUSHION].Price = 0.99f;
+        Games[(int)E_GAME_TYPE.GAME_TYPE_3_CUSHION].Name = "3Cushion";
+        Games[(int)E_GAME_TYPE.GAME_TYPE_3_CUSHION].IsLocked = false;
+        Games[(int)E_GAME_TYPE.GAME_TYPE_3_CUSHION].UnlockLevel = 22;
+        Games[(int)E_GAME_TYPE.GAME_TYPE_3_CUSHION].Price = 0.99f;
 
 
         // The defaults are saved only on reset or first run, then loaded. A stored lock state

@@ -328,7 +328,7 @@ public class CCueEventHandler {
 
         } else {
             int needed_coin = clicked_cue.getPrice();
-            if (needed_coin > player_store.getObject().getCoin((int)CCoin.E_COIN.coin_type_pool)){
+            if (needed_coin > player_store.getObject().getCoin((int)E_PLAYER_IND.PLAYER_IND_MAIN)){
                 question_box.AskQuestion(true, GetKey("key_dont_have_enough_coin_for_proceed"), GetKey("key_ok"), GetKey("key_cancel"), OkCallbackForCoinBuy, CancelCallbackForCoinBuy, E_QUESTION_BOX_BUTTON_STYLE.OK_CANCEL);
             }else{
                 question_box.AskQuestion(true, System.String.Concat(GetKey("key_buy_item_with_coin"),"\n", clicked_cue.getPrice().ToString()), GetKey("key_ok"), GetKey("key_cancel"), OkCallback, CancelCallback, E_QUESTION_BOX_BUTTON_STYLE.OK_CANCEL);
@@ -346,7 +346,7 @@ public class CCueEventHandler {
         CCue using_cue = player_store.getObject().getLocalPlayerCue();
         // The old cue's slot is read before setLocalPlayerCue changes the cue in use.
         int item_index_using_cue = presenter.GetCueUsingIndex(using_cue);
-        player_store.getObject().setCoin((int)CCoin.E_COIN.coin_type_pool, player_store.getObject().getCoin((int)CCoin.E_COIN.coin_type_pool) - cue_underconsidirations.getPrice() );
+        player_store.getObject().setCoin((int)E_PLAYER_IND.PLAYER_IND_MAIN, player_store.getObject().getCoin((int)E_PLAYER_IND.PLAYER_IND_MAIN) - cue_underconsidirations.getPrice() );
         player_store.getObject().setLocalPlayerCue(cue_underconsidirations.getName());
         cue_underconsidirations.setUnlocked(true);
         cue_underconsidirations.save();

@@ -216,7 +216,7 @@ public class ScPrizeGenerator {
 		spin_controller.SetScale(1);
 		spin_controller.SetSpinPositon(0);
 		
-		MusicObj.playClip(E_CLIP_ID.SPIN_MENU);
+		MusicObj.playClip(E_CLIP_ID.SPIN_SHOW);
 
 	}
 
@@ -263,7 +263,7 @@ public class ScPrizeGenerator {
 		
 		IsSpining=true;
 		
-		MusicObj.playClip(E_CLIP_ID.SPINNING);
+		MusicObj.playClip(E_CLIP_ID.SPINING);
 
 	}
 	
@@ -293,7 +293,7 @@ public class ScPrizeGenerator {
 		PreAnimStarted=false;
 		MusicObj.stopClip();
 		SetAnimationEn(true);
-		MusicObj.playClip(E_CLIP_ID.SPIN_WIN);
+		MusicObj.playClip(E_CLIP_ID.SPIN_PRIZE_SELECT);
 	}
 	
 	public bool ProcAnimation(ref bool anim_complete)
@@ -364,7 +364,7 @@ public class ScPrizeGenerator {
 			// The spinning clip is restarted whenever it ends, until the wheel stops.
 			if(MusicObj.isPlaying()==false)
 			{
-				MusicObj.playClip(E_CLIP_ID.SPINNING);
+				MusicObj.playClip(E_CLIP_ID.SPINING);
 			}
 		}
 		

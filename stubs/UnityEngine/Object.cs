@@ -51,7 +51,14 @@ namespace UnityEngine
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 
-		public static Object[] FindObjectsOfType(Type type) { return Engine.FindObjectsOfType(type).ToArray(); }
+		/// <summary>The array is made with the asked element type, as Unity's is, so "as Rigidbody[]" works.</summary>
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			List<Object> found = Engine.FindObjectsOfType(type);
+			Object[] result = (Object[])Array.CreateInstance(type, found.Count);
+			found.CopyTo(result);
+			return result;
+		}
 		public static Object FindObjectOfType(Type type) { List<Object> l = Engine.FindObjectsOfType(type); return l.Count > 0 ? l[0] : null; }
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static T[] FindObjectsOfType<T>() where T : Object { return Engine.FindObjectsOfType(typeof(T)).ConvertAll(o => (T)o).ToArray(); }

@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public enum E_ALLIGN
+{
+    LEFT,
+    RIGHT,
+    TOP,
+    BOTTOM
+}

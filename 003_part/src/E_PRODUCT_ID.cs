@@ -1,0 +1,28 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public enum E_PRODUCT_ID
+{
+    /// <summary>
+    /// Indexes CProductStore.products, so every value stays below its size of 20.
+    /// </summary>
+    PRODUCT_ID_COIN_LEVELA,
+    PRODUCT_ID_COIN_LEVELB,
+    PRODUCT_ID_COIN_LEVELC,
+    PRODUCT_ID_COIN_LEVELD,
+    PRODUCT_ID_COIN_LEVELE,
+    PRODUCT_ID_COIN_LEVELF,
+    PRODUCT_ID_PLAYER_CINDY,
+    PRODUCT_ID_PLAYER_WILL,
+    PRODUCT_ID_PLAYER_MAGGIE,
+    PRODUCT_ID_PLAYER_FREE,
+    PRODUCT_ID_PLAYER_XAIVER,
+    PRODUCT_ID_1_CUSHION,
+    PRODUCT_ID_3_CUSHION,
+    PRODUCT_ID_8_BALL,
+    PRODUCT_ID_8_BALL_UK,
+    PRODUCT_ID_9_BALL,
+    PRODUCT_ID_10_BALL,
+    PRODUCT_ID_REMOVE_AD
+}

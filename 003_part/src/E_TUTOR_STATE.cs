@@ -1,0 +1,22 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public enum E_TUTOR_STATE
+{
+    TUTOR_IDLE,
+    TUTOR_WELCOME,
+    ASK_FOR_MOVE_CLICK,
+    TUTOR_MOVE_CLICK,
+    TUTOR_MOVE,
+    TUTOR_DISABLE_MOVE,
+    TUTOR_AIM,
+    TUTOR_SPIN_CLICK,
+    TUTOR_SPIN,
+    TUTOR_DISABLE_SPIN,
+    TUTOR_TOP_VIEW_CLICK,
+    TUTOR_TOP_VIEW,
+    TUTOR_DISABLE_TOP_VIEW,
+    TUTOR_SHOT,
+    TUTOR_FINALIZE
+}

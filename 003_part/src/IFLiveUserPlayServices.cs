@@ -1,0 +1,6 @@
+/// <summary>
+/// Implemented by CLiveUserPlayServicesBase; no caller reaches a member through this type.
+/// </summary>
+public interface IFLiveUserPlayServices
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Implemented by CStoreKitBase; no caller reaches a member through this type.
+/// </summary>
+public interface IFStore
+{
+}

@@ -1,0 +1,11 @@
+using System.Runtime.InteropServices;
+using UnityEngine;
+
+/// <summary>
+/// Multiplayer payload, copied byte for byte with Marshal; both peers rely on this field order.
+/// </summary>
+[StructLayout(LayoutKind.Sequential)]
+public struct MP_MES_CMD
+{
+    public byte cmd;
+}
