@@ -6,7 +6,8 @@ using System.Collections;
 /// false whenever the device reports no network at all.
 /// </summary>
 public class ScInternetConnCheck : MonoBehaviour {
-    const string pingAddress = "8.8.8.8"; 
+    /// <summary>The address pinged; a setting, so the start can point it at this machine.</summary>
+    public static string pingAddress = "8.8.8.8"; 
 
 	// Use this for initialization
 	void Start () {

@@ -94,9 +94,8 @@ public class ScTimeService : MonoBehaviour {
 		}
 	}
 	
-	public static DateTime GetFastestNISTDate() {		
-		DateTime nistDate = System.DateTime.MinValue;
-		string[] hosts = new string[]{
+	/// <summary>The daytime servers asked and their port; settings, so the start can point them at this machine.</summary>
+	public static string[] hosts = new string[]{
 			"time-a.nist.gov",
 			"time-b.nist.gov",
 			"time-c.nist.gov",
@@ -104,6 +103,10 @@ public class ScTimeService : MonoBehaviour {
 			"time.nist.gov",
 			"time-a.timefreq.bldrdoc.gov",
 		};
+	public static int port = 13;
+
+	public static DateTime GetFastestNISTDate() {		
+		DateTime nistDate = System.DateTime.MinValue;
 		
 
 		// The server to try first is chosen at random, then each host is tried once in wrapping
@@ -120,7 +123,7 @@ public class ScTimeService : MonoBehaviour {
 
 				// Connect to the daytime port 13 and read the reply
 				string message = string.Empty;
-				TcpClient timeServer = new TcpClient(hostname, 13);
+				TcpClient timeServer = new TcpClient(hostname, port);
 				using (StreamReader reader = new StreamReader(timeServer.GetStream())) {
 					// Set after the stream is opened, so it only bounds the read.
 					timeServer.ReceiveTimeout = 5500;

@@ -114,7 +114,7 @@ namespace UnityEngine
 
 		static bool IsLive(Behaviour b)
 		{
-			return !b.destroyed && b.awoken && b.enabled && b.gameObject.activeInHierarchy;
+			return !b.destroyed && !b.pendingDestroy && !b.gameObject.pendingDestroy && b.awoken && b.enabled && b.gameObject.activeInHierarchy;
 		}
 
 		static void Broadcast(string message)
@@ -351,7 +351,8 @@ namespace UnityEngine
 			c.destroyed = true;
 		}
 
-		internal static void DeferDestroy(Object obj) { if (!toDestroy.Contains(obj)) toDestroy.Add(obj); }
+		/// <summary>Destroy waits for the end of the frame, as in Unity; till then the object gets no more messages.</summary>
+		internal static void DeferDestroy(Object obj) { obj.pendingDestroy = true; if (!toDestroy.Contains(obj)) toDestroy.Add(obj); }
 
 		internal static List<Object> FindObjectsOfType(Type type)
 		{
@@ -435,8 +436,8 @@ namespace UnityEngine
 
 		static GameObject CloneObject(GameObject source, Transform parent, Dictionary<Object, Object> map)
 		{
-			GameObject go = new GameObject(source.name) { tag = source.tag, layer = source.layer };
-			go.SetActive(source.activeSelf);
+			GameObject go = new GameObject(source.name) { tag = source.tag, layer = source.layer, madeOnDemand = source.madeOnDemand };
+			go.SetActive(source.activeSelf || source.isAsset);
 			map[source] = go;
 			map[source.transform] = go.transform;
 			go.transform.CopyLocalFrom(source.transform);

@@ -11,7 +11,7 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
-		internal bool keptOnLoad;
+		internal bool keptOnLoad, isAsset;
 		bool activeSelfFlag = true;
 
 		/// <summary>Stand-in extra: true for an object made on demand by Find, as a scene's widget.</summary>

@@ -11,13 +11,13 @@ namespace UnityEngine
 		static int nextId = 1;
 		int instanceId = nextId++;
 		string objectName;
-		internal bool destroyed;
+		internal bool destroyed, pendingDestroy;
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
 		public HideFlags hideFlags { get; set; }
 
 		public int GetInstanceID() { return instanceId; }
-		internal void ResetIdentity() { instanceId = nextId++; destroyed = false; }
+		internal void ResetIdentity() { instanceId = nextId++; destroyed = pendingDestroy = false; }
 
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 		public override bool Equals(object o) { return ReferenceEquals(this, o) || (o == null && destroyed); }

@@ -82,7 +82,17 @@ namespace UnityEngine
 		public Material sharedMaterial { get { return mats[0]; } set { mats[0] = value; } }
 		public Material[] materials { get { return mats; } set { mats = value; } }
 		public Material[] sharedMaterials { get { return mats; } set { mats = value; } }
-		public virtual Bounds bounds { get { Vector3 s = transform.lossyScale; return new Bounds(transform.position, s); } }
+		/// <summary>The world box of a unit cube under the transform: a mesh's size is its object's scale.</summary>
+		public virtual Bounds bounds
+		{
+			get
+			{
+				Bounds b = new Bounds(transform.position, Vector3.zero);
+				for (int i = 0; i < 8; i++)
+					b.Encapsulate(transform.TransformPoint(new Vector3((i & 1) - 0.5f, ((i >> 1) & 1) - 0.5f, ((i >> 2) & 1) - 0.5f)));
+				return b;
+			}
+		}
 		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 	}
 
@@ -183,12 +193,18 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		/// <summary>No asset bundle is here: a prefab asked for by path is a blank object of that name, kept out of the scene.</summary>
-		public static Object Load(string path)
+		static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
+
+		/// <summary>Stand-in extra: the start puts a prefab in place of the game's resource folder. It is
+		/// kept out of the scene, inactive, and Instantiate gives active copies, as Unity's prefabs do.</summary>
+		public static void Add(string path, GameObject prefab)
 		{
-			GameObject go = new GameObject(Path.GetFileName(path));
-			go.SetActive(false);
-			return go;
+			prefab.SetActive(false);
+			prefab.isAsset = true;
+			Engine.liveObjects.Remove(prefab);
+			prefabs[path] = prefab;
 		}
+
+		public static Object Load(string path) { GameObject p; return prefabs.TryGetValue(path, out p) ? p : null; }
 	}
 }

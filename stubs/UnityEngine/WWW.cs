@@ -48,7 +48,8 @@ namespace UnityEngine
 			task = new System.Net.NetworkInformation.Ping().SendPingAsync(address, 4000);
 		}
 
-		public bool isDone { get { return task.IsCompleted; } }
+		/// <summary>True once the echo reply has come; a ping that gets no reply never is done, as in Unity.</summary>
+		public bool isDone { get { return time >= 0; } }
 		/// <summary>Unity frees the ping; here the answer, if one comes, is left alone.</summary>
 		public void DestroyPing() { }
 		/// <summary>The round trip in milliseconds, or -1 while waiting or when it failed.</summary>

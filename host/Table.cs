@@ -1,0 +1,42 @@
+// What the physics engine would report on the table: the start has no dynamics, so a command
+// says which ball hits which, which cushion or pocket a ball meets, and when all balls rest.
+// Each report is the OnCollisionEnter that Unity sends to both bodies.
+using UnityEngine;
+
+public static class Table
+{
+	public static Collider Ball(string no) { return GameObject.Find(no).collider; }
+
+	/// <summary>Cushion n: rail0..3 on the pool table, BantCollider0..3 on the carom table.</summary>
+	public static Collider Cushion(int n) { return GameObject.Find((Application.loadedLevel == 2 ? "BantCollider" : "rail") + n).collider; }
+
+	public static void Hit(Collider a, Collider b)
+	{
+		Vector3 relative = (a.attachedRigidbody != null ? a.attachedRigidbody.velocity : Vector3.zero) - (b.attachedRigidbody != null ? b.attachedRigidbody.velocity : Vector3.zero);
+		Vector3 point = (a.transform.position + b.transform.position) * 0.5f;
+		Send(a, b, point, relative);
+		Send(b, a, point, -relative);
+	}
+
+	static void Send(Collider self, Collider other, Vector3 point, Vector3 relative)
+	{
+		Collision c = new Collision { collider = other, relativeVelocity = relative };
+		c.contacts = new[] { new ContactPoint { point = point, normal = (self.transform.position - other.transform.position).normalized, thisCollider = self, otherCollider = other } };
+		self.gameObject.SendMessage("OnCollisionEnter", c, SendMessageOptions.DontRequireReceiver);
+	}
+
+	/// <summary>The ball falls into pocket n: it is moved into the pocket, which reports the hit.</summary>
+	public static void Pot(Collider ball, int n)
+	{
+		Collider hole = GameObject.Find("HoleCollider" + n).collider;
+		ball.transform.position = hole.transform.position;
+		Hit(hole, ball);
+	}
+
+	/// <summary>All balls come to rest.</summary>
+	public static void Rest()
+	{
+		foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
+			if (new CLib().isNumeric(body.name)) body.Sleep();
+	}
+}
