@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 public class Commands
@@ -23,7 +24,8 @@ public class Commands
 				Frames(w[1].EndsWith("s") ? Mathf.CeilToInt(F(w[1].TrimEnd('s')) / Engine.frameStep) : int.Parse(w[1]));
 				break;
 			case "send":
-				GameObject.Find(w[1]).SendMessage(w[2], w.Length > 3 ? Argument(string.Join(" ", w, 3, w.Length - 3)) : null, SendMessageOptions.DontRequireReceiver);
+				GameObject target = GameObject.Find(w[1]);
+				target.SendMessage(w[2], w.Length > 3 ? Argument(target, w[2], string.Join(" ", w, 3, w.Length - 3)) : null, SendMessageOptions.DontRequireReceiver);
 				Frames(1);
 				break;
 			case "click":
@@ -68,12 +70,17 @@ public class Commands
 		}
 	}
 
-	static object Argument(string s)
+	/// <summary>The typed argument as the receiving method takes it: @path is the object at that path.</summary>
+	static object Argument(GameObject target, string method, string s)
 	{
-		int i;
-		float f;
-		if (int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out i)) return i;
-		if (float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out f)) return f;
+		if (s.StartsWith("@")) return GameObject.Find(s.Substring(1));
+		foreach (MonoBehaviour b in target.GetComponents<MonoBehaviour>())
+			for (Type t = b.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+			{
+				MethodInfo m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, new[] { typeof(string) }, null)
+					?? Array.Find(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly), x => x.Name == method && x.GetParameters().Length == 1);
+				if (m != null) return Convert.ChangeType(s, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture);
+			}
 		return s;
 	}
 
@@ -108,20 +115,24 @@ public class Commands
 		Frames(1);
 	}
 
-	/// <summary>Prints each active panel (an object named Panel...) and the text of its active labels.</summary>
+	/// <summary>Prints the active panels (objects named Panel...) at the top of the scene and those
+	/// inside them that have text, with the text of their active labels.</summary>
 	public void Show()
 	{
 		foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>())
 		{
 			if (!IsPanel(go)) continue;
-			output.WriteLine("[" + Path(go.transform) + "]");
+			List<string> lines = new List<string>();
 			foreach (UILabel label in go.GetComponentsInChildren<UILabel>())
 				if (Owner(label.transform) == go.transform && !string.IsNullOrEmpty(label.text))
-					output.WriteLine("  " + label.name + ": " + label.text.Replace("\n", " / "));
+					lines.Add("  " + Path(label.transform).Substring(Path(go.transform).Length + 1) + ": " + label.text.Replace("\n", " / "));
+			if (lines.Count == 0 && go.transform.parent != null) continue;
+			output.WriteLine("[" + Path(go.transform) + "]");
+			foreach (string line in lines) output.WriteLine(line);
 		}
 	}
 
-	static bool IsPanel(GameObject go) { return go.name.StartsWith("Panel", StringComparison.OrdinalIgnoreCase); }
+	static bool IsPanel(GameObject go) { return go.name.StartsWith("Panel"); }
 
 	static Transform Owner(Transform t)
 	{

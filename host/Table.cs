@@ -7,8 +7,8 @@ public static class Table
 {
 	public static Collider Ball(string no) { return GameObject.Find(no).collider; }
 
-	/// <summary>Cushion n: rail0..3 on the pool table, BantCollider0..3 on the carom table.</summary>
-	public static Collider Cushion(int n) { return GameObject.Find((Application.loadedLevel == 2 ? "BantCollider" : "rail") + n).collider; }
+	/// <summary>Cushion n: Rail0..5 on the pool table, BantCollider0..3 on the carom table.</summary>
+	public static Collider Cushion(int n) { return GameObject.Find((Application.loadedLevel == 2 ? "BantCollider" : "Rail") + n).collider; }
 
 	public static void Hit(Collider a, Collider b)
 	{

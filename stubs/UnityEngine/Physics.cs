@@ -150,7 +150,13 @@ namespace UnityEngine
 	{
 		public bool enabled { get; set; } = true;
 		public bool isTrigger { get; set; }
-		public PhysicMaterial material { get; set; }
+		PhysicMaterial physicMaterial;
+		/// <summary>As in Unity, a collider with no material of its own has the default one.</summary>
+		public PhysicMaterial material
+		{
+			get { return physicMaterial ?? (physicMaterial = new PhysicMaterial("Default (Instance)")); }
+			set { physicMaterial = value; }
+		}
 		public PhysicMaterial sharedMaterial { get { return material; } set { material = value; } }
 		public Rigidbody attachedRigidbody
 		{
