@@ -24,7 +24,7 @@ public class ScFloatingTextEffect : MonoBehaviour
 	public void SetFinalText( string text )
 	{
 		textFinal = text;
-		label.text = text;
+		label.text = this.text = text;
 		textLen = text.Length;
 		complete = true;
 	}

@@ -1,6 +1,7 @@
 // Stand-ins for NGUI 2.x's inventory example classes (InvBaseItem, InvGameItem, InvDatabase,
 // InvEquipment, UIItemStorage, UIItemSlot), which the game's own slot and equip scripts build on:
-// items, the databases in the scene, and what is equipped or stored in each slot.
+// items, the databases in the scene, and what is equipped or stored in each slot; a slot's click
+// picks up or puts down an item.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -82,4 +83,10 @@ public abstract class UIItemSlot : MonoBehaviour
 {
 	protected abstract InvGameItem observedItem { get; }
 	protected abstract InvGameItem Replace(InvGameItem item);
+
+	/// <summary>The item a click picked up, carried to the next slot clicked.</summary>
+	static InvGameItem mDraggedItem;
+
+	/// <summary>A click picks up the slot's item, or puts the carried one in and picks up what was there.</summary>
+	void OnClick() { if (mDraggedItem != null) mDraggedItem = Replace(mDraggedItem); else if (observedItem != null) mDraggedItem = Replace(null); }
 }

@@ -1,0 +1,253 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>Scripts that no code attaches: each is put on an object in the menu level, as a scene
+/// would hold it, and run through the start's loop.</summary>
+public class SceneScriptTests
+{
+	static void Near(Vector3 expected, Vector3 actual) { Assert.True((expected - actual).magnitude < 1e-3f, expected + " != " + actual); }
+
+	/// <summary>The IMGUI menu: 9-ball, two players, one game more; Play writes ScGameData and loads level 1.</summary>
+	[Fact]
+	public void GuiMenuWritesGameDataAndLoadsTable()
+	{
+		using (TestHost host = new TestHost())
+		{
+			host.Run("run 5");
+			// Built as a scene is: the link is in place before Awake.
+			Engine.BeginLoad();
+			Levels.Make("GUI", typeof(ScGUI)).GetComponent<ScGUI>().gameData = GameObject.Find("GameDataObject");
+			Engine.EndLoad();
+			// Taps at screen points (y from the bottom of the 960 x 640 screen): Single Player,
+			// 9 Ball, Next, Two Player, plus, Next.
+			host.Run("run 1", "tap 480 570", "tap 375 515", "tap 855 70", "tap 355 515", "tap 150 290");
+			Assert.Equal(0, Application.loadedLevel);
+			// The release frame asks for the level, built at the frame's end. (The table's Start is
+			// not run: it wants a club, which this older menu does not choose.)
+			host.Run("tap 855 70");
+			ScGameData data = TestHost.Find<ScGameData>("GameDataObject");
+			Assert.Equal(E_GAME_TYPE.GAME_TYPE_9_BALL, data.dataGameType);
+			Assert.Equal(E_GAME_PLAYER_TYPE.PLAYER_TYPE_TWO_PLAYER_OFFLINE, data.dataGamePlayerType);
+			Assert.Equal(4, data.dataGameCount);
+			Assert.Equal(1, Application.loadedLevel);
+			TestHost.NoExceptions();
+		}
+	}
+
+	/// <summary>The input axes reach the character motor, turned by the object's rotation; a half
+	/// push gives a quarter speed, and Jump is held.</summary>
+	[Fact]
+	public void FpsInputReachesMotor()
+	{
+		using (TestHost host = new TestHost())
+		{
+			GameObject player = Levels.Make("Player", typeof(FPSInputController));
+			player.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+			Input.SetAxis("Vertical", 0.5f);
+			Input.SetAxis("Jump", 1f);
+			host.Run("run 2");
+			CharacterMotor motor = player.GetComponent<CharacterMotor>();
+			Near(new Vector3(0.25f, 0f, 0f), motor.inputMoveDirection);
+			Assert.True(motor.inputJump);
+			TestHost.NoExceptions();
+		}
+	}
+
+	/// <summary>NGUI's inventory examples: items equipped on start, a random one on click, slots
+	/// that pick up and put down, and a model attached at a point.</summary>
+	[Fact]
+	public void InventoryEquipsSwapsAndAttaches()
+	{
+		using (TestHost host = new TestHost())
+		{
+			InvDatabase db = Levels.Make("Database", typeof(InvDatabase)).GetComponent<InvDatabase>();
+			InvBaseItem sword = new InvBaseItem { slot = InvBaseItem.Slot.Weapon, minItemLevel = 3, maxItemLevel = 5 };
+			db.items.Add(sword);
+			GameObject hero = Levels.Make("Hero", typeof(EquipItems));
+			hero.GetComponent<EquipItems>().itemIDs = new[] { 0, 7 };
+			host.Run("run 1");
+			InvEquipment equipment = hero.GetComponent<InvEquipment>();
+			InvGameItem first = equipment.GetItem(InvBaseItem.Slot.Weapon);
+			Assert.Same(sword, first.baseItem);
+			Assert.InRange(first.itemLevel, 3, 5);
+			Assert.Null(hero.GetComponent<EquipItems>());
+
+			Levels.Make("BtnRandom", typeof(EquipRandomItem)).GetComponent<EquipRandomItem>().equipment = equipment;
+			host.Run("click BtnRandom");
+			InvGameItem second = equipment.GetItem(InvBaseItem.Slot.Weapon);
+			Assert.NotSame(first, second);
+			Assert.Same(sword, second.baseItem);
+
+			// The stored item is picked up, put in the weapon slot, and the weapon goes to storage.
+			UIItemStorage storage = Levels.Make("Bag", typeof(UIItemStorage)).GetComponent<UIItemStorage>();
+			InvGameItem stored = new InvGameItem(0, sword);
+			storage.Replace(0, stored);
+			Levels.Make("Bag/Slot0", typeof(UIStorageSlot)).GetComponent<UIStorageSlot>().storage = storage;
+			UIEquipmentSlot weaponSlot = Levels.Make("Hero/WeaponSlot", typeof(UIEquipmentSlot)).GetComponent<UIEquipmentSlot>();
+			weaponSlot.equipment = equipment;
+			weaponSlot.slot = InvBaseItem.Slot.Weapon;
+			host.Run("click Bag/Slot0", "click Hero/WeaponSlot", "click Bag/Slot0");
+			Assert.Same(stored, equipment.GetItem(InvBaseItem.Slot.Weapon));
+			Assert.Same(second, storage.GetItem(0));
+
+			Levels.Make("Hero/Hand", typeof(InvAttachmentPoint)).transform.localPosition = new Vector3(1f, 2f, 0f);
+			Levels.Make("Sword");
+			Levels.Make("Shield");
+			host.Run("send Hero/Hand Attach @Sword", "send Hero/Hand Attach @Sword");
+			Transform hand = GameObject.Find("Hero/Hand").transform;
+			Assert.Equal(1, hand.childCount);
+			Assert.Equal("Sword(Clone)", hand.GetChild(0).name);
+			Near(Vector3.zero, hand.GetChild(0).localPosition);
+			host.Run("send Hero/Hand Attach @Shield");
+			Assert.Equal(1, hand.childCount);
+			Assert.Equal("Shield(Clone)", hand.GetChild(0).name);
+			TestHost.NoExceptions();
+		}
+	}
+
+	/// <summary>The viewport camera takes the screen rectangle between its two markers, as seen by
+	/// the main camera, and its size from the rectangle's height.</summary>
+	[Fact]
+	public void ViewportFitsMarkers()
+	{
+		using (TestHost host = new TestHost())
+		{
+			Camera main = Camera.main;
+			main.orthographic = true;
+			Levels.Make("TopLeft").transform.position = new Vector3(-3.75f, 2.5f, 10f);
+			Levels.Make("BottomRight").transform.position = new Vector3(3.75f, -2.5f, 10f);
+			UIViewport viewport = Levels.Make("MiniMap", typeof(UIViewport)).GetComponent<UIViewport>();
+			viewport.topLeft = GameObject.Find("TopLeft").transform;
+			viewport.bottomRight = GameObject.Find("BottomRight").transform;
+			viewport.fullSize = 4f;
+			host.Run("run 1");
+			Camera cam = viewport.GetComponent<Camera>();
+			Assert.Equal(new Rect(0.25f, 0.25f, 0.5f, 0.5f), cam.rect);
+			Assert.Equal(2f, cam.orthographicSize);
+			TestHost.NoExceptions();
+		}
+	}
+
+	/// <summary>The text effects: random digits turn into the text one character at a time, the
+	/// full text stays, and the reveal starts again 5 s after it ended.</summary>
+	[Fact]
+	public void TextEffectsRevealDigitByDigit()
+	{
+		using (TestHost host = new TestHost())
+		{
+			UILabel label = Levels.Make("PanelFx/lbScore", typeof(UILabel)).GetComponent<UILabel>();
+			ScTextEffect effect = label.gameObject.AddComponent<ScTextEffect>();
+			effect.label = label;
+			effect.textFinal = "1234";
+			effect.digitDuration = 0.1f;
+			host.Run("run 1", "run 0.25s");
+			Assert.Matches("^12[0-9][0-9]$", label.text);
+			host.Run("run 1s");
+			Assert.Equal("1234", label.text);
+			host.Run("run 4.5s");
+			Assert.Matches("^[0-9]{4}$", label.text);
+			Assert.NotEqual("1234", label.text);
+
+			UILabel floating = Levels.Make("PanelFx/lbFloat", typeof(UILabel)).GetComponent<UILabel>();
+			floating.text = "+50";
+			ScFloatingTextEffect fx = floating.gameObject.AddComponent<ScFloatingTextEffect>();
+			host.Run("run 1", "run 0.1s");
+			Assert.Matches("^\n[0-9]\n[0-9]\n[0-9]$", floating.text);
+			host.Run("run 0.3s");
+			Assert.Matches("^\\+5\n[0-9]$", floating.text);
+			host.Run("run 0.5s");
+			Assert.Equal("+50", floating.text);
+			fx.SetFinalText("+75");
+			host.Run("run 0.2s");
+			Assert.Equal("+75", floating.text);
+			TestHost.NoExceptions();
+		}
+	}
+
+	/// <summary>The panel moves from where it stands to the target over the duration, and stops there.</summary>
+	[Fact]
+	public void PanelTransitionMovesOverDuration()
+	{
+		using (TestHost host = new TestHost())
+		{
+			GameObject panel = Levels.Make("PanelMove", typeof(ScPanelTransitionEffect));
+			host.Run("run 1");
+			panel.GetComponent<ScPanelTransitionEffect>().Enable(true, false, new Vector3(100f, 0f, 0f), 1f);
+			host.Run("run 25");
+			Near(new Vector3(50f, 0f, 0f), panel.transform.localPosition);
+			host.Run("run 1s");
+			Near(new Vector3(100f, 0f, 0f), panel.transform.localPosition);
+			panel.transform.localPosition = Vector3.zero;
+			host.Run("run 1");
+			Near(Vector3.zero, panel.transform.localPosition);
+			TestHost.NoExceptions();
+		}
+	}
+
+	/// <summary>The back key shows a loaded StartApp ad, else quits.</summary>
+	[Fact]
+	public void BackKeyShowsLoadedAdElseQuits()
+	{
+		using (TestHost host = new TestHost())
+		{
+			Levels.Make("StartAppBack", typeof(StartAppBackPlugin));
+			host.Run("run 1");
+			StartApp.StartAppWrapper.RaiseReceiveAd();
+			host.Run("key Escape", "run 1");
+			Assert.False(Application.quitRequested);
+			host.Run("key Escape", "run 1");
+			Assert.True(Application.quitRequested);
+			TestHost.NoExceptions();
+		}
+	}
+
+	/// <summary>On the game center object: the event listener stays, a second tagged copy loses it;
+	/// the StartApp ad caches, shows, and shows no more once ads are removed.</summary>
+	[Fact]
+	public void GameCenterListenerAndStartAppAd()
+	{
+		using (TestHost host = new TestHost())
+		{
+			GameObject center = GameObject.Find("GameCenter");
+			center.AddComponent<ScGameCenterEventListnerMP>();
+			ScAdStartApp ad = center.AddComponent<ScAdStartApp>();
+			GameObject copy = new GameObject("GameCenterCopy") { tag = "TagGameCenter" };
+			copy.AddComponent<ScGameCenterEventListnerMP>();
+			host.Run("run 1");
+			Assert.NotNull(center.GetComponent<ScGameCenterEventListnerMP>());
+			Assert.Null(copy.GetComponent<ScGameCenterEventListnerMP>());
+			Assert.NotNull(copy);
+
+			Assert.False(ad.HasCashed());
+			StartApp.StartAppWrapper.RaiseReceiveAd();
+			Assert.True(ad.HasCashed());
+			host.Run("send GameCenter ShowInterstitial");
+			Assert.True(ad.GetShowAdRequested());
+			Assert.False(ad.HasCashed());
+			StartApp.StartAppWrapper.RaiseAdDisplayed();
+			Assert.False(ad.GetShowAdRequested());
+
+			StartApp.StartAppWrapper.RaiseReceiveAd();
+			center.GetComponent<ScPlayerStore>().getObject().setAdRemoved();
+			host.Run("send GameCenter ShowInterstitial");
+			Assert.False(ad.GetShowAdRequested());
+			Assert.True(ad.HasCashed());
+			TestHost.NoExceptions();
+		}
+	}
+
+	/// <summary>The searchable store finds an item by its store id and sets its value; an unknown id changes nothing.</summary>
+	[Fact]
+	public void SearchableStoreSetsValueById()
+	{
+		CSearchableItemStore store = new CSearchableItemStore();
+		store.InitItems(2);
+		store.items[0].Set("board_a");
+		store.items[1].Set("board_b");
+		store.SetItemValue("board_b", 7);
+		store.SetItemValue("board_c", 9);
+		Assert.Equal(7, store.Find("board_b").val);
+		Assert.Equal(0, store.items[0].val);
+		Assert.Null(store.Find("board_c"));
+	}
+}
