@@ -38,6 +38,10 @@ public class Commands
 			case "drag":
 				Touch(new Vector2(F(w[1]), F(w[2])), new Vector2(F(w[3]), F(w[4])), w.Length > 5 ? int.Parse(w[5]) : 10);
 				break;
+			case "type":
+				GameObject.Find(w[1]).GetComponent<UIInput>().text = string.Join(" ", w, 2, w.Length - 2);
+				Frames(1);
+				break;
 			case "key":
 				Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true));
 				Frames(1);
@@ -56,6 +60,10 @@ public class Commands
 				break;
 			case "rest":
 				Table.Rest();
+				Frames(1);
+				break;
+			case "roll":
+				Table.Roll(Table.Ball(w[1]), F(w[2]), F(w[3]));
 				Frames(1);
 				break;
 			case "show":

@@ -1,15 +1,16 @@
 // The start's part of Unity's scenes: it builds level 0 (menu), 1 (pool table) and 2 (carom
 // table) from code, with the objects that the scripts look up by name or tag and the game's
-// MonoBehaviours on them. Sizes and places are plain numbers: a ball is 1 unit across, a pool
-// table's bed 44 by 22, a carom table's 46 by 23, the bed's top at y = 0. Widgets that the
-// scripts only find by name are made on demand by GameObject.Find (stubs/UnityEngine).
+// MonoBehaviours on them. Sizes and places are plain numbers in metres, as the game's own distances
+// are: a pool table's bed is 44 by 22 balls, a carom table's 46 by 23, the bed's top at y = 0.
+// Widgets that the scripts only find by name are made on demand by GameObject.Find (stubs/UnityEngine).
 using System;
 using System.Reflection;
 using UnityEngine;
 
 public static partial class Levels
 {
-	static Daytime.DaytimeServer daytime;
+	/// <summary>The daytime server of this start; a test may set its clock.</summary>
+	public static Daytime.DaytimeServer daytime;
 
 	/// <summary>Points the settings at this machine, starts the daytime server and opens the menu.</summary>
 	public static Commands Start()

@@ -17,6 +17,8 @@ public static class Program
 			catch (Exception e) { Console.WriteLine("? " + e.Message); }
 		}
 		Levels.Stop();
+		// Unity ends the scripts' own threads with the player (ScTimeService's sleeps for hours).
+		Environment.Exit(0);
 		return 0;
 	}
 }

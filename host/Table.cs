@@ -33,6 +33,14 @@ public static class Table
 		Hit(hole, ball);
 	}
 
+	/// <summary>The ball ends its roll at x, z: on the bed, or off the table on the floor 10 below.</summary>
+	public static void Roll(Collider ball, float x, float z)
+	{
+		Bounds table = GameObject.Find("Table").collider.bounds;
+		bool off = Mathf.Abs(x - table.center.x) > table.extents.x || Mathf.Abs(z - table.center.z) > table.extents.z;
+		ball.transform.position = new Vector3(x, off ? table.max.y - 10f : ball.transform.position.y, z);
+	}
+
 	/// <summary>All balls come to rest.</summary>
 	public static void Rest()
 	{

@@ -1,37 +1,28 @@
-using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
 public class StoreTests
 {
+	/// <summary>The menu's store screen buys a coin pack through the billing service: unpaid, nothing
+	/// is credited and the menu says so; paid by the test's own call, the coins are added.</summary>
 	[Fact]
 	public void CoinPackIsCreditedOnlyWhenTheBillingServicePays()
 	{
-		Engine.Reset();
-		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt"));
-		PlayerPrefs.Load();
-		Engine.BeginLoad();
-		GameObject gameCenter = new GameObject("GameCenter");
-		gameCenter.tag = "TagGameCenter";
-		ScPlayerStore playerStore = gameCenter.AddComponent<ScPlayerStore>();
-		gameCenter.AddComponent<ScAchivement>();
-		ScLiveUserPlayServices services = gameCenter.AddComponent<ScLiveUserPlayServices>();
-		Engine.EndLoad();
-		Engine.Frame();
-		Assert.Empty(Engine.exceptions);
-		CStoreKitBase store = services.GetStoreKit();
-		int coins = playerStore.getObject().getCoin(6);
+		using (TestHost host = new TestHost())
+		{
+			host.Run("run 5", "send Anchor OnClickUKFlag", "send Anchor OnClickEntPlay", "send Anchor OnClickCloseNotifocation");
+			Assert.Contains("BuyLevelA/Label: 500 key_coins / $0.99", host.Run("send Anchor OnClickStore", "send Anchor OnClickBuyCoins", "show"));
 
-		Assert.True(store.BuyProduct(E_PRODUCT_ID.PRODUCT_ID_COIN_LEVELA));
-		Assert.Equal(E_PURSHACE_STAT.PURSHACE_STAT_FAIL, store.GetPurshaceStat());
-		Assert.Equal(coins, playerStore.getObject().getCoin(6));
-		store.SetPurshaceStat(E_PURSHACE_STAT.PURSHACE_STAT_IDLE);
+			host.Run("send Anchor onClickBuyCoinX0", "run 1");
+			Assert.Equal("key_purshace_nagative:\n500 key_coins", TestHost.Label("PanelMessageBox/text"));
+			Assert.Equal(500, PlayerPrefs.GetInt("LocalPlayer_coin"));
 
-		GooglePlayBilling.BillingService.PayNextPurchase();
-		store.BuyProduct(E_PRODUCT_ID.PRODUCT_ID_COIN_LEVELA);
-		Assert.Equal(E_PURSHACE_STAT.PURSHACE_STAT_OK, store.GetPurshaceStat());
-		Assert.Equal(E_PRODUCT_ID.PRODUCT_ID_COIN_LEVELA, store.GetLastPurshacedItemID());
-		Assert.Equal(coins + store.GetProductStore().COIN_LEVEL_A, playerStore.getObject().getCoin(6));
+			GooglePlayBilling.BillingService.PayNextPurchase();
+			host.Run("send Anchor onClickBuyCoinX0", "run 1");
+			Assert.Equal("key_purshace_positive:\n500 key_coins", TestHost.Label("PanelMessageBox/text"));
+			Assert.Equal(1000, PlayerPrefs.GetInt("LocalPlayer_coin"));
+			Assert.Equal("1000", TestHost.Label("lbLocalPlayerCoin"));
+			TestHost.NoExceptions();
+		}
 	}
 }

@@ -359,12 +359,12 @@ public class CGamePlay {
 		} else if(tmpAiSkill == E_GAME_AI_SKILL.GAME_AI_SKILL_MAGNIFICIENT) {
 			ang = 0.0F * maxErrAngle;
 		}
-		// The random offset is in [-1, 1], so the turn is 0.75 to 1.0 of maxErrAngle with a random
-		// sign. For a low-profile shot of 12.5 degrees that is 9.375 to 12.5 degrees either way; a
-		// high-profile shot sets maxErrAngle to 0 and leaves the direction unchanged.
+		// The random offset is in [-1, 1], so the turn is 0.5 to 1.0 of the skill's angle ang with a
+		// random sign. For a junior's low-profile shot of 12.5 degrees that is 6.25 to 12.5 degrees
+		// either way; a high-profile shot sets maxErrAngle to 0 and leaves the direction unchanged.
 		var randomValue = 2 * (UnityEngine.Random.value - 0.5F);
-		var shiftAng = 0.75F * maxErrAngle;
-		var rotateAng = shiftAng + (randomValue * 0.25F * maxErrAngle);
+		var shiftAng = 0.75F * ang;
+		var rotateAng = shiftAng + (randomValue * 0.25F * ang);
 		if(UnityEngine.Random.value < 0.5F)
 			rotateAng = -rotateAng;
 		var newQuat = Quaternion.AngleAxis(rotateAng, Vector3.up);
@@ -404,8 +404,8 @@ public class CGamePlay {
 			ang = 0.0F * maxErrAngle;
 		}
 		var randomValue = 2 * (UnityEngine.Random.value - 0.5F);
-		var shiftAng = 0.75F * maxErrAngle;
-		var rotateAng = shiftAng + (randomValue * 0.25F * maxErrAngle);
+		var shiftAng = 0.75F * ang;
+		var rotateAng = shiftAng + (randomValue * 0.25F * ang);
 		if(UnityEngine.Random.value < 0.5F)
 			rotateAng = -rotateAng;
 		var newQuat = Quaternion.AngleAxis(rotateAng, Vector3.up);
@@ -898,7 +898,7 @@ public class CGamePlay {
 				return playerStore.getObject().getLocalPlayerXpInc();
 			}
 		} else if(type == E_GAME_PLAYER_TYPE.PLAYER_TYPE_SINGLE_PLAYER) {
-			return playerStore.getObject().getPlayerXpInc(no);
+			return playerStore.getObject().getPlayerXpInc(selectedAvatars[no]);
 		} else if(type == E_GAME_PLAYER_TYPE.PLAYER_TYPE_AI_TO_AI) {
 			return playerStore.getObject().getPlayerXpInc(selectedAvatars[no]);
 		} else if(type == E_GAME_PLAYER_TYPE.PLAYER_TYPE_TWO_PLAYER_OFFLINE) {
@@ -1337,7 +1337,11 @@ public class CGamePlay {
 		}
 		return null;
 	}
+	/// <summary>
+	/// The player whose turn it is gives up the match: the other player wins the set.
+	/// </summary>
 	public virtual void resign() {
+		setMPMatchEndedWithWinner(true, (int)getOtherPlayer());
 	}
 	public virtual void reportScore() {
 		var winner = default(int);
@@ -1485,8 +1489,8 @@ public class CGamePlay {
 		timeoutCheckEn = en;
 	}
 	/// <summary>
-	/// While enabled, updates the remaining time each frame. Past the limit it forces the shot to
-	/// end and turns itself off, so it fires only once.
+	/// While enabled, updates the remaining time each frame. Past the limit it turns itself off, so
+	/// it fires only once, and forces the shot to end, whose end starts the next turn's clock.
 	/// </summary>
 	public virtual bool handleTimeout() {
 		bool retVal = default(bool);
@@ -1497,9 +1501,9 @@ public class CGamePlay {
 				var elapsedTime = Time.time - turnRefTime;
 				remaingShotTime = shotTimeoutDuration - elapsedTime;
 				if(elapsedTime > shotTimeoutDuration) {
+					setTimeoutCheck(false);
 					gameLogic.onNewShot();
 					gameLogic.endSimulation(true);
-					setTimeoutCheck(false);
 				}
 			}
 			retVal = false;

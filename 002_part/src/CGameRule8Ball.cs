@@ -23,11 +23,10 @@ public class CGameRule8Ball : CGameRule
         return firstShootRect;
     }
 
-    public override void onNewShoot(E_TARGET_BALL_TYPE tgtBallType)
+    public override void onShootStart()
     {
         solidBallCountBeforeShoot = gameLogic.getBalls().getSolidBallsCountOnTable8();
         stripBallCountBeforeShoot = gameLogic.getBalls().getStripBallsCountOnTable8();
-        base.onNewShoot(tgtBallType);
     }
 
     public override void onNewGame()
@@ -144,11 +143,11 @@ public class CGameRule8Ball : CGameRule
         {
             return true;
         }
-        if (targetBallType == E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_STRIP && !flag)
+        if (targetBallType == E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_STRIP && isStripBall(col.noneCueBall))
         {
             return true;
         }
-        // The counts come from the snapshot taken in onNewShoot, not the live table. Potting the
+        // The counts come from the snapshot taken in onShootStart, not the live table. Potting the
         // last group ball during this shot therefore does not make the black legal yet.
         if (col.isBlackBall && ((targetBallType == E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_SOLID && solidBallCountBeforeShoot == 0) || (targetBallType == E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_STRIP && stripBallCountBeforeShoot == 0)))
         {
@@ -227,8 +226,8 @@ public class CGameRule8Ball : CGameRule
 
     /// <summary>
     /// Any black pot decides the game, so the result is always true when the black dropped. It is a
-    /// win only at the right time and in the nominated pocket. AI turns and multiplayer skip the
-    /// pocket check.
+    /// win only at the right time and in the nominated pocket. The break, AI turns and multiplayer
+    /// skip the pocket check.
     /// </summary>
     public virtual bool checkBlackBallDrop(CCollisionWrap col)
     {
@@ -236,7 +235,7 @@ public class CGameRule8Ball : CGameRule
         {
             if (checkEndGame())
             {
-                if (nominatedHole == col.blackBallHoleNo || gameLogic.getGamePly().isAiTurn() || gameLogic.getGamePly().isMPEnabled())
+                if (firstShoot || nominatedHole == col.blackBallHoleNo || gameLogic.getGamePly().isAiTurn() || gameLogic.getGamePly().isMPEnabled())
                 {
                     setGameWon(true);
                     return true;

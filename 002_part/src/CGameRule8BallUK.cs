@@ -23,13 +23,12 @@ public class CGameRule8BallUK : CGameRule
         return firstShootRect;
     }
 
-    public override void onNewShoot(E_TARGET_BALL_TYPE tgtBallType)
+    public override void onShootStart()
     {
-        // Group counts are snapshotted before the base call, so the rules judge the black against
+        // Group counts are snapshotted as the shot starts, so the rules judge the black against
         // the table as it stood when the shot began.
         solidBallCountBeforeShoot = gameLogic.getBalls().getSolidBallsCountOnTable8();
         stripBallCountBeforeShoot = gameLogic.getBalls().getStripBallsCountOnTable8();
-        base.onNewShoot(tgtBallType);
     }
 
     public override void onNewGame()
@@ -136,7 +135,7 @@ public class CGameRule8BallUK : CGameRule
         {
             return true;
         }
-        if (targetBallType == E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_STRIP && !flag)
+        if (targetBallType == E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_STRIP && isStripBall(col.noneCueBall))
         {
             return true;
         }

@@ -313,7 +313,7 @@ public class CGameRule9Ball : CGameRule
 
 		if ( playerFouls[(int)turn] >= 3 )
 		{
-			setFaul(true, "key_invalid_break_shot__not_enough_rail_hit" );
+			setFaul(true, "key_too_many_successive_faults" );
 			setGameLoss( true );
 		}
 		

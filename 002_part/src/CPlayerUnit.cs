@@ -379,9 +379,8 @@ public class CPlayerUnit
         xp = PlayerPrefs.GetFloat(playerName + "_xp");
         xpSoFar = PlayerPrefs.GetFloat(playerName + "_xpSoFar");
 		
-		// An unsaved key yields an empty string, not "0", and computeCoinRunOutTimeElp would then
-		// pass it to Parse.
-		coinRunOutTime = PlayerPrefs.GetString(playerName + "_coinRunOutTime");
+		// An unsaved key yields the "0" sentinel, as for a new player: no run-out time was saved.
+		coinRunOutTime = PlayerPrefs.GetString(playerName + "_coinRunOutTime", "0");
 		
         winCount = PlayerPrefs.GetInt(playerName + "_winCount");
         winStreak = PlayerPrefs.GetInt(playerName + "_winStreak");

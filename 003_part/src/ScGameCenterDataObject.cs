@@ -1710,6 +1710,9 @@ public class ScGameCenterDataObject : MonoBehaviour
 					}
 					// at this point shot has not been made yet
 					value.isShotMade = 0;
+					value.cue_power_level = (byte)gameScript.getCue().getPower();
+					value.cue_spin_level = (byte)gameScript.getCue().getSpin();
+					value.cue_guideline_level = (byte)gameScript.getCue().getGuideLine();
 
 					ShotParamSentCnt = 0;
 					SendMessage(E_MESSAGE_ID.MESSAGE_ID_BEFORE_SHOT, value);
@@ -1729,6 +1732,7 @@ public class ScGameCenterDataObject : MonoBehaviour
 						value.validity = (byte)2;										
 						value.isShotMade = 1;
 						value.netForce = gameScript.getLastShotNetForce();
+						value.force = gameScript.getLastShotPower();
 						value.forcePosition = gameScript.getLastShotPosition();
 						Debug.Log("Sent: lastNetForce: " + value.netForce + " lastForcePos: " + value.forcePosition);
 						SendMessage(E_MESSAGE_ID.MESSAGE_ID_BEFORE_SHOT, value);	
@@ -2137,7 +2141,6 @@ public class ScGameCenterDataObject : MonoBehaviour
 		msg = new MP_MES_PLAYER_INFO();
         // during multiplayer, coin value should not increase and this is displayed at runtime
         // to check the local player behavior
-		GlobalVar.GameCenterDataObj.HasOtherPlayerInfo = false;
 		// The advertised coin value excludes the club fee. Example: 100 coins with a fee of 30
 		// sends 70. If the fee exceeds the coins, the difference wraps in the uint cast.
 		msg.coin = (uint) (player.coin - GlobalVar.GameCenterDataObj.ClubFee);

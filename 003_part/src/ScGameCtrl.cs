@@ -3333,8 +3333,8 @@ public class ScGameCtrl : MonoBehaviour
     public void PlaySetEndMusic()
     {
 		if (gameData.getGamePlayerType () == E_GAME_PLAYER_TYPE.PLAYER_TYPE_TWO_PLAYER_ONLINE || gameData.getGamePlayerType() == E_GAME_PLAYER_TYPE.PLAYER_TYPE_REAL_TO_AI) {
-            // playerWon is compared with 0, and a value of 0 plays the loss clip.
-            if (playerWon == 0)
+            // playerWon is the winner's index, and 0 is the local player.
+            if (playerWon != 0)
                 gameMusic.playClip(E_CLIP_ID.GAME_LOST);
             else
                 gameMusic.playClip(E_CLIP_ID.GAME_WON);
@@ -5129,9 +5129,9 @@ public class ScGameCtrl : MonoBehaviour
 	{
 		physics_switch++;
 
-		// Starts at 0, so the first click gives 1 and hides the panel. Every second click shows
+		// Starts at 0, so the first click gives 1 and shows the panel. Every second click hides
 		// it.
-		if (physics_switch % 2 == 0) {
+		if (physics_switch % 2 == 1) {
 			ShowPhysicsSettings (true);
 		} else {
 			ShowPhysicsSettings (false);

@@ -160,6 +160,7 @@ public partial class ScGameMenu : MonoBehaviour {
 		HandleMPFindMatchSoundEffect();
 		UpdateClubGridItemHeights();
 		HandleCueAutoCorrect();
+		PrizeGenerator.Update();
 		UpdateCount++;
 
 	}
@@ -669,7 +670,7 @@ public partial class ScGameMenu : MonoBehaviour {
 	}
 	
 	void OnClickBuyBackButton() {
-		ActivatePanel(sourcePanelForBuy,true);
+		ActivatePanel(panelBuySource,true);
 	}
 	
 	void ResetTypeWriteEffect(string name) {
@@ -683,11 +684,6 @@ public partial class ScGameMenu : MonoBehaviour {
 		ActivatePanel(panelNoChooseClub,true);
 		OnUpdateClubs();
 		int last_accesible_club = GameAchv.GetMostValubleAccesableClub();
-		// The most valuable accessible club number is turned into a zero-based index. A result of
-		// 0 stays 0.
-		if(last_accesible_club > 0) {
-		  last_accesible_club -= 1;	
-		}
 		// Index 6 is not centred here. For solo play the first club is selected instead; other
 		// modes leave the selection as it was.
 		if(last_accesible_club != 6) {

@@ -382,6 +382,8 @@ public partial class ScGameMenu: MonoBehaviour
 		// The prize generator receives network dates through this observer, so it must be built
 		// before it is registered here.
 		TimeService.AddObservers(new OnReceivedCurrentDate( PrizeGenerator.NetworkTimeObserver ) );
+		// The player store times the free coins from the network date.
+		TimeService.AddObservers(new OnReceivedCurrentDate( date => GameAchv.PlayerStore.getObject().setNetTime(true, date) ) );
 
         // The time service is started only for players who have played at least one match. New
         // players get no date queries until then.
@@ -543,11 +545,16 @@ public partial class ScGameMenu: MonoBehaviour
 		// Avatar arrays are sized from panelNoTimeMode, which gives 18 entries.
 		avatarCount                       = panelNoTimeMode;  
 		avatarPlayerLabels                = new GameObject[2];
+		avatarPlayerLabels[0]             = GameObject.Find("PanelPlayerList/lbPlayerNo1");
+		avatarPlayerLabels[1]             = GameObject.Find("PanelPlayerList/lbPlayerNo2");
 		avatarsClicked                    = new int[avatarCount];
 		// This must be allocated before SetGameInitParams, which writes avatarsSelected[0] and
 		// [1].
 		avatarsSelected                   = new int[2];
 		avatars                           = new GameObject[avatarCount];
+		// The avatars are the opponents' list slots, which LoadAllAiPlayers named by store index.
+		for( int i = 0 ; i < avatarCount ; i++ )
+			if( GamePlayerStore.getObject().isAiPlayer(i) ) avatars[i] = GameObject.Find("PanelPlayerList/Grid/" + i);
 		avatarsThumbs                     = new GameObject[2];
 		avatarsThumbs[0]                  = GameObject.Find("PanelAll/Panel/PanelCharacterThumb1");
 		avatarsThumbs[1]                  = GameObject.Find("PanelAll/Panel/PanelCharacterThumb2");
@@ -572,8 +579,8 @@ public partial class ScGameMenu: MonoBehaviour
         // language setup instead of the main menu.
         if( GetFirstEnterance() || GetLang() == string.Empty )
         {
-            InitPanelEntranceObjects();
-            SetFirstEnterance();
+            if( !InitPanelEntranceObjects() )
+                SetFirstEnterance();
         }
         else 
         {

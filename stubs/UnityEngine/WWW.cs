@@ -16,7 +16,7 @@ namespace UnityEngine
 		public WWW(string url)
 		{
 			this.url = url;
-			task = url.StartsWith("file://") ? Task.Run(() => System.IO.File.ReadAllBytes(new Uri(url).LocalPath)) : client.GetByteArrayAsync(url);
+			task = url.StartsWith("file://") ? Task.Run(() => System.IO.File.ReadAllBytes(new Uri(url).LocalPath)) : Task.Run(() => client.GetByteArrayAsync(url));
 		}
 
 		public bool isDone { get { return task.IsCompleted; } }

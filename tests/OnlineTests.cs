@@ -1,0 +1,331 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using GooglePlayGames;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Online play, the time service and the connection check, run from the start. The games
+/// service has no server: the test plays the peer, handing in bytes packed by the game's MPMessage
+/// and reading what the game sent (PlayGamesService.sentMessages).</summary>
+public class OnlineTests : IDisposable
+{
+	public OnlineTests() { PlayGamesService.sentMessages.Clear(); }
+	public void Dispose() { PlayGamesService.opponentId = null; }
+
+	/// <summary>A message packed as the game packs it (MPMessage).</summary>
+	static byte[] Pack(E_MESSAGE_ID id, object payload)
+	{
+		object m = Activator.CreateInstance(typeof(ScGameCenterDataObject).Assembly.GetType("MPMessage"));
+		m.GetType().GetMethod(payload is string ? "CreateMessageFromString" : "CreateMessage").Invoke(m, new object[] { id, payload });
+		return (byte[])m.GetType().GetField("message").GetValue(m);
+	}
+
+	static void FromPeer(byte[] bytes) { PlayGamesService.RaiseMessageReceived("peer", bytes); }
+	static void FromPeer(E_MESSAGE_ID id, object payload) { FromPeer(Pack(id, payload)); }
+	static void Cmd(E_MP_CMD cmd) { FromPeer(E_MESSAGE_ID.MESSAGE_ID_CMD, new MP_MES_CMD { cmd = (byte)cmd }); }
+
+	/// <summary>The messages the game sent with this id, oldest first.</summary>
+	static List<byte[]> Sent(E_MESSAGE_ID id)
+	{
+		return PlayGamesService.sentMessages.FindAll(b => b[b.Length - 1] == (byte)id);
+	}
+
+	static List<E_MP_CMD> SentCmds()
+	{
+		return Sent(E_MESSAGE_ID.MESSAGE_ID_CMD).ConvertAll(b => (E_MP_CMD)b[0]);
+	}
+
+	static E_MP_GAME_STATE State() { return GlobalVar.GameCenterDataObj.GetGameState(); }
+
+	/// <summary>Runs frames, giving the machine's ping time to answer, until the condition holds.</summary>
+	static void WaitFor(TestHost host, Func<bool> condition)
+	{
+		for (int i = 0; i < 500 && !condition(); i++) { host.Run("run 1"); Thread.Sleep(20); }
+		Assert.True(condition());
+	}
+
+	/// <summary>First start, to the main menu, and into online play: sign-in is checked, the
+	/// connection check pings; the club and game type are chosen.</summary>
+	static void ToOnlineGameType(TestHost host)
+	{
+		host.Run("run 5", "send Anchor OnClickUKFlag", "send Anchor OnClickEntPlay", "run 5", "send Anchor OnClickCloseNotifocation",
+			"run 5s", "send Anchor OnClickGameCenter");
+		ScInternetConnCheck conn = TestHost.Find<ScInternetConnCheck>("GameCenter");
+		WaitFor(host, () => conn.GetConnection());
+		host.Run("send Anchor OnClickClubLondon", "send Anchor onClickGameType8Ball");
+	}
+
+	/// <summary>An online 8-ball match against the peer "peer", found by matchmaking; the peer
+	/// answers as the game's own code would, and its config gives the break to the local player
+	/// (turn 1: the sender's opponent).</summary>
+	static void StartMatch(TestHost host)
+	{
+		PlayGamesService.opponentId = "peer";
+		ToOnlineGameType(host);
+		host.Run("send Anchor OnFindMPGame", "run 5");
+		FromPeer(E_MESSAGE_ID.MES_ID_PLAYER_INFO, new MP_MES_PLAYER_INFO { coin = 900, level = 4 });
+		FromPeer(E_MESSAGE_ID.MES_ID_PROFLE_INFO_DISPLAY_NAME, "Rival");
+		FromPeer(E_MESSAGE_ID.MES_ID_PROFLE_INFO_PROFILE_URL, "");
+		Cmd(E_MP_CMD.MES_ID_PLAYER_INFO);
+		host.Run("run 2");
+		Assert.Equal("key_match_about_to_start", TestHost.Label("LbStat"));
+		host.Run("run 6s");
+		Assert.Equal(E_MP_GAME_STATE.MP_GAME_STATE_STARTUP_WAIT_FOR_MES, State());
+		SetUp(host);
+	}
+
+	/// <summary>The peer's side of the setup of a match: its config, the answer to ours, its state.</summary>
+	static void SetUp(TestHost host)
+	{
+		FromPeer(E_MESSAGE_ID.MESSAGE_ID_TABLE_SYNC, new MP_MES_SYNC_TABLE { isStartup = 1, turn = 1 });
+		host.Run("run 10");
+		Cmd(E_MP_CMD.MP_CMD_MT_SENT_ACK);
+		host.Run("run 10");
+		FromPeer(E_MESSAGE_ID.MES_ID_STATE, new MP_MES_STATE { state = (int)E_MP_GAME_STATE.MP_GAME_STATE_SYNC_POST });
+		host.Run("run 10");
+		Assert.Equal(E_MP_GAME_STATE.MP_GAME_STATE_NOW_PLAYING, State());
+	}
+
+	/// <summary>The local player's break, with no ball potted: the peer confirms the shot and the
+	/// table sync, and the turn goes to the peer. Returns the table sync that the game sent.</summary>
+	static byte[] BreakToPeer(TestHost host)
+	{
+		host.Run("send Anchor MoveCue 150", "send Anchor MoveCueEnd 150", "run 1s");
+		Cmd(E_MP_CMD.MP_CMD_SHOOT_MADE);
+		host.Run("hit 0 1", "rail 1 0", "rest", "run 2s");
+		Assert.Equal(E_MP_GAME_STATE.MP_GAME_STATE_SHOT_END, State());
+		List<byte[]> syncs = Sent(E_MESSAGE_ID.MESSAGE_ID_TABLE_SYNC);
+		Cmd(E_MP_CMD.MP_CMD_TABLE_SYNC);
+		host.Run("run 10");
+		Cmd(E_MP_CMD.MP_CMD_DATA_RCV_RDY);
+		host.Run("run 10");
+		Assert.Equal(E_MP_GAME_STATE.MP_GAME_STATE_SHOT_END, State());
+		Assert.True(GlobalVar.GameScript.getGamePly().isRemotePlayer());
+		return syncs[syncs.Count - 1];
+	}
+
+	static Vector3 Ball(int i) { return GlobalVar.GameScript.getBalls().getBallPosition(i); }
+
+	/// <summary>Job 1: multiplayer from the menu. A search that is cancelled returns to the menu and
+	/// charges nothing; with no opponent found, the menu's own timeout starts its local-opponent game
+	/// and charges the club fee.</summary>
+	[Fact]
+	public void FindMatchCancelReturnsToMenuAndWithNoOpponentTheLocalOpponentGameStartsForTheFee()
+	{
+		using (TestHost host = new TestHost())
+		{
+			ToOnlineGameType(host);
+			int coins = GlobalVar.PlayerStore.getObject().getCoin(6);
+			Assert.Contains("[PanelGameCenter]", host.Run("send Anchor OnFindMPGame", "run 5s", "show"));
+			Assert.StartsWith("key_finding_match", TestHost.Label("LbStat"));
+			Assert.Contains("[Panel1]", host.Run("send Anchor onClickBackToMenuFromMp", "run 70s", "show"));
+			Assert.Equal(0, Application.loadedLevel);
+			Assert.Equal(coins, GlobalVar.PlayerStore.getObject().getCoin(6));
+
+			host.Run("send Anchor OnClickGameCenter", "send Anchor OnClickClubLondon", "send Anchor onClickGameType8Ball", "send Anchor OnFindMPGame", "run 70s");
+			Assert.Equal(1, Application.loadedLevel);
+			Assert.Equal(coins - 25, GlobalVar.PlayerStore.getObject().getCoin(6));
+			Assert.True(GlobalVar.GameScript.getGamePly().getLocalMpGame());
+			Assert.StartsWith("id", TestHost.Label("lbPlayer2"));
+			TestHost.NoExceptions();
+		}
+	}
+
+	/// <summary>Job 2: each in-match message goes out packed by MPMessage; the messages the game
+	/// sent, handed back as the peer's through the receiving path, replay the aim and the shot and
+	/// put the table of the sync (balls, scores, turn) on the table.</summary>
+	[Fact]
+	public void MatchMessagesAreSentPackedAndTheSentTableSyncPutsItsTableBack()
+	{
+		using (TestHost host = new TestHost())
+		{
+			StartMatch(host);
+			GlobalVar.GameScript.getCue().setPower(2);
+			Cmd(E_MP_CMD.MP_CMD_DATA_RCV_RDY);
+			host.Run("send Anchor OnClickChatHi");
+			byte[] aim = Sent(E_MESSAGE_ID.MESSAGE_ID_BEFORE_SHOT).FindLast(b => b[0] == 1);
+			byte[] sync = BreakToPeer(host);
+			float power = GlobalVar.GameScript.getLastShotPower();
+			byte[] shot = Sent(E_MESSAGE_ID.MESSAGE_ID_BEFORE_SHOT).FindLast(b => b[0] == 2);
+			byte[] error = Sent(E_MESSAGE_ID.MES_ID_ERROR)[0];
+			Assert.Equal(9, new HashSet<byte>(PlayGamesService.sentMessages.ConvertAll(b => b[b.Length - 1])).Count);
+			MP_MES_SYNC_TABLE table = ScGameCenterDataObject.ByteArrayToMPMesSync(sync);
+			Assert.Equal(Ball(5), table.posBall5);
+			Assert.Equal(1, table.turn);
+
+			// The peer's turn, replayed from what the game sent.
+			FromPeer(aim);
+			Assert.Equal(2, GlobalVar.GameScript.getRemotePlayerCue().getPower());
+			GlobalVar.GameScript.guiSetPowerRatio(0.1f);
+			FromPeer(shot);
+			Assert.Equal(power, GlobalVar.GameScript.getShotPower());
+			FromPeer(error);
+			Assert.Equal(System.Text.Encoding.UTF8.GetString(error, 0, error.Length - 1), TestHost.Label("PanelAllert/text"));
+			host.Run("run 5", "hit 0 2", "rest", "run 1s");
+			GlobalVar.GameScript.restoreBallToPos(5, new Vector3(3, 0.5f, 4));
+			GlobalVar.GameScript.getGamePly().setPlayerGameScore(1, 2);
+			FromPeer(sync);
+			Assert.Equal(E_MP_CMD.MP_CMD_TABLE_SYNC, SentCmds()[SentCmds().Count - 1]);
+			host.Run("run 10");
+			Assert.Equal(table.posBall5, Ball(5));
+			Assert.Equal(0, GlobalVar.GameScript.getGamePly().getPlayerGameScore(1));
+			Assert.True(GlobalVar.GameScript.getGamePly().isLocalPlayer());
+			Assert.Equal(">Player", TestHost.Label("lbPlayer1"));
+			TestHost.NoExceptions();
+		}
+	}
+
+	/// <summary>Job 3: the match state machine on the host's frames. Heartbeats go out; the peer's
+	/// sync ends the match, the local player asks for a rematch, the peer answers yes and a new
+	/// match is set up; then the peer quits and the local player wins.</summary>
+	[Fact]
+	public void MatchEndsRematchIsAcceptedAndThenThePeerQuits()
+	{
+		using (TestHost host = new TestHost())
+		{
+			StartMatch(host);
+			MP_MES_SYNC_TABLE end = ScGameCenterDataObject.ByteArrayToMPMesSync(BreakToPeer(host));
+			Assert.Contains(E_MP_CMD.MP_CMD_HEART_BEAT, SentCmds());
+			end.isMatchEnd = 1;
+			end.ownMatchScore = 1;
+			FromPeer(E_MESSAGE_ID.MESSAGE_ID_TABLE_SYNC, end);
+			host.Run("run 10");
+			Assert.Equal(E_MP_GAME_STATE.MP_GAME_STATE_ASK_REMATCH, State());
+			Assert.Equal(1, GlobalVar.GameScript.getGamePly().getPlayerWon());
+
+			host.Run("send Anchor OnRematchClickOfGameResult", "send Anchor OnClickMsgBoxOk", "run 10");
+			Assert.Contains(E_MP_CMD.MP_CMD_REMATCH_REQ, SentCmds());
+			Cmd(E_MP_CMD.MP_CMD_REMATCH_REQ_RCV);
+			host.Run("run 10");
+			Assert.Equal(E_MP_GAME_STATE.MP_GAME_STATE_REMATCH_RESPONSE_WAIT, State());
+			Cmd(E_MP_CMD.MP_CMD_GAME_RESTART_PROC);
+			host.Run("run 10");
+			Assert.Equal(E_MP_GAME_STATE.MP_GAME_STATE_STARTUP_WAIT_FOR_MES, State());
+
+			SetUp(host);
+			Cmd(E_MP_CMD.MP_CMD_PLAYER_QUITED);
+			host.Run("run 10");
+			Assert.Equal(E_MP_GAME_STATE.MP_GAME_STATE_IDLE, State());
+			Assert.Equal(0, GlobalVar.GameScript.getGamePly().getPlayerWon());
+			Assert.Equal("key_opponent_quit_and_win", TestHost.Label("PanelAllert/text"));
+			host.Run("run 10s");
+			Assert.Equal(0, Application.loadedLevel);
+			TestHost.NoExceptions();
+		}
+	}
+
+	/// <summary>Job 4: in-game chat. A quick-chat button and typed text are sent and shown on the
+	/// local side; the peer's chat is shown until the local player blocks it.</summary>
+	[Fact]
+	public void ChatButtonsAndTypedTextAreSentAndThePeersChatIsShownUntilBlocked()
+	{
+		using (TestHost host = new TestHost())
+		{
+			StartMatch(host);
+			host.Run("send Anchor OnClickChatWindow", "send Anchor OnClickChatGoodGame");
+			Assert.Equal("key_good_game", TestHost.Label("PanelMpDiagLocal/text"));
+			host.Run("send Anchor OnClickChatWindow", "type PanelChatWindow/Input well met", "send Anchor OnChatInputSubmit");
+			Assert.Equal("well met", TestHost.Label("PanelMpDiagLocal/text"));
+			Assert.Equal(new[] { "key_good_game", "well met" }, Sent(E_MESSAGE_ID.MES_ID_CHAT).ConvertAll(b => System.Text.Encoding.UTF8.GetString(b, 0, b.Length - 1)));
+
+			FromPeer(E_MESSAGE_ID.MES_ID_CHAT, "key_hi");
+			host.Run("run 1");
+			Assert.Equal("key_hi", TestHost.Label("PanelMpDiagRemote/text"));
+			Assert.True(GameObject.Find("PanelMpDiagRemote").activeSelf);
+			host.Run("run 3s", "send Anchor OnClickChatWindowOpponent");
+			Assert.Equal("X", TestHost.Label("PanelPlayer2/PanelChat/chatLabel"));
+			FromPeer(E_MESSAGE_ID.MES_ID_CHAT, "key_hehe");
+			host.Run("run 1");
+			Assert.False(GameObject.Find("PanelMpDiagRemote").activeSelf);
+			Assert.Equal("key_hi", TestHost.Label("PanelMpDiagRemote/text"));
+			TestHost.NoExceptions();
+		}
+	}
+
+	/// <summary>Job 5: back at the menu after a played match, ScTimeService asks the daytime server on
+	/// this machine; the prize wheel, one of its observers, starts its countdown from that date. After
+	/// a resume, a server that does not answer is asked again 5 s later.</summary>
+	[Fact]
+	public void TimeServiceHandsTheServersDateToThePrizeWheelAndRetriesAServerThatDoesNotAnswer()
+	{
+		using (TestHost host = new TestHost())
+		{
+			host.Run("run 5", "send Anchor OnClickUKFlag", "send Anchor OnClickEntPlay", "run 5", "send Anchor OnClickCloseNotifocation");
+			host.Run(HostTests.ToEightBallAgainstKate);
+			host.Run("send Anchor OnClickMainMenu", "send Anchor OnClickMsgBoxOk", "run 2s", "send Anchor OnClickCloseNotifocation");
+			WaitFor(host, () => PlayerPrefs.GetString("last_spin_time") != string.Empty);
+			Assert.InRange(new DateTime(long.Parse(PlayerPrefs.GetString("last_spin_time"))), DateTime.Now.AddMinutes(-1), DateTime.Now);
+
+			int port = ScTimeService.port;
+			System.Net.Sockets.TcpListener closed = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+			closed.Start();
+			ScTimeService.port = ((System.Net.IPEndPoint)closed.LocalEndpoint).Port;
+			closed.Stop();
+			DateTime later = new DateTime(2040, 1, 2, 12, 0, 0, DateTimeKind.Utc);
+			Levels.daytime.clock = () => later;
+			Thread.Sleep(100);
+			host.Run("send GameCenter OnApplicationPause false");
+			Thread.Sleep(1000);
+			host.Run("run 1");
+			Assert.NotEqual(later.ToLocalTime().Ticks.ToString(), PlayerPrefs.GetString("last_spin_time"));
+			ScTimeService.port = port;
+			WaitFor(host, () => PlayerPrefs.GetString("last_spin_time") == later.ToLocalTime().Ticks.ToString());
+			TestHost.NoExceptions();
+		}
+	}
+
+	/// <summary>Job 6: ScInternetConnCheck, enabled by the online menu, pings its address on this
+	/// machine and keeps the flag; a ping that gets no echo (a TEST-NET-2 address) clears it, and the
+	/// menu then refuses to look for a match.</summary>
+	[Fact]
+	public void ConnectionCheckPingsItsAddressAndAPingWithoutEchoClearsTheFlag()
+	{
+		using (TestHost host = new TestHost())
+		{
+			ScInternetConnCheck conn = TestHost.Find<ScInternetConnCheck>("GameCenter");
+			host.Run("run 5", "send Anchor OnClickUKFlag", "send Anchor OnClickEntPlay", "run 5", "send Anchor OnClickCloseNotifocation", "run 1s");
+			Assert.False(conn.GetConnection());
+			host.Run("send Anchor OnClickGameCenter");
+			WaitFor(host, () => conn.GetConnection());
+
+			ScInternetConnCheck.pingAddress = "198.51.100.1";
+			host.Run("run 18s");
+			Assert.False(conn.GetConnection());
+			host.Run("send Anchor OnClickClubLondon", "send Anchor onClickGameType8Ball", "send Anchor OnFindMPGame");
+			Assert.Equal("key_check_internet_connection", TestHost.Label("PanelMessageBox/text"));
+			TestHost.NoExceptions();
+		}
+	}
+
+	/// <summary>The error paths the match rests on: a packet shorter than its struct is refused and
+	/// changes nothing; a peer that has left is held while its heartbeats come, and after 10 s of
+	/// silence the match is lost for it: the local player wins.</summary>
+	[Fact]
+	public void ShortPacketIsRefusedAndAPeerThatLeftAndWentSilentLosesTheMatch()
+	{
+		using (TestHost host = new TestHost())
+		{
+			StartMatch(host);
+			byte[] sync = Pack(E_MESSAGE_ID.MESSAGE_ID_TABLE_SYNC, new MP_MES_SYNC_TABLE());
+			byte[] cut = new byte[40];
+			Array.Copy(sync, cut, 39);
+			cut[39] = sync[sync.Length - 1];
+			FromPeer(cut);
+			host.Run("run 10");
+			Assert.True(GlobalVar.GameScript.getBalls().isBallActive(5));
+			Assert.DoesNotContain(E_MP_CMD.MP_CMD_TABLE_SYNC, SentCmds());
+			FromPeer(sync);
+			Assert.False(GlobalVar.GameScript.getBalls().isBallActive(5));
+
+			PlayGamesService.opponentId = null;
+			for (int i = 0; i < 12; i++) { Cmd(E_MP_CMD.MP_CMD_HEART_BEAT); host.Run("run 1s"); }
+			Assert.Equal(E_MP_GAME_STATE.MP_GAME_STATE_NOW_PLAYING, State());
+			host.Run("run 11s");
+			Assert.Equal(E_MP_GAME_STATE.MP_GAME_STATE_IDLE, State());
+			Assert.True(GlobalVar.GameScript.getGamePly().getMPMatchEnded());
+			Assert.Equal(0, GlobalVar.GameScript.getGamePly().getPlayerWon());
+			TestHost.NoExceptions();
+		}
+	}
+}
