@@ -6,16 +6,14 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork = 2 }
 
 	public static class Application
 	{
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static bool isEditor { get { return false; } }
 		public static int loadedLevel { get; internal set; }
 		public static int targetFrameRate { get; set; }
-		public static bool runInBackground { get; set; }
 		/// <summary>Stand-in extra: what the start answers for internetReachability.</summary>
 		public static NetworkReachability reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static NetworkReachability internetReachability { get { return reachability; } }
@@ -37,11 +35,7 @@ namespace UnityEngine
 	{
 		public static int width { get; set; } = 960;
 		public static int height { get; set; } = 640;
-		public static float dpi { get { return 160f; } }
-		public static int sleepTimeout { get; set; }
 	}
-
-	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
 	public static class QualitySettings { public static int antiAliasing { get; set; } }
 }

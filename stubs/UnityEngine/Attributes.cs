@@ -1,4 +1,5 @@
-// Stand-ins for the attributes of Unity 4 that the scripts carry; they only mark.
+// Stand-ins for the attributes of Unity 4 that the scripts carry. They only mark, but for
+// RequireComponent, whose type AddComponent adds first, as Unity does.
 using System;
 
 namespace UnityEngine
@@ -11,7 +12,4 @@ namespace UnityEngine
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
 	}
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 }

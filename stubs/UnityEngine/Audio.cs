@@ -11,9 +11,6 @@ namespace UnityEngine
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
-		public bool loop { get; set; }
-		public bool mute { get; set; }
-		public bool playOnAwake { get; set; } = true;
 		public bool isPlaying { get; private set; }
 		/// <summary>Stand-in extra: the clip of the last PlayOneShot.</summary>
 		public AudioClip lastOneShot { get; private set; }
@@ -21,7 +18,6 @@ namespace UnityEngine
 		public void Play() { isPlaying = clip != null; }
 		public void Play(ulong delay) { Play(); }
 		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
 		public void PlayOneShot(AudioClip clip) { lastOneShot = clip; }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { lastOneShot = clip; }
 	}

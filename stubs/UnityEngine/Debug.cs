@@ -8,7 +8,6 @@ namespace UnityEngine
 	{
 		/// <summary>Stand-in extra: set false to keep the log off the console (the start's -q).</summary>
 		public static bool toConsole = true;
-		public static bool isDebugBuild { get { return true; } }
 
 		public static void Log(object message) { Write("", message); }
 		public static void Log(object message, Object context) { Write("", message); }
@@ -17,9 +16,6 @@ namespace UnityEngine
 		public static void LogError(object message) { Write("Error: ", message); }
 		public static void LogError(object message, Object context) { Write("Error: ", message); }
 		public static void LogException(Exception exception) { Write("Exception: ", exception); }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0f) { }
-		public static void Break() { }
 
 		static void Write(string kind, object message)
 		{

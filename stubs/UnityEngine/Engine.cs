@@ -1,7 +1,7 @@
 // Stand-in extra, not a Unity type: the player loop that Unity itself runs. The start (host/) and
 // the tests call Frame() to run one frame with a fixed time step; everything the MonoBehaviours
 // are sent (Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnGUI, OnDisable, OnDestroy,
-// Invoke, coroutines, SendMessage, level loads) goes through here.
+// coroutines, SendMessage, level loads) goes through here.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,25 +21,16 @@ namespace UnityEngine
 		internal static readonly List<GameObject> liveObjects = new List<GameObject>();
 		static readonly List<Behaviour> behaviours = new List<Behaviour>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		static readonly List<Scheduled> scheduled = new List<Scheduled>();
 		static readonly List<Object> toDestroy = new List<Object>();
 		static List<Behaviour> loading;
 		static int pendingLevel = -1;
 		static float fixedTime;
 
-		class Scheduled
-		{
-			public float time, repeat;
-			public Action action;
-			public MonoBehaviour owner;
-			public string name;
-		}
-
 		/// <summary>Destroys every object and sets time, input and level back to their start.</summary>
 		public static void Reset()
 		{
 			foreach (GameObject go in liveObjects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
-			liveObjects.Clear(); behaviours.Clear(); coroutines.Clear(); scheduled.Clear(); toDestroy.Clear();
+			liveObjects.Clear(); behaviours.Clear(); coroutines.Clear(); toDestroy.Clear();
 			exceptions.Clear();
 			loading = null; pendingLevel = -1; fixedTime = 0f;
 			Time.Reset();
@@ -74,7 +65,7 @@ namespace UnityEngine
 			if (added != null) foreach (Behaviour b in added) Wake(b);
 		}
 
-		/// <summary>Runs one frame: time, Start, FixedUpdate, Invoke, Update, coroutines, LateUpdate, OnGUI, end of frame.</summary>
+		/// <summary>Runs one frame: time, Start, FixedUpdate, Update, coroutines, LateUpdate, OnGUI, end of frame.</summary>
 		public static void Frame()
 		{
 			Time.Advance(frameStep);
@@ -87,17 +78,13 @@ namespace UnityEngine
 				fixedTime += Time.fixedDeltaTime;
 				Time.deltaTime = Time.fixedDeltaTime;
 				Broadcast("FixedUpdate");
-				StepCoroutines(typeof(WaitForFixedUpdate));
 			}
 			Time.deltaTime = frameDelta;
-			RunScheduled();
 			Broadcast("Update");
-			StepCoroutines(null);
+			StepCoroutines();
 			Broadcast("LateUpdate");
 			Broadcast("OnGUI");
-			StepCoroutines(typeof(WaitForEndOfFrame));
 			EndOfFrame();
-			Input.EndFrame();
 		}
 
 		static void EndOfFrame()
@@ -154,32 +141,7 @@ namespace UnityEngine
 				}
 				else if (b.awoken && b.enabled) Call(b, "OnDisable");
 			}
-			if (!nowActive) coroutines.RemoveAll(c => c.owner != null && c.owner.gameObject.transform.IsChildOf(go.transform));
-		}
-
-		internal static void Schedule(float time, Action action, MonoBehaviour owner = null, string name = null, float repeat = 0f)
-		{
-			scheduled.Add(new Scheduled { time = time, action = action, owner = owner, name = name, repeat = repeat });
-		}
-		internal static void CancelInvoke(MonoBehaviour owner, string name)
-		{
-			scheduled.RemoveAll(s => s.owner == (object)owner && (name == null || s.name == name));
-		}
-		internal static bool IsInvoking(MonoBehaviour owner, string name)
-		{
-			return scheduled.Exists(s => s.owner == (object)owner && s.name == name);
-		}
-		static void RunScheduled()
-		{
-			List<Scheduled> due = scheduled.FindAll(s => s.time <= Time.time + 1e-6f);
-			due.Sort((a, b) => a.time.CompareTo(b.time));
-			foreach (Scheduled s in due)
-			{
-				if (!scheduled.Contains(s)) continue;
-				if (s.owner != null && (s.owner.destroyed || !s.owner.gameObject.activeInHierarchy)) { scheduled.Remove(s); continue; }
-				if (s.repeat > 0f) s.time += s.repeat; else scheduled.Remove(s);
-				s.action();
-			}
+			if (!nowActive) coroutines.RemoveAll(c => c.owner.gameObject.transform.IsChildOf(go.transform));
 		}
 
 		// ---- messages ----
@@ -263,56 +225,38 @@ namespace UnityEngine
 		static void StartRoutineIfAny(Behaviour b, object result)
 		{
 			IEnumerator e = result as IEnumerator;
-			if (e != null && b is MonoBehaviour) StartCoroutine((MonoBehaviour)b, e, null);
+			if (e != null && b is MonoBehaviour) StartCoroutine((MonoBehaviour)b, e);
 		}
 
 		// ---- coroutines ----
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			Coroutine co = new Coroutine { routine = routine, owner = owner, methodName = methodName };
-			if (routine == null) { co.done = true; return co; }
+			Coroutine co = new Coroutine { routine = routine, owner = owner };
+			if (routine == null) return co;
 			coroutines.Add(co);
 			Step(co);
 			return co;
 		}
-
-		internal static void StopCoroutines(MonoBehaviour owner, string methodName)
-		{
-			foreach (Coroutine c in coroutines.FindAll(c => c.owner == (object)owner && (methodName == null || c.methodName == methodName))) Finish(c);
-		}
-		internal static void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in coroutines.FindAll(c => c.routine == routine)) Finish(c);
-		}
-		static void Finish(Coroutine c) { c.done = true; coroutines.Remove(c); }
 
 		static void Step(Coroutine co)
 		{
 			bool more;
 			try { more = co.routine.MoveNext(); }
 			catch (Exception e) { exceptions.Add(e); Debug.LogException(e); more = false; }
-			if (!more) { Finish(co); return; }
-			object w = co.routine.Current;
-			WaitForSeconds ws = w as WaitForSeconds;
-			co.waitFor = ws != null ? (object)(Time.time + ws.seconds) : w;
+			if (!more) { coroutines.Remove(co); return; }
+			co.waitFor = co.routine.Current;
 		}
 
-		static void StepCoroutines(Type phase)
+		/// <summary>Resumes the coroutines that yielded null, and those waiting on a WWW that is done.</summary>
+		static void StepCoroutines()
 		{
 			foreach (Coroutine co in coroutines.ToArray())
 			{
-				if (co.done || !coroutines.Contains(co)) continue;
-				if (co.owner != null && (co.owner.destroyed || !co.owner.gameObject.activeInHierarchy)) { Finish(co); continue; }
-				object w = co.waitFor;
-				bool ready;
-				if (phase != null) ready = w != null && w.GetType() == phase;
-				else if (w == null) ready = true;
-				else if (w is float) ready = Time.time + 1e-6f >= (float)w;
-				else if (w is Coroutine) ready = ((Coroutine)w).done;
-				else if (w is WWW) ready = ((WWW)w).isDone;
-				else ready = !(w is WaitForEndOfFrame || w is WaitForFixedUpdate);
-				if (ready) Step(co);
+				if (!coroutines.Contains(co)) continue;
+				if (co.owner.destroyed || !co.owner.gameObject.activeInHierarchy) { coroutines.Remove(co); continue; }
+				WWW www = co.waitFor as WWW;
+				if (www == null || www.isDone) Step(co);
 			}
 		}
 
@@ -345,8 +289,7 @@ namespace UnityEngine
 				if (b.awoken && b.enabled && b.gameObject.activeInHierarchy) Call(b, "OnDisable");
 				if (b.awoken) Call(b, "OnDestroy");
 				behaviours.Remove(b);
-				MonoBehaviour mb = b as MonoBehaviour;
-				if (mb != null) { StopCoroutines(mb, null); CancelInvoke(mb, null); }
+				coroutines.RemoveAll(c => c.owner == (object)b);
 			}
 			c.destroyed = true;
 		}

@@ -5,13 +5,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+	public enum TextAnchor { MiddleCenter = 4 }
+	public enum FontStyle { Bold = 1 }
 
 	public class GUIStyleState
 	{
 		public Color textColor { get; set; } = Color.black;
-		public Texture2D background { get; set; }
 	}
 
 	public class GUIStyle

@@ -4,12 +4,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Menu = 319 }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
+	public enum KeyCode { None = 0, Escape = 27 }
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public float deltaTime { get; set; }
@@ -20,42 +19,25 @@ namespace UnityEngine
 	public static class Input
 	{
 		static List<Touch> nextTouches = new List<Touch>(), currentTouches = new List<Touch>();
-		static HashSet<KeyCode> nextDown = new HashSet<KeyCode>(), held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>(), nextUp = new HashSet<KeyCode>();
+		static HashSet<KeyCode> nextDown = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>(), nextUp = new HashSet<KeyCode>();
 		static Dictionary<string, float> axes = new Dictionary<string, float>();
-		static bool nextMouseDown, nextMouseUp, mouseHeld, mouseDown, mouseUp;
+		static bool nextMouseDown, nextMouseUp, mouseDown, mouseUp;
 
 		public static Vector3 mousePosition { get; set; }
-		public static bool multiTouchEnabled { get; set; }
-		public static Vector3 acceleration { get; set; }
 
 		public static int touchCount { get { return currentTouches.Count; } }
 		public static Touch[] touches { get { return currentTouches.ToArray(); } }
 		public static Touch GetTouch(int index) { return currentTouches[index]; }
 
-		public static bool GetKey(KeyCode key) { return held.Contains(key) || down.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-		public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
-		public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
-		public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
-		public static bool GetMouseButton(int button) { return button == 0 && (mouseHeld || mouseDown); }
+		public static bool GetKey(string name) { return down.Contains(KeyFromName(name)); }
+		public static bool GetKeyDown(string name) { return down.Contains(KeyFromName(name)); }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
 		public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0f; }
 		public static bool GetButton(string buttonName) { return GetAxis(buttonName) != 0f; }
-		public static bool anyKey { get { return held.Count > 0 || down.Count > 0 || mouseHeld; } }
 
-		static KeyCode KeyFromName(string name)
-		{
-			switch (name.ToLowerInvariant())
-			{
-				case "escape": return KeyCode.Escape;
-				case "space": return KeyCode.Space;
-				case "return": return KeyCode.Return;
-				case "menu": return KeyCode.Menu;
-				default: return KeyCode.None;
-			}
-		}
+		static KeyCode KeyFromName(string name) { return name.ToLowerInvariant() == "escape" ? KeyCode.Escape : KeyCode.None; }
 
 		/// <summary>Stand-in extra: a touch that the next frame sees.</summary>
 		public static void AddTouch(Touch t) { nextTouches.Add(t); }
@@ -72,15 +54,12 @@ namespace UnityEngine
 			down = nextDown; nextDown = new HashSet<KeyCode>();
 			up = nextUp; nextUp = new HashSet<KeyCode>(down);
 			mouseDown = nextMouseDown; mouseUp = nextMouseUp; nextMouseDown = nextMouseUp = false;
-			if (mouseDown) mouseHeld = true;
-			if (mouseUp) mouseHeld = false;
 		}
-		internal static void EndFrame() { }
 
 		internal static void Reset()
 		{
-			nextTouches.Clear(); currentTouches.Clear(); nextDown.Clear(); held.Clear(); down.Clear(); up.Clear(); nextUp.Clear();
-			axes.Clear(); nextMouseDown = nextMouseUp = mouseHeld = mouseDown = mouseUp = false;
+			nextTouches.Clear(); currentTouches.Clear(); nextDown.Clear(); down.Clear(); up.Clear(); nextUp.Clear();
+			axes.Clear(); nextMouseDown = nextMouseUp = mouseDown = mouseUp = false;
 			mousePosition = Vector3.zero;
 		}
 	}

@@ -14,9 +14,7 @@ namespace UnityEngine
 		internal bool destroyed, pendingDestroy;
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
-		public HideFlags hideFlags { get; set; }
 
-		public int GetInstanceID() { return instanceId; }
 		internal void ResetIdentity() { instanceId = nextId++; destroyed = pendingDestroy = false; }
 
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
@@ -32,15 +30,8 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public static implicit operator bool(Object o) { return !IsNull(o); }
 
-		public static void Destroy(Object obj) { Destroy(obj, 0f); }
-		public static void Destroy(Object obj, float t)
-		{
-			if (IsNull(obj)) return;
-			if (t > 0f) Engine.Schedule(Time.time + t, () => Destroy(obj));
-			else Engine.DeferDestroy(obj);
-		}
+		public static void Destroy(Object obj) { if (!IsNull(obj)) Engine.DeferDestroy(obj); }
 		public static void DestroyObject(Object obj) { Destroy(obj); }
-		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target is Component ? ((Component)target).gameObject : null);
@@ -59,11 +50,6 @@ namespace UnityEngine
 			found.CopyTo(result);
 			return result;
 		}
-		public static Object FindObjectOfType(Type type) { List<Object> l = Engine.FindObjectsOfType(type); return l.Count > 0 ? l[0] : null; }
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static T[] FindObjectsOfType<T>() where T : Object { return Engine.FindObjectsOfType(typeof(T)).ConvertAll(o => (T)o).ToArray(); }
 	}
-
-	[Flags]
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
 }

@@ -19,9 +19,6 @@ namespace UnityEngine
 		public Shader shader { get; set; }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get; set; }
-		public Vector2 mainTextureScale { get; set; } = Vector2.one;
-		public int renderQueue { get; set; }
 
 		public Material(Shader shader) { this.shader = shader; }
 		public Material(Material source) { shader = source.shader; foreach (KeyValuePair<string, object> p in source.properties) properties[p.Key] = p.Value; }
@@ -32,7 +29,6 @@ namespace UnityEngine
 		public float GetFloat(string propertyName) { object v; return properties.TryGetValue(propertyName, out v) ? (float)v : 0f; }
 		public void SetTexture(string propertyName, Texture t) { properties[propertyName] = t; }
 		public Texture GetTexture(string propertyName) { object v; return properties.TryGetValue(propertyName, out v) ? (Texture)v : null; }
-		public bool HasProperty(string propertyName) { return properties.ContainsKey(propertyName); }
 	}
 
 	public class Texture : Object
@@ -41,8 +37,6 @@ namespace UnityEngine
 		public virtual int height { get; set; }
 	}
 
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-
 	public class Texture2D : Texture
 	{
 		Color[] pixels;
@@ -50,12 +44,8 @@ namespace UnityEngine
 		public byte[] imageBytes { get; private set; }
 
 		public Texture2D(int width, int height) { this.width = width; this.height = height; pixels = new Color[width * height]; }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
 
-		public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
 		public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color; }
-		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
-		public void SetPixels(Color[] colors) { pixels = (Color[])colors.Clone(); }
 		public void Apply() { }
 		public void Resize(int width, int height) { this.width = width; this.height = height; pixels = new Color[width * height]; }
 
@@ -68,20 +58,13 @@ namespace UnityEngine
 				Resize(data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19], data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23]);
 			return true;
 		}
-		public byte[] EncodeToPNG() { return imageBytes; }
 	}
 
 	public class Renderer : Component
 	{
-		Material[] mats = { new Material((Shader)null) };
 
 		public bool enabled { get; set; } = true;
-		public bool castShadows { get; set; }
-		public bool receiveShadows { get; set; }
-		public Material material { get { return mats[0]; } set { mats[0] = value; } }
-		public Material sharedMaterial { get { return mats[0]; } set { mats[0] = value; } }
-		public Material[] materials { get { return mats; } set { mats = value; } }
-		public Material[] sharedMaterials { get { return mats; } set { mats = value; } }
+		public Material material { get; set; } = new Material((Shader)null);
 		/// <summary>The world box of a unit cube under the transform: a mesh's size is its object's scale.</summary>
 		public virtual Bounds bounds
 		{
@@ -93,7 +76,6 @@ namespace UnityEngine
 				return b;
 			}
 		}
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -106,7 +88,6 @@ namespace UnityEngine
 		public float endWidth { get; private set; }
 		public Color startColor { get; private set; }
 		public Color endColor { get; private set; }
-		public bool useWorldSpace { get; set; } = true;
 
 		public void SetVertexCount(int count) { while (positions.Count < count) positions.Add(Vector3.zero); if (positions.Count > count) positions.RemoveRange(count, positions.Count - count); }
 		public void SetPosition(int index, Vector3 position) { if (index >= positions.Count) SetVertexCount(index + 1); positions[index] = position; }
@@ -121,28 +102,14 @@ namespace UnityEngine
 		public bool orthographic { get; set; }
 	}
 
-	public class Light : Behaviour
-	{
-		public Color color { get; set; } = Color.white;
-		public float intensity { get; set; } = 1f;
-	}
-
 	public class Camera : Behaviour
 	{
 		public float fieldOfView { get; set; } = 60f;
 		public float fov { get { return fieldOfView; } set { fieldOfView = value; } }
-		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
 		public bool orthographic { get; set; }
 		public float orthographicSize { get; set; } = 5f;
-		public float depth { get; set; }
-		public int cullingMask { get; set; } = -1;
-		public Color backgroundColor { get; set; }
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
-		public int pixelWidth { get { return Screen.width; } }
-		public int pixelHeight { get { return Screen.height; } }
-		public Rect pixelRect { get { return new Rect(0f, 0f, Screen.width, Screen.height); } }
 
 		/// <summary>The enabled camera tagged MainCamera.</summary>
 		public static Camera main
@@ -182,7 +149,6 @@ namespace UnityEngine
 		}
 		public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
 		public Vector3 ScreenToViewportPoint(Vector3 position) { return new Vector3(position.x / Screen.width, position.y / Screen.height, position.z); }
-		public Vector3 ViewportToScreenPoint(Vector3 position) { return new Vector3(position.x * Screen.width, position.y * Screen.height, position.z); }
 		public Ray ViewportPointToRay(Vector3 position)
 		{
 			if (orthographic) return new Ray(ViewportToWorldPoint(new Vector3(position.x, position.y, 0f)), transform.forward);
