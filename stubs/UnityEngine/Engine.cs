@@ -46,12 +46,9 @@ namespace UnityEngine
 			foreach (GameObject go in liveObjects.ToArray())
 				if (!go.destroyed && go.transform.parent == null && !go.keptOnLoad) DestroyNow(go);
 			Application.loadedLevel = level;
-			Time.timeSinceLevelLoad = 0f;
 			BeginLoad();
 			if (levelBuilder != null) levelBuilder(level);
 			EndLoad();
-			foreach (Behaviour b in behaviours.ToArray())
-				if (b is MonoBehaviour && IsLive(b)) Call(b, "OnLevelWasLoaded", level);
 		}
 
 		internal static void RequestLevel(int level) { pendingLevel = level; }

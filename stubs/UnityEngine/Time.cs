@@ -9,26 +9,21 @@ namespace UnityEngine
 		public static float time { get; private set; }
 		public static float deltaTime { get; internal set; }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float fixedTime { get { return time; } }
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
-		public static float timeSinceLevelLoad { get; internal set; }
-		public static float unscaledDeltaTime { get; private set; }
 
 		internal static void Advance(float step)
 		{
 			frameCount++;
-			unscaledDeltaTime = step;
 			deltaTime = step * timeScale;
 			time += deltaTime;
-			timeSinceLevelLoad += deltaTime;
 			realtimeSinceStartup += step;
 		}
 
 		internal static void Reset()
 		{
-			time = 0f; deltaTime = 0f; frameCount = 0; realtimeSinceStartup = 0f; timeSinceLevelLoad = 0f;
+			time = 0f; deltaTime = 0f; frameCount = 0; realtimeSinceStartup = 0f;
 			timeScale = 1f; fixedDeltaTime = Engine.frameStep;
 			Random.seed = 0;
 		}
