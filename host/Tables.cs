@@ -37,11 +37,12 @@ public static partial class Levels
 		Make("GuideBall", typeof(MeshRenderer));
 		Make("NominatedBallHalo", typeof(MeshRenderer));
 		Make("ShadowTemplate", typeof(MeshRenderer));
-		// Ball 0 starts on the head spot, where the game respots the cue ball; the rack places the others.
+		// Ball 0 starts half a ball behind the head string, inside the break area that leaves the
+		// string out; the rack places the others.
 		for (int i = 0; i < 16; i++)
 		{
 			GameObject ball = Box(Make(i.ToString(), typeof(Rigidbody), typeof(SphereCollider), typeof(MeshRenderer), typeof(ScBallCollider)),
-				i == 0 ? at(-length / 4f, 0.5f, 0f) : at(length / 4f, 0.5f, -width / 2f + 1.2f * i), at(1f, 1f, 1f));
+				i == 0 ? at(-length / 4f - 0.5f, 0.5f, 0f) : at(length / 4f, 0.5f, -width / 2f + 1.2f * i), at(1f, 1f, 1f));
 			ball.collider.material = ballMaterial;
 		}
 		// The cues' meshes, named as the cue store names them, 25 balls long.

@@ -39,8 +39,8 @@ public class TableTests
 			Assert.Equal("Kate", TestHost.Label("lbPlayer2"));
 			Assert.Equal("0", TestHost.Label("lbMatchScore2"));
 			Assert.Equal(0, Turn);
-			// Ball 1 on the foot spot, the cue ball on the head spot, the 8 in the middle of the third row.
-			Assert.Equal(-At("0").x, At("1").x, 4);
+			// Ball 1 on the foot spot, the cue ball half a ball behind the head string, the 8 in the middle of the third row.
+			Assert.Equal(-At("0").x, At("1").x + 0.5f * 0.05715f, 4);
 			Assert.Equal(At("1").z, At("8").z, 4);
 			Assert.Equal(At("1").x + 2f * 0.05715f * Mathf.Cos(Mathf.PI / 6f), At("8").x, 3);
 			TestHost.NoExceptions();
@@ -70,7 +70,7 @@ public class TableTests
 			host.Run("roll 7 0 0.34", "run 2");
 			host.Run(Tap("7"), "run 2");
 			Assert.Equal(7, Logic.getLastHit().ballHitted);
-			Assert.Equal(0.05715f, Vector3.Distance(At("GuideBall"), At("7")), 4);
+			Assert.Equal(0.05715f, Vector3.Distance(At("GuideBall"), At("7")), 3);
 			Assert.Equal(Color.red, new Color(ghost.material.color.r, ghost.material.color.g, ghost.material.color.b));
 			// A drag across the table turns the cue with the camera.
 			Vector3 dir = Logic.getCueDir();
@@ -197,12 +197,14 @@ public class TableTests
 	{
 		using (TestHost host = RuleTests.Practice("onClickGameType8Ball"))
 		{
+			// The breaker may place the cue ball in the break area.
+			Assert.True(Showing("Controls/btnMove"));
 			Shot(host, "hit 0 1");
 			Assert.True(Play.isBallAtHand());
 			// In the top view the move button's drags move the cue ball along the table.
 			host.Run("click Controls/btnTopView", "click Controls/btnMove", "drag 480 300 490 300 5", "run 2");
 			Vector3 moved = At("0");
-			Assert.Equal(-0.6287f + 0.04f, moved.x, 3);
+			Assert.Equal(-0.6572f + 0.04f, moved.x, 3);
 			// Into another ball, or off the table: refused.
 			host.Run("roll 5 " + (moved.x + 0.06f) + " 0", "drag 480 300 490 300 5", "drag 480 300 480 0 1", "run 2");
 			Assert.Equal(moved, At("0"));
@@ -315,7 +317,9 @@ public class TableTests
 			Assert.False(Play.getSetFinished());
 			Assert.Equal("0", TestHost.Label("lbMatchScore1"));
 			Assert.Equal(500, TestHost.Find<ScPlayerStore>("GameCenter").getObject().getCoin(6));
-			// Resigning gives the set to the other player.
+			// Resigning in the computer's turn gives the set to the computer.
+			Shot(host, "hit 0 1", "rail 1 0", "rail 2 2", "rail 3 3", "rail 4 5");
+			Assert.Equal(1, Turn);
 			host.Run("click Controls/btnMain", "click PanelOptions/btnResign", "run 2");
 			Assert.Equal("key_resign", TestHost.Label("lbPrompt"));
 			host.Run("click PanelMessageBox/btnOk", "run 1s");

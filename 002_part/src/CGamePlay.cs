@@ -1338,10 +1338,12 @@ public class CGamePlay {
 		return null;
 	}
 	/// <summary>
-	/// The player whose turn it is gives up the match: the other player wins the set.
+	/// Against the computer and online the local player, the first, gives up the match whatever the
+	/// turn; two players on one phone, the player whose turn it is. The other side wins the set.
 	/// </summary>
 	public virtual void resign() {
-		setMPMatchEndedWithWinner(true, (int)getOtherPlayer());
+		var resigner = (playerType == E_GAME_PLAYER_TYPE.PLAYER_TYPE_REAL_TO_AI || isMPEnabled()) ? E_PLAYER_NO.PLAYER_NO_FIRST : playerTurn;
+		setMPMatchEndedWithWinner(true, playerCount <= 1 ? (int)resigner : 1 - (int)resigner);
 	}
 	public virtual void reportScore() {
 		var winner = default(int);

@@ -74,6 +74,7 @@ public class ScGUI : MonoBehaviour {
 		script.setGamePlayerType(gamePlayerType);
 		script.setGameType(gameType);
 		script.setGameCount(gameCount);
+		script.dataClub = E_CLUB_IND.CLUB_IND_LONDON;
 	}
 
 	/// <summary>
@@ -266,8 +267,8 @@ public class ScGUI : MonoBehaviour {
 			}
 
 
-			// Each game type has its own table scene at build index 1, 2 or 3; index 0 holds this
-			// menu.
+			// Pool games play on the table scene at build index 1 and carom on index 2; index 0
+			// holds this menu.
 			if( GUI.Button( iconRectNext , btnTexturePlay ) )
 			{
 				// Send gameType & gamePlayerType to GameManager
@@ -276,9 +277,9 @@ public class ScGUI : MonoBehaviour {
 				if( gameType == E_GAME_TYPE.GAME_TYPE_9_BALL )
 					Application.LoadLevel(1);
 				else if( gameType == E_GAME_TYPE.GAME_TYPE_8_BALL )
-					Application.LoadLevel(2);
+					Application.LoadLevel(1);
 				else if( gameType == E_GAME_TYPE.GAME_TYPE_3_CUSHION )
-					Application.LoadLevel(3);
+					Application.LoadLevel(2);
 			}
 
 
