@@ -1,5 +1,6 @@
 // The start's commands, one a line (the README lists them): frames to run, messages to send as
-// NGUI's buttons do, touch and key input, the physics engine's reports, and show.
+// NGUI's buttons do, touch, key and axis input, scripts put on objects as a scene puts them, the
+// physics engine's reports, and show. The outside services' part is in Services.cs.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -7,7 +8,7 @@ using System.IO;
 using System.Reflection;
 using UnityEngine;
 
-public class Commands
+public partial class Commands
 {
 	public TextWriter output = Console.Out;
 	public bool quit;
@@ -25,12 +26,24 @@ public class Commands
 				break;
 			case "send":
 				GameObject target = GameObject.Find(w[1]);
-				target.SendMessage(w[2], w.Length > 3 ? Argument(target, w[2], string.Join(" ", w, 3, w.Length - 3)) : null, SendMessageOptions.DontRequireReceiver);
+				MonoBehaviour owner = null;
+				MethodInfo several = w.Length > 4 ? Method(target, w[2], w.Length - 3, out owner) : null;
+				if (several != null) several.Invoke(owner, Array.ConvertAll(several.GetParameters(), p => Value(w[p.Position + 3], p.ParameterType)));
+				else target.SendMessage(w[2], w.Length > 3 ? Argument(target, w[2], string.Join(" ", w, 3, w.Length - 3)) : null, SendMessageOptions.DontRequireReceiver);
 				Frames(1);
 				break;
 			case "click":
+				if (!Shown(w[1])) break;
 				GameObject.Find(w[1]).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 				Frames(1);
+				break;
+			case "pick":
+				if (!Shown(w[1])) break;
+				GameObject.Find(w[1]).GetComponent<UIPopupList>().selection = string.Join(" ", w, 2, w.Length - 2);
+				Frames(1);
+				break;
+			case "add":
+				Add(w);
 				break;
 			case "tap":
 				Touch(new Vector2(F(w[1]), F(w[2])), new Vector2(F(w[1]), F(w[2])), 1);
@@ -45,6 +58,12 @@ public class Commands
 			case "key":
 				Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true));
 				Frames(1);
+				break;
+			case "axis":
+				Input.SetAxis(w[1], F(w[2]));
+				break;
+			case "button":
+				Input.SetAxis(w[1], w[2] == "on" ? 1f : 0f);
 				break;
 			case "hit":
 				Table.Hit(Table.Ball(w[1]), Table.Ball(w[2]));
@@ -73,23 +92,103 @@ public class Commands
 				quit = true;
 				break;
 			default:
+				if (RunService(w)) break;
 				output.WriteLine("? unknown command: " + w[0]);
 				break;
 		}
 	}
 
-	/// <summary>The typed argument as the receiving method takes it: @path is the object at that path.</summary>
+	/// <summary>The typed argument as the receiving method takes it (Value); with no such method, @path is the object at that path.</summary>
 	static object Argument(GameObject target, string method, string s)
 	{
-		if (s.StartsWith("@")) return GameObject.Find(s.Substring(1));
 		foreach (MonoBehaviour b in target.GetComponents<MonoBehaviour>())
 			for (Type t = b.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
 			{
-				MethodInfo m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, new[] { typeof(string) }, null)
+				MethodInfo m = (s.StartsWith("@") ? null : t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, new[] { typeof(string) }, null))
 					?? Array.Find(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly), x => x.Name == method && x.GetParameters().Length == 1);
-				if (m != null) return Convert.ChangeType(s, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture);
+				if (m != null) return Value(s, m.GetParameters()[0].ParameterType);
 			}
-		return s;
+		return s.StartsWith("@") ? GameObject.Find(s.Substring(1)) : s;
+	}
+
+	/// <summary>The method of a script on target that takes that many arguments, and the script.</summary>
+	static MethodInfo Method(GameObject target, string method, int arguments, out MonoBehaviour owner)
+	{
+		foreach (MonoBehaviour b in target.GetComponents<MonoBehaviour>())
+			for (Type t = b.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+			{
+				MethodInfo m = Array.Find(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly), x => x.Name == method && x.GetParameters().Length == arguments);
+				if (m != null) { owner = b; return m; }
+			}
+		owner = null;
+		return null;
+	}
+
+	/// <summary>A typed value as type t takes it: @path is the object at that path, or its component of
+	/// type t (its transform too); a comma list is a vector, an array or a list; an enum value or a
+	/// static member of t goes by its name; a class of fields is NAME:VALUE pairs split by ';'.</summary>
+	public static object Value(string s, Type t)
+	{
+		if (s.StartsWith("@"))
+		{
+			GameObject go = GameObject.Find(s.Substring(1));
+			return typeof(Component).IsAssignableFrom(t) ? go.GetComponent(t) : go;
+		}
+		if (t.IsEnum) return Enum.Parse(t, s);
+		if (t == typeof(Vector3) || t == typeof(Vector2))
+		{
+			float[] v = Array.ConvertAll(s.Split(','), F);
+			return t == typeof(Vector2) ? (object)new Vector2(v[0], v[1]) : new Vector3(v[0], v[1], v[2]);
+		}
+		Type element = t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
+		if (element != null)
+		{
+			string[] items = s.Split(',');
+			Array a = Array.CreateInstance(element, items.Length);
+			for (int i = 0; i < items.Length; i++) a.SetValue(Value(items[i], element), i);
+			return t.IsArray ? a : Activator.CreateInstance(t, a);
+		}
+		if (t.IsPrimitive || t == typeof(string)) return Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
+		FieldInfo named = t.GetField(s, BindingFlags.Public | BindingFlags.Static);
+		if (named != null && named.FieldType == t) return named.GetValue(null);
+		object o = Activator.CreateInstance(t);
+		foreach (string pair in s.Split(';')) Set(o, pair, ':');
+		return o;
+	}
+
+	/// <summary>Sets the field or property NAME of o from "NAME=VALUE" (the separator given); a
+	/// message's enum fields take a member's name.</summary>
+	static void Set(object o, string assignment, char separator)
+	{
+		int at = assignment.IndexOf(separator);
+		string name = assignment.Substring(0, at), value = assignment.Substring(at + 1);
+		FieldInfo f = o.GetType().GetField(name);
+		Type typed;
+		if (f != null && payloads.ContainsValue(o.GetType()) && fieldEnums.TryGetValue(name, out typed)) f.SetValue(o, Convert.ChangeType(Value(value, typed), f.FieldType));
+		else if (f != null) f.SetValue(o, Value(value, f.FieldType));
+		else { PropertyInfo p = o.GetType().GetProperty(name); p.SetValue(o, Value(value, p.PropertyType)); }
+	}
+
+	/// <summary>add PATH SCRIPT [FIELD=VALUE ...]: the component on the object at PATH (made if
+	/// missing), its public fields set before its Awake and Start run, as a scene puts it.</summary>
+	void Add(string[] w)
+	{
+		Engine.BeginLoad();
+		try
+		{
+			Component added = GameObject.Find(w[1]).AddComponent(w[2]);
+			if (added == null) output.WriteLine("? no script " + w[2]);
+			else for (int i = 3; i < w.Length; i++) Set(added, w[i], '=');
+		}
+		finally { Engine.EndLoad(); }
+	}
+
+	/// <summary>Whether the object is shown, as a tap needs; a hidden one is reported.</summary>
+	bool Shown(string path)
+	{
+		if (GameObject.Find(path).activeInHierarchy) return true;
+		output.WriteLine(path + " is hidden");
+		return false;
 	}
 
 	public void Frames(int n)
@@ -124,16 +223,19 @@ public class Commands
 	}
 
 	/// <summary>Prints the active panels (objects named Panel...) at the top of the scene and those
-	/// inside them that have text, with the text of their active labels.</summary>
+	/// inside them that have text, with the text of their active labels and input fields.</summary>
 	public void Show()
 	{
 		foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>())
 		{
 			if (!IsPanel(go)) continue;
 			List<string> lines = new List<string>();
-			foreach (UILabel label in go.GetComponentsInChildren<UILabel>())
-				if (Owner(label.transform) == go.transform && !string.IsNullOrEmpty(label.text))
-					lines.Add("  " + Path(label.transform).Substring(Path(go.transform).Length + 1) + ": " + label.text.Replace("\n", " / "));
+			foreach (Component c in go.GetComponentsInChildren<Component>())
+			{
+				string text = c is UILabel ? ((UILabel)c).text : c is UIInput ? ((UIInput)c).text : null;
+				if (Owner(c.transform) == go.transform && !string.IsNullOrEmpty(text))
+					lines.Add("  " + Path(c.transform).Substring(Path(go.transform).Length + 1) + ": " + text.Replace("\n", " / "));
+			}
 			if (lines.Count == 0 && go.transform.parent != null) continue;
 			output.WriteLine("[" + Path(go.transform) + "]");
 			foreach (string line in lines) output.WriteLine(line);

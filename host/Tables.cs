@@ -127,6 +127,10 @@ public static partial class Levels
 		Checkbox("PanelOptions/cbShowHint", "OnClickCbHint", true);
 		foreach (string b in new[] { "OnClickMainMenu", "OnClickResign", "OnClickCloseOptions", "OnClickTableColorBlue", "OnClickTableColorRed", "OnClickTableColorGreen", "OnClickPhysicsSettings" })
 			Button("PanelOptions/" + b.Replace("OnClick", "btn"), b);
+		// The physics panel's list of materials: a pick tells the table's controller.
+		UIPopupList materials = Make("PanelPhysicsSettings/PhysicsItems", typeof(UIPopupList)).GetComponent<UIPopupList>();
+		materials.eventReceiver = GameObject.Find("Anchor");
+		materials.functionName = "OnSelectionPhysicsMateraialChange";
 		// The message box's question and its two buttons.
 		Make("PanelMessageBox/lbPrompt", typeof(UILabel));
 		Button("PanelMessageBox/btnOk", "OnClickMsgBoxOk");

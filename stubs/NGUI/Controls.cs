@@ -1,7 +1,8 @@
 // Stand-ins for NGUI 2.x's controls (UIButton, UIButtonMessage, UICheckbox, UISlider, UIInput,
 // UIPopupList, UIScrollBar): they keep the values the game sets and reads. A click reaches them
 // as the OnClick message (the start or a test sends it): UIButtonMessage then sends its function
-// to its target, and UICheckbox flips its state. Nothing is drawn.
+// to its target, and UICheckbox flips its state; a new popup selection is sent to its receiver.
+// Nothing is drawn.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -57,7 +58,22 @@ public class UIInput : MonoBehaviour
 public class UIPopupList : MonoBehaviour
 {
 	public List<string> items = new List<string>();
-	public string selection { get; set; }
+	public GameObject eventReceiver;
+	public string functionName = "OnSelectionChange";
+	string selected;
+
+	/// <summary>The item chosen: a new one is sent, as functionName, to the eventReceiver.</summary>
+	public string selection
+	{
+		get { return selected; }
+		set
+		{
+			if (selected == value) return;
+			selected = value;
+			if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
+				eventReceiver.SendMessage(functionName, selected, SendMessageOptions.DontRequireReceiver);
+		}
+	}
 }
 
 public class UIScrollBar : MonoBehaviour

@@ -49,14 +49,37 @@ namespace UnityEngine
 		public void Apply() { }
 		public void Resize(int width, int height) { this.width = width; this.height = height; pixels = new Color[width * height]; }
 
-		/// <summary>Keeps the bytes; a PNG's size is read from its header, other images keep their size.</summary>
+		/// <summary>Takes a PNG or a JPEG, known by its signature, with the size that its header gives
+		/// (a PNG's IHDR, a JPEG's start-of-frame segment); other bytes are refused.</summary>
 		public bool LoadImage(byte[] data)
 		{
-			if (data == null || data.Length == 0) return false;
-			imageBytes = data;
-			if (data.Length >= 24 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
-				Resize(data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19], data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23]);
-			return true;
+			if (data == null) return false;
+			if (data.Length >= 24 && data[0] == 0x89 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G' && data[4] == 13 && data[5] == 10 && data[6] == 26 && data[7] == 10)
+			{
+				imageBytes = data;
+				Resize(BigEndian(data, 16, 4), BigEndian(data, 20, 4));
+				return true;
+			}
+			if (data.Length < 3 || data[0] != 0xFF || data[1] != 0xD8) return false;
+			// JPEG segments: FF, a marker, a two-byte length; SOF0..SOF15 but DHT, JPG and DAC hold the size.
+			for (int i = 2; i + 9 < data.Length && data[i] == 0xFF; i += 2 + BigEndian(data, i + 2, 2))
+			{
+				int marker = data[i + 1];
+				if (marker >= 0xC0 && marker <= 0xCF && marker != 0xC4 && marker != 0xC8 && marker != 0xCC)
+				{
+					imageBytes = data;
+					Resize(BigEndian(data, i + 7, 2), BigEndian(data, i + 5, 2));
+					return true;
+				}
+			}
+			return false;
+		}
+
+		static int BigEndian(byte[] data, int at, int count)
+		{
+			int v = 0;
+			for (int i = 0; i < count; i++) v = v << 8 | data[at + i];
+			return v;
 		}
 	}
 
