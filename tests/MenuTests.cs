@@ -337,8 +337,7 @@ public class MenuTests
 			host.Run("run 4s");
 			Assert.Equal(600, Coins());
 			Assert.Contains("[PanelFreeCoins]", host.Run("send Anchor OnClickCoinAtMainMenu", "show"));
-			host.Run("send Anchor OnClickWatchFreeVideo", "run 2");
-			AdColony.RaiseV4VCResult(true, "coins", 25);
+			host.Run("send Anchor OnClickWatchFreeVideo", "run 2", "raise AdColony.RaiseV4VCResult true coins 25");
 			Assert.Equal(625, Coins());
 			Assert.Equal("key_coin_addition:\n25", Message());
 			host.Run("send Anchor OnClickFreeDownloadOrbitalRun");
@@ -392,8 +391,7 @@ public class MenuTests
 		using (TestHost host = NewPlayer(prefs))
 		{
 			Assert.Contains("[PanelSettings]", host.Run("send Anchor OnClickUserPhoto", "show"));
-			host.Run("send Anchor OnClickChooseCustomPhoto");
-			Prime31.EtceteraAndroidManager.RaiseAlbumChooserSucceeded(photo);
+			host.Run("send Anchor OnClickChooseCustomPhoto", "raise Prime31.EtceteraAndroidManager.RaiseAlbumChooserSucceeded " + photo);
 			Assert.Equal(3, TestHost.Find<UITexture>("TextureProfile").mainTexture.width);
 			Assert.Equal(2, TestHost.Find<UITexture>("textPreviewThumb1").mainTexture.height);
 			Assert.Equal(photo, PlayerPrefs.GetString("LocalPlayer_userPhotoPath"));
@@ -401,6 +399,11 @@ public class MenuTests
 		}
 		using (TestHost host = Start(prefs))
 		{
+			Assert.Equal(3, TestHost.Find<UITexture>("TextureProfile").mainTexture.width);
+			// A file that is not a picture loads nothing: the photo shown stays.
+			string text = Path.ChangeExtension(photo, ".jpg");
+			File.WriteAllText(text, "not a picture");
+			host.Run("send Anchor OnClickUserPhoto", "send Anchor OnClickChooseCustomPhoto", "raise Prime31.EtceteraAndroidManager.RaiseAlbumChooserSucceeded " + text);
 			Assert.Equal(3, TestHost.Find<UITexture>("TextureProfile").mainTexture.width);
 			TestHost.NoExceptions();
 		}
@@ -417,15 +420,13 @@ public class MenuTests
 			Assert.Contains("[Panel6]", host.Run("send Anchor OnClickHowTo", "show"));
 			Assert.Contains("[Panel8]", host.Run("send Anchor OnClickCredits", "show"));
 
-			host.Run("send Anchor OnClickRatePoolClub");
-			Prime31.EtceteraAndroidManager.RaiseAlertButtonClicked("OK");
+			host.Run("send Anchor OnClickRatePoolClub", "raise Prime31.EtceteraAndroidManager.RaiseAlertButtonClicked OK");
 			Assert.Equal(1, PlayerPrefs.GetInt("LocalPlayer_isAppRated"));
 
 			ScAdChartBoost chartboost = TestHost.Find<ScAdChartBoost>("GameCenter");
-			ChartboostSDK.Chartboost.RaiseDidCacheInterstitial(ChartboostSDK.CBLocation.Default);
-			host.Run("send Anchor OnClickWinFreeCoins");
+			host.Run("raise ChartboostSDK.Chartboost.RaiseDidCacheInterstitial Default", "send Anchor OnClickWinFreeCoins");
 			Assert.True(chartboost.GetShowAdRequested());
-			ChartboostSDK.Chartboost.RaiseDidCloseInterstitial(ChartboostSDK.CBLocation.Default);
+			host.Run("raise ChartboostSDK.Chartboost.RaiseDidCloseInterstitial Default");
 			Assert.False(chartboost.GetShowAdRequested());
 			TestHost.NoExceptions();
 		}

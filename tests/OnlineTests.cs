@@ -1,40 +1,34 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Threading;
 using GooglePlayGames;
 using UnityEngine;
 using Xunit;
 
 /// <summary>Online play, the time service and the connection check, run from the start. The games
-/// service has no server: the test plays the peer, handing in bytes packed by the game's MPMessage
-/// and reading what the game sent (PlayGamesService.sentMessages).</summary>
+/// service has no server: the test plays the peer with the start's commands, naming it (peer),
+/// handing in its messages (recv) and reading what the game sent (sent).</summary>
 public class OnlineTests : IDisposable
 {
-	public OnlineTests() { PlayGamesService.sentMessages.Clear(); }
 	public void Dispose() { PlayGamesService.opponentId = null; }
 
-	/// <summary>A message packed as the game packs it (MPMessage).</summary>
-	static byte[] Pack(E_MESSAGE_ID id, object payload)
+	/// <summary>The messages that the game sent, as the start prints them, oldest first.</summary>
+	readonly List<string> sent = new List<string>();
+
+	/// <summary>The messages the game sent with this id so far.</summary>
+	List<string> Sent(TestHost host, E_MESSAGE_ID id)
 	{
-		object m = Activator.CreateInstance(typeof(ScGameCenterDataObject).Assembly.GetType("MPMessage"));
-		m.GetType().GetMethod(payload is string ? "CreateMessageFromString" : "CreateMessage").Invoke(m, new object[] { id, payload });
-		return (byte[])m.GetType().GetField("message").GetValue(m);
+		sent.AddRange(host.Run("sent").Split('\n', StringSplitOptions.RemoveEmptyEntries));
+		return sent.FindAll(line => line.StartsWith(id + " "));
 	}
 
-	static void FromPeer(byte[] bytes) { PlayGamesService.RaiseMessageReceived("peer", bytes); }
-	static void FromPeer(E_MESSAGE_ID id, object payload) { FromPeer(Pack(id, payload)); }
-	static void Cmd(E_MP_CMD cmd) { FromPeer(E_MESSAGE_ID.MESSAGE_ID_CMD, new MP_MES_CMD { cmd = (byte)cmd }); }
+	List<string> SentCmds(TestHost host) { return Sent(host, E_MESSAGE_ID.MESSAGE_ID_CMD); }
 
-	/// <summary>The messages the game sent with this id, oldest first.</summary>
-	static List<byte[]> Sent(E_MESSAGE_ID id)
-	{
-		return PlayGamesService.sentMessages.FindAll(b => b[b.Length - 1] == (byte)id);
-	}
+	static void Cmd(TestHost host, E_MP_CMD cmd) { host.Run("recv MESSAGE_ID_CMD cmd=" + cmd); }
 
-	static List<E_MP_CMD> SentCmds()
-	{
-		return Sent(E_MESSAGE_ID.MESSAGE_ID_CMD).ConvertAll(b => (E_MP_CMD)b[0]);
-	}
+	/// <summary>A position as the start prints it.</summary>
+	static string At(Vector3 v) { return string.Join(",", v.x.ToString(CultureInfo.InvariantCulture), v.y.ToString(CultureInfo.InvariantCulture), v.z.ToString(CultureInfo.InvariantCulture)); }
 
 	static E_MP_GAME_STATE State() { return GlobalVar.GameCenterDataObj.GetGameState(); }
 
@@ -61,14 +55,10 @@ public class OnlineTests : IDisposable
 	/// (turn 1: the sender's opponent).</summary>
 	static void StartMatch(TestHost host)
 	{
-		PlayGamesService.opponentId = "peer";
+		host.Run("peer peer");
 		ToOnlineGameType(host);
-		host.Run("send Anchor OnFindMPGame", "run 5");
-		FromPeer(E_MESSAGE_ID.MES_ID_PLAYER_INFO, new MP_MES_PLAYER_INFO { coin = 900, level = 4 });
-		FromPeer(E_MESSAGE_ID.MES_ID_PROFLE_INFO_DISPLAY_NAME, "Rival");
-		FromPeer(E_MESSAGE_ID.MES_ID_PROFLE_INFO_PROFILE_URL, "");
-		Cmd(E_MP_CMD.MES_ID_PLAYER_INFO);
-		host.Run("run 2");
+		host.Run("send Anchor OnFindMPGame", "run 5", "recv MES_ID_PLAYER_INFO coin=900 level=4", "recv MES_ID_PROFLE_INFO_DISPLAY_NAME Rival",
+			"recv MES_ID_PROFLE_INFO_PROFILE_URL", "recv MESSAGE_ID_CMD cmd=MES_ID_PLAYER_INFO", "run 2");
 		Assert.Equal("key_match_about_to_start", TestHost.Label("LbStat"));
 		host.Run("run 6s");
 		Assert.Equal(E_MP_GAME_STATE.MP_GAME_STATE_STARTUP_WAIT_FOR_MES, State());
@@ -78,28 +68,21 @@ public class OnlineTests : IDisposable
 	/// <summary>The peer's side of the setup of a match: its config, the answer to ours, its state.</summary>
 	static void SetUp(TestHost host)
 	{
-		FromPeer(E_MESSAGE_ID.MESSAGE_ID_TABLE_SYNC, new MP_MES_SYNC_TABLE { isStartup = 1, turn = 1 });
-		host.Run("run 10");
-		Cmd(E_MP_CMD.MP_CMD_MT_SENT_ACK);
-		host.Run("run 10");
-		FromPeer(E_MESSAGE_ID.MES_ID_STATE, new MP_MES_STATE { state = (int)E_MP_GAME_STATE.MP_GAME_STATE_SYNC_POST });
-		host.Run("run 10");
+		host.Run("recv MESSAGE_ID_TABLE_SYNC isStartup=1 turn=1", "run 10", "recv MESSAGE_ID_CMD cmd=MP_CMD_MT_SENT_ACK", "run 10",
+			"recv MES_ID_STATE state=MP_GAME_STATE_SYNC_POST", "run 10");
 		Assert.Equal(E_MP_GAME_STATE.MP_GAME_STATE_NOW_PLAYING, State());
 	}
 
 	/// <summary>The local player's break, with no ball potted: the peer confirms the shot and the
 	/// table sync, and the turn goes to the peer. Returns the table sync that the game sent.</summary>
-	static byte[] BreakToPeer(TestHost host)
+	string BreakToPeer(TestHost host)
 	{
 		host.Run("send Anchor MoveCue 150", "send Anchor MoveCueEnd 150", "run 1s");
-		Cmd(E_MP_CMD.MP_CMD_SHOOT_MADE);
+		Cmd(host, E_MP_CMD.MP_CMD_SHOOT_MADE);
 		host.Run("hit 0 1", "rail 1 0", "rest", "run 2s");
 		Assert.Equal(E_MP_GAME_STATE.MP_GAME_STATE_SHOT_END, State());
-		List<byte[]> syncs = Sent(E_MESSAGE_ID.MESSAGE_ID_TABLE_SYNC);
-		Cmd(E_MP_CMD.MP_CMD_TABLE_SYNC);
-		host.Run("run 10");
-		Cmd(E_MP_CMD.MP_CMD_DATA_RCV_RDY);
-		host.Run("run 10");
+		List<string> syncs = Sent(host, E_MESSAGE_ID.MESSAGE_ID_TABLE_SYNC);
+		host.Run("recv MESSAGE_ID_CMD cmd=MP_CMD_TABLE_SYNC", "run 10", "recv MESSAGE_ID_CMD cmd=MP_CMD_DATA_RCV_RDY", "run 10");
 		Assert.Equal(E_MP_GAME_STATE.MP_GAME_STATE_SHOT_END, State());
 		Assert.True(GlobalVar.GameScript.getGamePly().isRemotePlayer());
 		return syncs[syncs.Count - 1];
@@ -142,33 +125,33 @@ public class OnlineTests : IDisposable
 		{
 			StartMatch(host);
 			GlobalVar.GameScript.getCue().setPower(2);
-			Cmd(E_MP_CMD.MP_CMD_DATA_RCV_RDY);
+			Cmd(host, E_MP_CMD.MP_CMD_DATA_RCV_RDY);
 			host.Run("send Anchor OnClickChatHi");
-			byte[] aim = Sent(E_MESSAGE_ID.MESSAGE_ID_BEFORE_SHOT).FindLast(b => b[0] == 1);
-			byte[] sync = BreakToPeer(host);
+			string aim = Sent(host, E_MESSAGE_ID.MESSAGE_ID_BEFORE_SHOT).FindLast(m => m.Contains(" validity=1 "));
+			string sync = BreakToPeer(host);
 			float power = GlobalVar.GameScript.getLastShotPower();
-			byte[] shot = Sent(E_MESSAGE_ID.MESSAGE_ID_BEFORE_SHOT).FindLast(b => b[0] == 2);
-			byte[] error = Sent(E_MESSAGE_ID.MES_ID_ERROR)[0];
-			Assert.Equal(9, new HashSet<byte>(PlayGamesService.sentMessages.ConvertAll(b => b[b.Length - 1])).Count);
-			MP_MES_SYNC_TABLE table = ScGameCenterDataObject.ByteArrayToMPMesSync(sync);
-			Assert.Equal(Ball(5), table.posBall5);
-			Assert.Equal(1, table.turn);
+			string shot = Sent(host, E_MESSAGE_ID.MESSAGE_ID_BEFORE_SHOT).FindLast(m => m.Contains(" validity=2 "));
+			string error = Sent(host, E_MESSAGE_ID.MES_ID_ERROR)[0];
+			Assert.Equal(9, new HashSet<string>(sent.ConvertAll(m => m.Split(' ')[0])).Count);
+			string ball5 = " posBall5=" + At(Ball(5)) + " ";
+			Assert.Contains(ball5, sync);
+			Assert.Contains(" turn=1 ", sync);
 
 			// The peer's turn, replayed from what the game sent.
-			FromPeer(aim);
+			host.Run("recv " + aim);
 			Assert.Equal(2, GlobalVar.GameScript.getRemotePlayerCue().getPower());
 			GlobalVar.GameScript.guiSetPowerRatio(0.1f);
-			FromPeer(shot);
+			host.Run("recv " + shot);
 			Assert.Equal(power, GlobalVar.GameScript.getShotPower());
-			FromPeer(error);
-			Assert.Equal(System.Text.Encoding.UTF8.GetString(error, 0, error.Length - 1), TestHost.Label("PanelAllert/text"));
+			host.Run("recv " + error);
+			Assert.Equal(error.Substring(error.IndexOf(' ') + 1), TestHost.Label("PanelAllert/text"));
 			host.Run("run 5", "hit 0 2", "rest", "run 1s");
 			GlobalVar.GameScript.restoreBallToPos(5, new Vector3(3, 0.5f, 4));
 			GlobalVar.GameScript.getGamePly().setPlayerGameScore(1, 2);
-			FromPeer(sync);
-			Assert.Equal(E_MP_CMD.MP_CMD_TABLE_SYNC, SentCmds()[SentCmds().Count - 1]);
+			host.Run("recv " + sync);
+			Assert.Equal("MESSAGE_ID_CMD cmd=MP_CMD_TABLE_SYNC", SentCmds(host)[SentCmds(host).Count - 1]);
 			host.Run("run 10");
-			Assert.Equal(table.posBall5, Ball(5));
+			Assert.Equal(ball5, " posBall5=" + At(Ball(5)) + " ");
 			Assert.Equal(0, GlobalVar.GameScript.getGamePly().getPlayerGameScore(1));
 			Assert.True(GlobalVar.GameScript.getGamePly().isLocalPlayer());
 			Assert.Equal(">Player", TestHost.Label("lbPlayer1"));
@@ -185,27 +168,21 @@ public class OnlineTests : IDisposable
 		using (TestHost host = new TestHost())
 		{
 			StartMatch(host);
-			MP_MES_SYNC_TABLE end = ScGameCenterDataObject.ByteArrayToMPMesSync(BreakToPeer(host));
-			Assert.Contains(E_MP_CMD.MP_CMD_HEART_BEAT, SentCmds());
-			end.isMatchEnd = 1;
-			end.ownMatchScore = 1;
-			FromPeer(E_MESSAGE_ID.MESSAGE_ID_TABLE_SYNC, end);
-			host.Run("run 10");
+			string end = BreakToPeer(host);
+			Assert.Contains("MESSAGE_ID_CMD cmd=MP_CMD_HEART_BEAT", SentCmds(host));
+			host.Run("recv " + end + " isMatchEnd=1 ownMatchScore=1", "run 10");
 			Assert.Equal(E_MP_GAME_STATE.MP_GAME_STATE_ASK_REMATCH, State());
 			Assert.Equal(1, GlobalVar.GameScript.getGamePly().getPlayerWon());
 
 			host.Run("send Anchor OnRematchClickOfGameResult", "send Anchor OnClickMsgBoxOk", "run 10");
-			Assert.Contains(E_MP_CMD.MP_CMD_REMATCH_REQ, SentCmds());
-			Cmd(E_MP_CMD.MP_CMD_REMATCH_REQ_RCV);
-			host.Run("run 10");
+			Assert.Contains("MESSAGE_ID_CMD cmd=MP_CMD_REMATCH_REQ", SentCmds(host));
+			host.Run("recv MESSAGE_ID_CMD cmd=MP_CMD_REMATCH_REQ_RCV", "run 10");
 			Assert.Equal(E_MP_GAME_STATE.MP_GAME_STATE_REMATCH_RESPONSE_WAIT, State());
-			Cmd(E_MP_CMD.MP_CMD_GAME_RESTART_PROC);
-			host.Run("run 10");
+			host.Run("recv MESSAGE_ID_CMD cmd=MP_CMD_GAME_RESTART_PROC", "run 10");
 			Assert.Equal(E_MP_GAME_STATE.MP_GAME_STATE_STARTUP_WAIT_FOR_MES, State());
 
 			SetUp(host);
-			Cmd(E_MP_CMD.MP_CMD_PLAYER_QUITED);
-			host.Run("run 10");
+			host.Run("recv MESSAGE_ID_CMD cmd=MP_CMD_PLAYER_QUITED", "run 10");
 			Assert.Equal(E_MP_GAME_STATE.MP_GAME_STATE_IDLE, State());
 			Assert.Equal(0, GlobalVar.GameScript.getGamePly().getPlayerWon());
 			Assert.Equal("key_opponent_quit_and_win", TestHost.Label("PanelAllert/text"));
@@ -227,16 +204,14 @@ public class OnlineTests : IDisposable
 			Assert.Equal("key_good_game", TestHost.Label("PanelMpDiagLocal/text"));
 			host.Run("send Anchor OnClickChatWindow", "type PanelChatWindow/Input well met", "send Anchor OnChatInputSubmit");
 			Assert.Equal("well met", TestHost.Label("PanelMpDiagLocal/text"));
-			Assert.Equal(new[] { "key_good_game", "well met" }, Sent(E_MESSAGE_ID.MES_ID_CHAT).ConvertAll(b => System.Text.Encoding.UTF8.GetString(b, 0, b.Length - 1)));
+			Assert.Equal(new[] { "MES_ID_CHAT key_good_game", "MES_ID_CHAT well met" }, Sent(host, E_MESSAGE_ID.MES_ID_CHAT));
 
-			FromPeer(E_MESSAGE_ID.MES_ID_CHAT, "key_hi");
-			host.Run("run 1");
+			host.Run("recv MES_ID_CHAT key_hi", "run 1");
 			Assert.Equal("key_hi", TestHost.Label("PanelMpDiagRemote/text"));
 			Assert.True(GameObject.Find("PanelMpDiagRemote").activeSelf);
 			host.Run("run 3s", "send Anchor OnClickChatWindowOpponent");
 			Assert.Equal("X", TestHost.Label("PanelPlayer2/PanelChat/chatLabel"));
-			FromPeer(E_MESSAGE_ID.MES_ID_CHAT, "key_hehe");
-			host.Run("run 1");
+			host.Run("recv MES_ID_CHAT key_hehe", "run 1");
 			Assert.False(GameObject.Find("PanelMpDiagRemote").activeSelf);
 			Assert.Equal("key_hi", TestHost.Label("PanelMpDiagRemote/text"));
 			TestHost.NoExceptions();
@@ -307,19 +282,18 @@ public class OnlineTests : IDisposable
 		using (TestHost host = new TestHost())
 		{
 			StartMatch(host);
-			byte[] sync = Pack(E_MESSAGE_ID.MESSAGE_ID_TABLE_SYNC, new MP_MES_SYNC_TABLE());
+			// 39 bytes of a table sync with its id: shorter than the struct.
 			byte[] cut = new byte[40];
-			Array.Copy(sync, cut, 39);
-			cut[39] = sync[sync.Length - 1];
-			FromPeer(cut);
+			cut[39] = (byte)E_MESSAGE_ID.MESSAGE_ID_TABLE_SYNC;
+			PlayGamesService.RaiseMessageReceived("peer", cut);
 			host.Run("run 10");
 			Assert.True(GlobalVar.GameScript.getBalls().isBallActive(5));
-			Assert.DoesNotContain(E_MP_CMD.MP_CMD_TABLE_SYNC, SentCmds());
-			FromPeer(sync);
+			Assert.DoesNotContain("MESSAGE_ID_CMD cmd=MP_CMD_TABLE_SYNC", SentCmds(host));
+			host.Run("recv MESSAGE_ID_TABLE_SYNC");
 			Assert.False(GlobalVar.GameScript.getBalls().isBallActive(5));
 
-			PlayGamesService.opponentId = null;
-			for (int i = 0; i < 12; i++) { Cmd(E_MP_CMD.MP_CMD_HEART_BEAT); host.Run("run 1s"); }
+			host.Run("peer none");
+			for (int i = 0; i < 12; i++) host.Run("recv MESSAGE_ID_CMD cmd=MP_CMD_HEART_BEAT", "run 1s");
 			Assert.Equal(E_MP_GAME_STATE.MP_GAME_STATE_NOW_PLAYING, State());
 			host.Run("run 11s");
 			Assert.Equal(E_MP_GAME_STATE.MP_GAME_STATE_IDLE, State());

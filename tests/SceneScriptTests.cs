@@ -1,35 +1,34 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Scripts that no code attaches: each is put on an object in the menu level, as a scene
-/// would hold it, and run through the start's loop.</summary>
+/// <summary>Scripts that no code attaches: each is put on an object in the menu level with the
+/// start's add command, as a scene would hold it, and run through the start's loop.</summary>
 public class SceneScriptTests
 {
 	static void Near(Vector3 expected, Vector3 actual) { Assert.True((expected - actual).magnitude < 1e-3f, expected + " != " + actual); }
 
-	/// <summary>The IMGUI menu: 9-ball, two players, one game more; Play writes ScGameData and loads level 1.</summary>
-	[Fact]
-	public void GuiMenuWritesGameDataAndLoadsTable()
+	/// <summary>The IMGUI menu: a game type, two players, one game more; Play writes ScGameData and
+	/// loads the game type's table (pool 1, carom 2), where a shot is played.</summary>
+	[Theory]
+	[InlineData("375 515", E_GAME_TYPE.GAME_TYPE_9_BALL, 1)]
+	[InlineData("85 515", E_GAME_TYPE.GAME_TYPE_8_BALL, 1)]
+	[InlineData("645 515", E_GAME_TYPE.GAME_TYPE_3_CUSHION, 2)]
+	public void GuiMenuWritesGameDataAndLoadsTheTableOfItsGameType(string gameTypeButton, E_GAME_TYPE gameType, int level)
 	{
 		using (TestHost host = new TestHost())
 		{
-			host.Run("run 5");
-			// Built as a scene is: the link is in place before Awake.
-			Engine.BeginLoad();
-			Levels.Make("GUI", typeof(ScGUI)).GetComponent<ScGUI>().gameData = GameObject.Find("GameDataObject");
-			Engine.EndLoad();
 			// Taps at screen points (y from the bottom of the 960 x 640 screen): Single Player,
-			// 9 Ball, Next, Two Player, plus, Next.
-			host.Run("run 1", "tap 480 570", "tap 375 515", "tap 855 70", "tap 355 515", "tap 150 290");
+			// the game type, Next, Two Player, plus, Next.
+			host.Run("run 5", "add GUI ScGUI gameData=@GameDataObject", "run 1", "tap 480 570", "tap " + gameTypeButton, "tap 855 70", "tap 355 515", "tap 150 290");
 			Assert.Equal(0, Application.loadedLevel);
-			// The release frame asks for the level, built at the frame's end. (The table's Start is
-			// not run: it wants a club, which this older menu does not choose.)
-			host.Run("tap 855 70");
+			host.Run("tap 855 70", "run 3s");
 			ScGameData data = TestHost.Find<ScGameData>("GameDataObject");
-			Assert.Equal(E_GAME_TYPE.GAME_TYPE_9_BALL, data.dataGameType);
+			Assert.Equal(gameType, data.dataGameType);
 			Assert.Equal(E_GAME_PLAYER_TYPE.PLAYER_TYPE_TWO_PLAYER_OFFLINE, data.dataGamePlayerType);
 			Assert.Equal(4, data.dataGameCount);
-			Assert.Equal(1, Application.loadedLevel);
+			Assert.Equal(level, Application.loadedLevel);
+			RuleTests.Shot(host, "hit 0 1", "rail 1 0");
+			Assert.Equal(1, (int)RuleTests.Play.getPlayerTurn());
 			TestHost.NoExceptions();
 		}
 	}
@@ -41,11 +40,10 @@ public class SceneScriptTests
 	{
 		using (TestHost host = new TestHost())
 		{
-			GameObject player = Levels.Make("Player", typeof(FPSInputController));
+			host.Run("add Player FPSInputController");
+			GameObject player = GameObject.Find("Player");
 			player.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
-			Input.SetAxis("Vertical", 0.5f);
-			Input.SetAxis("Jump", 1f);
-			host.Run("run 2");
+			host.Run("axis Vertical 0.5", "button Jump on", "run 2");
 			CharacterMotor motor = player.GetComponent<CharacterMotor>();
 			Near(new Vector3(0.25f, 0f, 0f), motor.inputMoveDirection);
 			Assert.True(motor.inputJump);
@@ -60,39 +58,31 @@ public class SceneScriptTests
 	{
 		using (TestHost host = new TestHost())
 		{
-			InvDatabase db = Levels.Make("Database", typeof(InvDatabase)).GetComponent<InvDatabase>();
-			InvBaseItem sword = new InvBaseItem { slot = InvBaseItem.Slot.Weapon, minItemLevel = 3, maxItemLevel = 5 };
-			db.items.Add(sword);
-			GameObject hero = Levels.Make("Hero", typeof(EquipItems));
-			hero.GetComponent<EquipItems>().itemIDs = new[] { 0, 7 };
-			host.Run("run 1");
+			host.Run("add Database InvDatabase items=slot:Weapon;minItemLevel:3;maxItemLevel:5", "add Hero EquipItems itemIDs=0,7", "run 1");
+			InvBaseItem sword = TestHost.Find<InvDatabase>("Database").items[0];
+			GameObject hero = GameObject.Find("Hero");
 			InvEquipment equipment = hero.GetComponent<InvEquipment>();
 			InvGameItem first = equipment.GetItem(InvBaseItem.Slot.Weapon);
 			Assert.Same(sword, first.baseItem);
 			Assert.InRange(first.itemLevel, 3, 5);
 			Assert.Null(hero.GetComponent<EquipItems>());
 
-			Levels.Make("BtnRandom", typeof(EquipRandomItem)).GetComponent<EquipRandomItem>().equipment = equipment;
-			host.Run("click BtnRandom");
+			host.Run("add BtnRandom EquipRandomItem equipment=@Hero", "click BtnRandom");
 			InvGameItem second = equipment.GetItem(InvBaseItem.Slot.Weapon);
 			Assert.NotSame(first, second);
 			Assert.Same(sword, second.baseItem);
 
 			// The stored item is picked up, put in the weapon slot, and the weapon goes to storage.
-			UIItemStorage storage = Levels.Make("Bag", typeof(UIItemStorage)).GetComponent<UIItemStorage>();
+			host.Run("add Bag UIItemStorage", "add Bag/Slot0 UIStorageSlot storage=@Bag", "add Hero/WeaponSlot UIEquipmentSlot equipment=@Hero slot=Weapon");
+			UIItemStorage storage = TestHost.Find<UIItemStorage>("Bag");
 			InvGameItem stored = new InvGameItem(0, sword);
 			storage.Replace(0, stored);
-			Levels.Make("Bag/Slot0", typeof(UIStorageSlot)).GetComponent<UIStorageSlot>().storage = storage;
-			UIEquipmentSlot weaponSlot = Levels.Make("Hero/WeaponSlot", typeof(UIEquipmentSlot)).GetComponent<UIEquipmentSlot>();
-			weaponSlot.equipment = equipment;
-			weaponSlot.slot = InvBaseItem.Slot.Weapon;
 			host.Run("click Bag/Slot0", "click Hero/WeaponSlot", "click Bag/Slot0");
 			Assert.Same(stored, equipment.GetItem(InvBaseItem.Slot.Weapon));
 			Assert.Same(second, storage.GetItem(0));
 
-			Levels.Make("Hero/Hand", typeof(InvAttachmentPoint)).transform.localPosition = new Vector3(1f, 2f, 0f);
-			Levels.Make("Sword");
-			Levels.Make("Shield");
+			host.Run("add Hero/Hand InvAttachmentPoint");
+			GameObject.Find("Hero/Hand").transform.localPosition = new Vector3(1f, 2f, 0f);
 			host.Run("send Hero/Hand Attach @Sword", "send Hero/Hand Attach @Sword");
 			Transform hand = GameObject.Find("Hero/Hand").transform;
 			Assert.Equal(1, hand.childCount);
@@ -114,14 +104,10 @@ public class SceneScriptTests
 		{
 			Camera main = Camera.main;
 			main.orthographic = true;
-			Levels.Make("TopLeft").transform.position = new Vector3(-3.75f, 2.5f, 10f);
-			Levels.Make("BottomRight").transform.position = new Vector3(3.75f, -2.5f, 10f);
-			UIViewport viewport = Levels.Make("MiniMap", typeof(UIViewport)).GetComponent<UIViewport>();
-			viewport.topLeft = GameObject.Find("TopLeft").transform;
-			viewport.bottomRight = GameObject.Find("BottomRight").transform;
-			viewport.fullSize = 4f;
-			host.Run("run 1");
-			Camera cam = viewport.GetComponent<Camera>();
+			GameObject.Find("TopLeft").transform.position = new Vector3(-3.75f, 2.5f, 10f);
+			GameObject.Find("BottomRight").transform.position = new Vector3(3.75f, -2.5f, 10f);
+			host.Run("add MiniMap UIViewport topLeft=@TopLeft bottomRight=@BottomRight fullSize=4", "run 1");
+			Camera cam = TestHost.Find<Camera>("MiniMap");
 			Assert.Equal(new Rect(0.25f, 0.25f, 0.5f, 0.5f), cam.rect);
 			Assert.Equal(2f, cam.orthographicSize);
 			TestHost.NoExceptions();
@@ -135,12 +121,8 @@ public class SceneScriptTests
 	{
 		using (TestHost host = new TestHost())
 		{
-			UILabel label = Levels.Make("PanelFx/lbScore", typeof(UILabel)).GetComponent<UILabel>();
-			ScTextEffect effect = label.gameObject.AddComponent<ScTextEffect>();
-			effect.label = label;
-			effect.textFinal = "1234";
-			effect.digitDuration = 0.1f;
-			host.Run("run 1", "run 0.25s");
+			host.Run("add PanelFx/lbScore ScTextEffect label=@PanelFx/lbScore textFinal=1234 digitDuration=0.1", "run 1", "run 0.25s");
+			UILabel label = TestHost.Find<UILabel>("PanelFx/lbScore");
 			Assert.Matches("^12[0-9][0-9]$", label.text);
 			host.Run("run 1s");
 			Assert.Equal("1234", label.text);
@@ -148,17 +130,14 @@ public class SceneScriptTests
 			Assert.Matches("^[0-9]{4}$", label.text);
 			Assert.NotEqual("1234", label.text);
 
-			UILabel floating = Levels.Make("PanelFx/lbFloat", typeof(UILabel)).GetComponent<UILabel>();
-			floating.text = "+50";
-			ScFloatingTextEffect fx = floating.gameObject.AddComponent<ScFloatingTextEffect>();
-			host.Run("run 1", "run 0.1s");
+			host.Run("add PanelFx/lbFloat UILabel text=+50", "add PanelFx/lbFloat ScFloatingTextEffect", "run 1", "run 0.1s");
+			UILabel floating = TestHost.Find<UILabel>("PanelFx/lbFloat");
 			Assert.Matches("^\n[0-9]\n[0-9]\n[0-9]$", floating.text);
 			host.Run("run 0.3s");
 			Assert.Matches("^\\+5\n[0-9]$", floating.text);
 			host.Run("run 0.5s");
 			Assert.Equal("+50", floating.text);
-			fx.SetFinalText("+75");
-			host.Run("run 0.2s");
+			host.Run("send PanelFx/lbFloat SetFinalText +75", "run 0.2s");
 			Assert.Equal("+75", floating.text);
 			TestHost.NoExceptions();
 		}
@@ -170,10 +149,8 @@ public class SceneScriptTests
 	{
 		using (TestHost host = new TestHost())
 		{
-			GameObject panel = Levels.Make("PanelMove", typeof(ScPanelTransitionEffect));
-			host.Run("run 1");
-			panel.GetComponent<ScPanelTransitionEffect>().Enable(true, false, new Vector3(100f, 0f, 0f), 1f);
-			host.Run("run 25");
+			host.Run("add PanelMove ScPanelTransitionEffect", "run 1", "send PanelMove Enable true false 100,0,0 1", "run 24");
+			GameObject panel = GameObject.Find("PanelMove");
 			Near(new Vector3(50f, 0f, 0f), panel.transform.localPosition);
 			host.Run("run 1s");
 			Near(new Vector3(100f, 0f, 0f), panel.transform.localPosition);
@@ -190,10 +167,7 @@ public class SceneScriptTests
 	{
 		using (TestHost host = new TestHost())
 		{
-			Levels.Make("StartAppBack", typeof(StartAppBackPlugin));
-			host.Run("run 1");
-			StartApp.StartAppWrapper.RaiseReceiveAd();
-			host.Run("key Escape", "run 1");
+			host.Run("add StartAppBack StartAppBackPlugin", "run 1", "raise StartApp.StartAppWrapper.RaiseReceiveAd", "key Escape", "run 1");
 			Assert.False(Application.quitRequested);
 			host.Run("key Escape", "run 1");
 			Assert.True(Application.quitRequested);
@@ -209,8 +183,8 @@ public class SceneScriptTests
 		using (TestHost host = new TestHost())
 		{
 			GameObject center = GameObject.Find("GameCenter");
-			center.AddComponent<ScGameCenterEventListnerMP>();
-			ScAdStartApp ad = center.AddComponent<ScAdStartApp>();
+			host.Run("add GameCenter ScGameCenterEventListnerMP", "add GameCenter ScAdStartApp");
+			ScAdStartApp ad = center.GetComponent<ScAdStartApp>();
 			GameObject copy = new GameObject("GameCenterCopy") { tag = "TagGameCenter" };
 			copy.AddComponent<ScGameCenterEventListnerMP>();
 			host.Run("run 1");
@@ -219,15 +193,15 @@ public class SceneScriptTests
 			Assert.NotNull(copy);
 
 			Assert.False(ad.HasCashed());
-			StartApp.StartAppWrapper.RaiseReceiveAd();
+			host.Run("raise StartApp.StartAppWrapper.RaiseReceiveAd");
 			Assert.True(ad.HasCashed());
 			host.Run("send GameCenter ShowInterstitial");
 			Assert.True(ad.GetShowAdRequested());
 			Assert.False(ad.HasCashed());
-			StartApp.StartAppWrapper.RaiseAdDisplayed();
+			host.Run("raise StartApp.StartAppWrapper.RaiseAdDisplayed");
 			Assert.False(ad.GetShowAdRequested());
 
-			StartApp.StartAppWrapper.RaiseReceiveAd();
+			host.Run("raise StartApp.StartAppWrapper.RaiseReceiveAd");
 			center.GetComponent<ScPlayerStore>().getObject().setAdRemoved();
 			host.Run("send GameCenter ShowInterstitial");
 			Assert.False(ad.GetShowAdRequested());
