@@ -345,6 +345,9 @@ public class TableTests
 		using (TestHost host = RuleTests.Practice("onClickGameType8Ball", "onClickPlayerType1Player"))
 		{
 			Vector3 spot = At("0"), three = At("3");
+			// Before the first shot the undo button is hidden and takes no tap.
+			Assert.Contains("is hidden", host.Run("click Controls/btnUndo"));
+			Assert.Equal(three, At("3"));
 			// The speed-up button, shown while the balls roll, runs the game five times as fast.
 			host.Run("drag 64 390 64 210", "run 0.6s");
 			Assert.True(Showing("Controls/btnX5"));
@@ -397,6 +400,10 @@ public class TableTests
 			host.Run("click PanelOptions/btnPhysicsSettings");
 			Assert.True(Showing("PanelPhysicsSettings"));
 			Assert.Equal("1", TestHost.Find<UIInput>("PanelPhysicsSettings/force_scale/input").text);
+			// A material picked from the list shows its values; a friction typed and submitted reaches it.
+			Assert.Contains("static_friction/input: 0.6", host.Run("pick PhysicsItems Cushion", "show"));
+			host.Run("type PanelPhysicsSettings/static_friction/input 0.3", "send Camera/Anchor OnSubmitStaticFriction");
+			Assert.Equal(0.3f, GameObject.Find("Rail2").collider.material.staticFriction);
 			host.Run("click PanelOptions/btnCloseOptions", "drag 64 390 64 300", "run 0.6s");
 			float speed = GameObject.Find("0").rigidbody.velocity.magnitude;
 			// The effects volume scales the cue's sound: (0.4 * power)^2.
