@@ -1,8 +1,8 @@
 // Stand-in for the Google Play games service's Android plug-in: one local player is signed in,
 // named by $GAME_PLAYER_NAME (else "Player"), with the profile photo file $GAME_PLAYER_PHOTO (else
 // none); published scores are kept per leaderboard; the achievements and leaderboards screens print
-// what they would show. There is no game server: matchmaking finds no opponent (unless a test names
-// one, opponentId), so messages sent to the peers are dropped (and kept), and bytes from a peer
+// what they would show. There is no game server: matchmaking finds no opponent (unless the start or
+// a test names one, opponentId), so messages sent to the peers are dropped (and kept), and bytes from a peer
 // come only when the start or a test raises them (RaiseMessageReceived).
 using System;
 using System.Collections.Generic;
@@ -21,8 +21,8 @@ namespace GooglePlayGames
 		public static event Action<string, byte[]> messageReceivedEvent;
 
 		public static bool isSignedIn { get { return true; } }
-		/// <summary>The opponent of the match found: none, unless a test names one (stand-in extra),
-		/// as if matchmaking had found that player; null again when the peer leaves.</summary>
+		/// <summary>The opponent of the match found: none, unless the start or a test names one
+		/// (stand-in extra), as if matchmaking had found that player; null again when the peer leaves.</summary>
 		public static string opponentId;
 
 		/// <summary>The name of a known player (the opponent's alias is its id), or null.</summary>
