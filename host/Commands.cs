@@ -98,26 +98,26 @@ public partial class Commands
 		}
 	}
 
-	/// <summary>The typed argument as the receiving method takes it (Value); with no such method, @path is the object at that path.</summary>
+	/// <summary>The typed argument as the receiving method takes it (Value), a method that takes a
+	/// string first; with no such method, @path is the object at that path.</summary>
 	static object Argument(GameObject target, string method, string s)
 	{
-		foreach (MonoBehaviour b in target.GetComponents<MonoBehaviour>())
-			for (Type t = b.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-			{
-				MethodInfo m = (s.StartsWith("@") ? null : t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, new[] { typeof(string) }, null))
-					?? Array.Find(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly), x => x.Name == method && x.GetParameters().Length == 1);
-				if (m != null) return Value(s, m.GetParameters()[0].ParameterType);
-			}
+		MonoBehaviour owner;
+		MethodInfo m = Method(target, method, 1, out owner, !s.StartsWith("@"));
+		if (m != null) return Value(s, m.GetParameters()[0].ParameterType);
 		return s.StartsWith("@") ? GameObject.Find(s.Substring(1)) : s;
 	}
 
-	/// <summary>The method of a script on target that takes that many arguments, and the script.</summary>
-	static MethodInfo Method(GameObject target, string method, int arguments, out MonoBehaviour owner)
+	/// <summary>The method of a script on target that takes that many arguments, and the script;
+	/// in each class, one that takes a string first when asked.</summary>
+	static MethodInfo Method(GameObject target, string method, int arguments, out MonoBehaviour owner, bool stringFirst = false)
 	{
 		foreach (MonoBehaviour b in target.GetComponents<MonoBehaviour>())
 			for (Type t = b.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
 			{
-				MethodInfo m = Array.Find(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly), x => x.Name == method && x.GetParameters().Length == arguments);
+				MethodInfo[] declared = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+				Predicate<MethodInfo> takes = x => x.Name == method && x.GetParameters().Length == arguments;
+				MethodInfo m = (stringFirst ? Array.Find(declared, x => takes(x) && x.GetParameters()[0].ParameterType == typeof(string)) : null) ?? Array.Find(declared, takes);
 				if (m != null) { owner = b; return m; }
 			}
 		owner = null;

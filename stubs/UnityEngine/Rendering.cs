@@ -55,24 +55,23 @@ namespace UnityEngine
 		{
 			if (data == null) return false;
 			if (data.Length >= 24 && data[0] == 0x89 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G' && data[4] == 13 && data[5] == 10 && data[6] == 26 && data[7] == 10)
-			{
-				imageBytes = data;
-				Resize(BigEndian(data, 16, 4), BigEndian(data, 20, 4));
-				return true;
-			}
+				return Take(data, BigEndian(data, 16, 4), BigEndian(data, 20, 4));
 			if (data.Length < 3 || data[0] != 0xFF || data[1] != 0xD8) return false;
 			// JPEG segments: FF, a marker, a two-byte length; SOF0..SOF15 but DHT, JPG and DAC hold the size.
 			for (int i = 2; i + 9 < data.Length && data[i] == 0xFF; i += 2 + BigEndian(data, i + 2, 2))
 			{
 				int marker = data[i + 1];
 				if (marker >= 0xC0 && marker <= 0xCF && marker != 0xC4 && marker != 0xC8 && marker != 0xCC)
-				{
-					imageBytes = data;
-					Resize(BigEndian(data, i + 7, 2), BigEndian(data, i + 5, 2));
-					return true;
-				}
+					return Take(data, BigEndian(data, i + 7, 2), BigEndian(data, i + 5, 2));
 			}
 			return false;
+		}
+
+		bool Take(byte[] data, int width, int height)
+		{
+			imageBytes = data;
+			Resize(width, height);
+			return true;
 		}
 
 		static int BigEndian(byte[] data, int at, int count)
