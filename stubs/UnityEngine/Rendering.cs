@@ -57,7 +57,8 @@ namespace UnityEngine
 			if (data.Length >= 24 && data[0] == 0x89 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G' && data[4] == 13 && data[5] == 10 && data[6] == 26 && data[7] == 10)
 				return Take(data, BigEndian(data, 16, 4), BigEndian(data, 20, 4));
 			if (data.Length < 3 || data[0] != 0xFF || data[1] != 0xD8) return false;
-			// JPEG segments: FF, a marker, a two-byte length; SOF0..SOF15 but DHT, JPG and DAC hold the size.
+			// JPEG segments: FF, a marker, a two-byte length; a start of frame (C0..CF, less DHT C4, JPG C8
+			// and DAC CC) holds the height, then the width.
 			for (int i = 2; i + 9 < data.Length && data[i] == 0xFF; i += 2 + BigEndian(data, i + 2, 2))
 			{
 				int marker = data[i + 1];
