@@ -182,12 +182,38 @@ public class OnlineTests : IDisposable
 			Assert.Equal(E_MP_GAME_STATE.MP_GAME_STATE_STARTUP_WAIT_FOR_MES, State());
 
 			SetUp(host);
+			CPlayerUnit you = GlobalVar.PlayerStore.getObject().getPlayer(6);
+			int coins = you.coin, wins = you.winCount;
 			host.Run("recv MESSAGE_ID_CMD cmd=MP_CMD_PLAYER_QUITED", "run 10");
 			Assert.Equal(E_MP_GAME_STATE.MP_GAME_STATE_IDLE, State());
 			Assert.Equal(0, GlobalVar.GameScript.getGamePly().getPlayerWon());
+			// The set ends once: one prize (twice the fee and the challenge coins), one win.
+			Assert.Equal(coins + 75, you.coin);
+			Assert.Equal(wins + 1, you.winCount);
 			Assert.Equal("key_opponent_quit_and_win", TestHost.Label("PanelAllert/text"));
 			host.Run("run 10s");
 			Assert.Equal(0, Application.loadedLevel);
+			TestHost.NoExceptions();
+		}
+	}
+
+	/// <summary>An online resign tells the peer that the local player quit, stops the match
+	/// machine and gives the set to the peer: one loss, no later timeout ends it again.</summary>
+	[Fact]
+	public void ResignTellsThePeerAndRecordsOneLoss()
+	{
+		using (TestHost host = new TestHost())
+		{
+			StartMatch(host);
+			CPlayerUnit you = GlobalVar.PlayerStore.getObject().getPlayer(6);
+			int matches = you.matchCount;
+			host.Run("click Controls/btnMain", "click PanelOptions/btnResign", "run 2", "click PanelMessageBox/btnOk", "run 1s");
+			Assert.Contains("MESSAGE_ID_CMD cmd=MP_CMD_PLAYER_QUITED", SentCmds(host));
+			Assert.Equal(E_MP_GAME_STATE.MP_GAME_STATE_IDLE, State());
+			Assert.Equal("key_winner Rival", TestHost.Label("resultText"));
+			host.Run("run 70s");
+			Assert.Equal(matches + 1, you.matchCount);
+			Assert.Equal(0, you.winCount);
 			TestHost.NoExceptions();
 		}
 	}

@@ -404,6 +404,8 @@ public class TableTests
 			Assert.Contains("static_friction/input: 0.6", host.Run("pick PhysicsItems Cushion", "show"));
 			host.Run("type PanelPhysicsSettings/static_friction/input 0.3", "send Camera/Anchor OnSubmitStaticFriction");
 			Assert.Equal(0.3f, GameObject.Find("Rail2").collider.material.staticFriction);
+			host.Run("pick PhysicsItems Ball", "type PanelPhysicsSettings/static_friction/input 0.2", "send Camera/Anchor OnSubmitStaticFriction");
+			Assert.Equal(0.2f, GameObject.Find("10").collider.material.staticFriction);
 			host.Run("click PanelOptions/btnCloseOptions", "drag 64 390 64 300", "run 0.6s");
 			float speed = GameObject.Find("0").rigidbody.velocity.magnitude;
 			// The effects volume scales the cue's sound: (0.4 * power)^2.

@@ -1450,7 +1450,7 @@ public class CGamePlay {
 	}
 	public virtual void setMPMatchEndedWithWinner(bool ended, int no) {
 		Debug.Log("You lost, you will pay for it-1");
-		if(ended) {
+		if(ended && !gameSet.getSetFinished()) {
 			Debug.Log("You lost, you will pay for it-2");
 			if(no == 0)
 				gameSet.setPlayerWon(E_PLAYER_NO.PLAYER_NO_FIRST);

@@ -1211,6 +1211,7 @@ public class ScGameCtrl : MonoBehaviour
                 }
 				if(questionType == E_QUESTION_TYPE.QUESTION_RESIGN)
 				{
+					NotifyUnexpectedQuit();
 					gameLogic.getGamePly().resign();
 				}
 
@@ -5149,9 +5150,7 @@ public class ScGameCtrl : MonoBehaviour
 			PhysicMaterial[] mats;
 
 			// Balls
-			mats = new PhysicMaterial[15];
-			// The array holds 15 entries, but only mode of them are filled. Ball objects are named
-			// "1".."n".
+			// The array holds one entry per ball of the game. Ball objects are named "1".."n".
 			int mode = 15;
 			if (gameLogic.getGameType () == E_GAME_TYPE.GAME_TYPE_8_BALL) {
 				mode = 15;
@@ -5161,6 +5160,7 @@ public class ScGameCtrl : MonoBehaviour
 				mode = 10;
 			}
 
+			mats = new PhysicMaterial[mode];
 			for (int iter = 0; iter < mode; ++iter) {
 				mats [iter] = GetMaterial (""+(iter + 1));
 			}
