@@ -26,6 +26,7 @@ public partial class Commands
 				break;
 			case "send":
 				GameObject target = GameObject.Find(w[1]);
+				if (TakesProduct(target, w[2])) { output.WriteLine("? " + w[2] + " takes a product id: a product comes only from billing's answer"); break; }
 				MonoBehaviour owner = null;
 				MethodInfo several = w.Length > 4 ? Method(target, w[2], w.Length - 3, out owner) : null;
 				if (several != null) several.Invoke(owner, Array.ConvertAll(several.GetParameters(), p => Value(w[p.Position + 3], p.ParameterType)));
@@ -86,7 +87,7 @@ public partial class Commands
 				Frames(1);
 				break;
 			case "show":
-				Show();
+				if (w.Length > 1) Show(GameObject.Find(w[1]).transform); else Show();
 				break;
 			case "quit":
 				quit = true;
@@ -122,6 +123,17 @@ public partial class Commands
 			}
 		owner = null;
 		return null;
+	}
+
+	/// <summary>Whether a script's method of that name takes a product id, which only billing's
+	/// answer hands in.</summary>
+	static bool TakesProduct(GameObject target, string method)
+	{
+		foreach (MonoBehaviour b in target.GetComponents<MonoBehaviour>())
+			for (Type t = b.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (m.Name == method && Array.Exists(m.GetParameters(), p => p.ParameterType == typeof(E_PRODUCT_ID))) return true;
+		return false;
 	}
 
 	/// <summary>A typed value as type t takes it: @path is the object at that path, or its component of
@@ -240,6 +252,48 @@ public partial class Commands
 			output.WriteLine("[" + Path(go.transform) + "]");
 			foreach (string line in lines) output.WriteLine(line);
 		}
+	}
+
+	/// <summary>show PATH: the object's position and rotation, its children by name, and the fields and
+	/// properties of each of its components with their values.</summary>
+	void Show(Transform t)
+	{
+		output.WriteLine("[" + Path(t) + "] position " + Text(t.position) + " rotation " + Text(t.rotation.eulerAngles));
+		List<string> children = new List<string>();
+		for (int i = 0; i < t.childCount; i++) children.Add(t.GetChild(i).name);
+		output.WriteLine("  children: " + string.Join(", ", children));
+		const BindingFlags declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+		foreach (Component c in t.gameObject.GetComponents<Component>())
+		{
+			output.WriteLine("  " + c.GetType().Name);
+			for (Type type = c.GetType(); type != typeof(Component) && type != typeof(Behaviour) && type != typeof(MonoBehaviour); type = type.BaseType)
+			{
+				foreach (FieldInfo f in type.GetFields(declared))
+					if (!f.Name.StartsWith("<")) output.WriteLine("    " + f.Name + ": " + Text(f.GetValue(c)));
+				foreach (PropertyInfo p in type.GetProperties(declared))
+					if (p.GetMethod != null && p.GetMethod.IsPublic && p.GetIndexParameters().Length == 0) output.WriteLine("    " + p.Name + ": " + Text(p.GetValue(c)));
+			}
+		}
+	}
+
+	/// <summary>A value as show prints it: a Unity object by its name, a vector as a comma list, a
+	/// list or dictionary by its entries, another of the game's classes by its fields.</summary>
+	static string Text(object v, int depth = 0)
+	{
+		if (v is UnityEngine.Object) return (UnityEngine.Object)v == null ? "null" : ((UnityEngine.Object)v).name;
+		if (v == null) return "null";
+		if (v is string) return (string)v;
+		if (v is IFormattable && v.GetType().IsPrimitive) return ((IFormattable)v).ToString(null, CultureInfo.InvariantCulture);
+		if (v is Vector2 || v is Vector3 || v is Quaternion) return string.Join(",", Array.ConvertAll(v.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public), f => Text(f.GetValue(v))));
+		List<string> entries = new List<string>();
+		if (v is System.Collections.IDictionary)
+			foreach (System.Collections.DictionaryEntry e in (System.Collections.IDictionary)v) entries.Add(Text(e.Key, depth + 1) + ": " + Text(e.Value, depth + 1));
+		else if (v is System.Collections.IEnumerable)
+			foreach (object e in (System.Collections.IEnumerable)v) entries.Add(Text(e, depth + 1));
+		else if (v.GetType().IsClass && v.GetType().Namespace == null && depth < 3)
+			foreach (FieldInfo f in v.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)) entries.Add(f.Name + ": " + Text(f.GetValue(v), depth + 1));
+		else return v.ToString();
+		return (v is System.Collections.IEnumerable ? "[" : "{") + string.Join(", ", entries) + (v is System.Collections.IEnumerable ? "]" : "}");
 	}
 
 	static bool IsPanel(GameObject go) { return go.name.StartsWith("Panel"); }

@@ -58,7 +58,10 @@ public class SceneScriptTests
 	{
 		using (TestHost host = new TestHost())
 		{
-			host.Run("add Database InvDatabase items=slot:Weapon;minItemLevel:3;maxItemLevel:5", "add Hero EquipItems itemIDs=0,7", "run 1");
+			host.Run("add Database InvDatabase items=slot:Weapon;minItemLevel:3;maxItemLevel:5;attachment:@Sword", "add Hero/Hand InvAttachmentPoint slot=Weapon");
+			Transform hand = GameObject.Find("Hero/Hand").transform;
+			hand.localPosition = new Vector3(1f, 2f, 0f);
+			host.Run("add Hero EquipItems itemIDs=0,7", "run 1");
 			InvBaseItem sword = TestHost.Find<InvDatabase>("Database").items[0];
 			GameObject hero = GameObject.Find("Hero");
 			InvEquipment equipment = hero.GetComponent<InvEquipment>();
@@ -66,6 +69,9 @@ public class SceneScriptTests
 			Assert.Same(sword, first.baseItem);
 			Assert.InRange(first.itemLevel, 3, 5);
 			Assert.Null(hero.GetComponent<EquipItems>());
+			// The equipped item's model stands at the attachment point of its slot.
+			Assert.Contains("children: Sword(Clone)\n", host.Run("show Hero/Hand"));
+			Near(Vector3.zero, hand.GetChild(0).localPosition);
 
 			host.Run("add BtnRandom EquipRandomItem equipment=@Hero", "click BtnRandom");
 			InvGameItem second = equipment.GetItem(InvBaseItem.Slot.Weapon);
@@ -80,17 +86,10 @@ public class SceneScriptTests
 			host.Run("click Bag/Slot0", "click Hero/WeaponSlot", "click Bag/Slot0");
 			Assert.Same(stored, equipment.GetItem(InvBaseItem.Slot.Weapon));
 			Assert.Same(second, storage.GetItem(0));
-
-			host.Run("add Hero/Hand InvAttachmentPoint");
-			GameObject.Find("Hero/Hand").transform.localPosition = new Vector3(1f, 2f, 0f);
-			host.Run("send Hero/Hand Attach @Sword", "send Hero/Hand Attach @Sword");
-			Transform hand = GameObject.Find("Hero/Hand").transform;
 			Assert.Equal(1, hand.childCount);
-			Assert.Equal("Sword(Clone)", hand.GetChild(0).name);
-			Near(Vector3.zero, hand.GetChild(0).localPosition);
-			host.Run("send Hero/Hand Attach @Shield");
-			Assert.Equal(1, hand.childCount);
-			Assert.Equal("Shield(Clone)", hand.GetChild(0).name);
+			// Taken off, the item leaves the attachment point empty.
+			host.Run("click Hero/WeaponSlot");
+			Assert.Equal(0, hand.childCount);
 			TestHost.NoExceptions();
 		}
 	}

@@ -1,7 +1,9 @@
 // Stand-ins for NGUI 2.x's inventory example classes (InvBaseItem, InvGameItem, InvDatabase,
 // InvEquipment, UIItemStorage, UIItemSlot), which the game's own slot and equip scripts build on:
 // items, the databases in the scene, and what is equipped or stored in each slot; a slot's click
-// picks up or puts down an item.
+// picks up or puts down an item; equipping puts the item's model on the slot's attachment points.
+// Built with the game (Game.csproj), as Unity builds NGUI's scripts with the scripts beside them,
+// since it calls the game's InvAttachmentPoint.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -12,6 +14,8 @@ public class InvBaseItem
 	public Slot slot = Slot.None;
 	public int minItemLevel = 1;
 	public int maxItemLevel = 50;
+	/// <summary>The model put on the attachment points of the item's slot.</summary>
+	public GameObject attachment;
 }
 
 public class InvGameItem
@@ -50,11 +54,14 @@ public class InvEquipment : MonoBehaviour
 	/// <summary>Puts the item in its own slot; returns what was there.</summary>
 	public InvGameItem Equip(InvGameItem item) { return item == null || item.baseItem == null ? item : Replace(item.baseItem.slot, item); }
 
-	/// <summary>Puts the item (or nothing) in the slot; returns what was there.</summary>
+	/// <summary>Puts the item (or nothing) in the slot, and its model (or none) on the slot's
+	/// attachment points among the children; returns what was there.</summary>
 	public InvGameItem Replace(InvBaseItem.Slot slot, InvGameItem item)
 	{
 		InvGameItem prev = GetItem(slot);
 		if (item == null) equipped.Remove(slot); else equipped[slot] = item;
+		foreach (InvAttachmentPoint point in GetComponentsInChildren<InvAttachmentPoint>())
+			if (point.slot == slot) point.Attach(item != null ? item.baseItem.attachment : null);
 		return prev;
 	}
 
