@@ -113,14 +113,12 @@ public partial class Commands
 	/// in each class, one that takes a string first when asked.</summary>
 	static MethodInfo Method(GameObject target, string method, int arguments, out MonoBehaviour owner, bool stringFirst = false)
 	{
-		foreach (MonoBehaviour b in target.GetComponents<MonoBehaviour>())
-			for (Type t = b.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-			{
-				MethodInfo[] declared = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-				Predicate<MethodInfo> takes = x => x.Name == method && x.GetParameters().Length == arguments;
-				MethodInfo m = (stringFirst ? Array.Find(declared, x => takes(x) && x.GetParameters()[0].ParameterType == typeof(string)) : null) ?? Array.Find(declared, takes);
-				if (m != null) { owner = b; return m; }
-			}
+		foreach (KeyValuePair<MonoBehaviour, MethodInfo[]> declared in Declared(target))
+		{
+			Predicate<MethodInfo> takes = x => x.Name == method && x.GetParameters().Length == arguments;
+			MethodInfo m = (stringFirst ? Array.Find(declared.Value, x => takes(x) && x.GetParameters()[0].ParameterType == typeof(string)) : null) ?? Array.Find(declared.Value, takes);
+			if (m != null) { owner = declared.Key; return m; }
+		}
 		owner = null;
 		return null;
 	}
@@ -129,11 +127,17 @@ public partial class Commands
 	/// answer hands in.</summary>
 	static bool TakesProduct(GameObject target, string method)
 	{
+		foreach (KeyValuePair<MonoBehaviour, MethodInfo[]> declared in Declared(target))
+			if (Array.Exists(declared.Value, m => m.Name == method && Array.Exists(m.GetParameters(), p => p.ParameterType == typeof(E_PRODUCT_ID)))) return true;
+		return false;
+	}
+
+	/// <summary>Each script on target with the methods of each of its classes, its own class first.</summary>
+	static IEnumerable<KeyValuePair<MonoBehaviour, MethodInfo[]>> Declared(GameObject target)
+	{
 		foreach (MonoBehaviour b in target.GetComponents<MonoBehaviour>())
 			for (Type t = b.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (m.Name == method && Array.Exists(m.GetParameters(), p => p.ParameterType == typeof(E_PRODUCT_ID))) return true;
-		return false;
+				yield return new KeyValuePair<MonoBehaviour, MethodInfo[]>(b, t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly));
 	}
 
 	/// <summary>A typed value as type t takes it: @path is the object at that path, or its component of
