@@ -210,7 +210,7 @@ public class CAI8Ball:CAIPool
 		{
 			for (j=0;(j<6) && (!success);j++)
 			{
-				ballNo = i;
+				ballNo = balls[i].ballNo;
 				dist = shootMatrix[i,j].distCueBallToAimBall;
 				if (Mathf.Abs(dist-2*ballRadius) < 0.00001f)
 				{
