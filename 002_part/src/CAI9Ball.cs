@@ -349,7 +349,7 @@ public class CAI9Ball : CAIPool
 		
 		float hDist = Mathf.Sin(angleTmp)*n;
 		
-		if(Mathf.Abs(hDist) < ballRadius*0.1f)
+		if(Mathf.Abs(hDist) < ballRadius*0.1f && angleTmp < Mathf.PI*0.5f)
 		    return true;	
 		
 		return false;
