@@ -95,15 +95,15 @@ public class CGameRuleArcade : CGameRule {
 	public virtual void createArcadeLevel1()
 	{
 		CArcadeActionList firstAction = new CArcadeActionList("firstShot");
-		// The same action object is pushed twice and then reset in between, so both list entries
-		// refer to one object and end up holding the pot values.
+		// A separate action object is created for each entry, so the list entries
+		// hold their own values.
 		CArcadeAction action = new CArcadeAction();
 		action.action = E_ARCADE_ACTION_EVENTS.BALL_HIT;
 		action.ballNo = 0;
 		action.ballNoToBeHitted = 1;
 		firstAction.addAction(action);
 		
-		action.reset();
+		action = new CArcadeAction();
 		action.action = E_ARCADE_ACTION_EVENTS.BALL_POT;
 		action.ballNo = 1;
 		action.holeNo = 0;
