@@ -64,13 +64,13 @@ public class CInput
 
 	public virtual bool isWindows() 
 	{
-		// Windows is recognised by either of two platform values, Mac by value 0 alone.
+		// Windows is recognised by either of two platform values, Mac by value 0 or 1.
 		return platform == 2 || platform == 7;
 	}
 	
 	public virtual bool isMac() 
 	{
-		return platform == 0;
+		return platform == 0 || platform == (byte)RuntimePlatform.OSXPlayer;
 	}
 
 
@@ -275,8 +275,10 @@ public class CInput
 	{
 		if (isIOS() || isAndroid())
 		{
-			// Touch platforms always report true here, whatever the touch state.
-			return true;
+			// Touch platforms report true when the first touch ends.
+			if (Input.touchCount >= 1)
+				if ( TouchPhase.Ended == Input.GetTouch(0).phase )
+					return true;
 		}
 		else if (isMac() || isWindows())
 		{
