@@ -21,16 +21,16 @@ public class CEtcAndroid : CEtcBase
 
     public override void ShowAlertWithTitleMessageAndButtons(string title, string message, string[] buttons)
     {
-        // Only one or two buttons produce a prompt; zero or more than two show nothing, and a null
+        // Only one or two buttons produce an alert; zero or more than two show nothing, and a null
         // array throws here.
         if (buttons.Length == 1)
         {
-            // A single button leaves the second button title empty.
-            Prime31.EtceteraAndroid.showAlertPrompt(title, message, string.Empty, string.Empty, buttons[0], string.Empty);
+            // A single button shows an alert with that button alone.
+            Prime31.EtceteraAndroid.showAlert(title, message, buttons[0]);
         }
         else if (buttons.Length == 2)
         {
-            Prime31.EtceteraAndroid.showAlertPrompt(title, message, string.Empty, string.Empty, buttons[0], buttons[1]);
+            Prime31.EtceteraAndroid.showAlert(title, message, buttons[0], buttons[1]);
         }
     }
 

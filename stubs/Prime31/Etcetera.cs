@@ -15,9 +15,9 @@ namespace Prime31
 			Console.WriteLine("Alert: " + title + ": " + message + " [" + positiveButton + "]");
 		}
 
-		public static void showAlertPrompt(string title, string message, string promptHint, string promptText, string positiveButton, string negativeButton)
+		public static void showAlert(string title, string message, string positiveButton, string negativeButton)
 		{
-			Console.WriteLine("Alert: " + title + ": " + message + " [" + positiveButton + "]" + (string.IsNullOrEmpty(negativeButton) ? "" : " [" + negativeButton + "]"));
+			Console.WriteLine("Alert: " + title + ": " + message + " [" + positiveButton + "] [" + negativeButton + "]");
 		}
 
 		public static void showWebView(string url) { Console.WriteLine("Web page: " + url); }
