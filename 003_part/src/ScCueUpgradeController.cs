@@ -186,10 +186,13 @@ public class ScCueUpgradeController
 	}
 	
 	/// <summary>
-	/// Unlike spin and guide line, this path does not check upgradability again before charging.
+	/// Like spin and guide line, this path checks upgradability again before charging.
 	/// </summary>
 	public void OnClickPowerUpgradeFinalize()
 	{
+		if( cue.getPowerUpgradable() == false )
+			return;
+		
 		OkCallback();
 		
 		// Coins are taken before the stat is raised, and the upgradable flag is set again from the
