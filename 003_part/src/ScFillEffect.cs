@@ -103,6 +103,7 @@ public class ScFillEffect : MonoBehaviour
 		}
 		else if( mode == E_EFFECT_MODE.BALL_HIT )
 		{
+			ScriptEn( true );
 		}
 		else if( mode == E_EFFECT_MODE.APPEAR )
 		{
