@@ -1254,6 +1254,6 @@ public partial class ScGameMenu : MonoBehaviour
 	
 	void OnClickBuyCueItem10()
 	{
-		GameAchv.GetCueEventHandler().ItemClicked( panelNoConfig);
+		GameAchv.GetCueEventHandler().ItemClicked( 10);
 	}
 }
