@@ -109,6 +109,11 @@ public partial class ScGameMenu : MonoBehaviour {
         WWW www = new WWW(url);
         yield return www;
 
+        if (!string.IsNullOrEmpty(www.error)) {
+            Debug.Log("WWW File Download Error: " + www.error);
+            yield break;
+        }
+
         // Copy the file contents to filepath
         byte[] results = www.bytes;
         System.IO.File.WriteAllBytes(save_to, results);
