@@ -394,8 +394,9 @@ public partial class ScGameMenu: MonoBehaviour
 		AdUnity.SetGameMenuObject(this);
 
         // AdMain is assigned above only when Chartboost is the main ad network, so this call
-        // depends on that branch having run.
-        AdMain.SetOtherAd(AdAppLovin,AdUnity);
+        // is skipped when that branch has not run.
+        if( AdMain != null )
+            AdMain.SetOtherAd(AdAppLovin,AdUnity);
 
         SetVideoNotifiers(new OnVideoLoaded(OnPrizeVideoLoaded));
         
