@@ -30,12 +30,11 @@ public class ScPhysicsSettingsModel {
     }
 
     /// <summary>
-    /// Puts the default copies back into the list slots. The material objects already in use are
-    /// not changed.
+    /// Copies the default values back into the material objects already in use.
     /// </summary>
     public void Restore() {
         for (int i = 0; i < Materials.Count; i++) {
-            Materials[i] = MaterialsDefault[i];
+            CopyMaterial((PhysicMaterial)MaterialsDefault[i], (PhysicMaterial)Materials[i]);
         }
     }
 
