@@ -406,10 +406,11 @@ public class ScPrizeGenerator {
 	
 	public void NetworkTimeProc()
 	{
-		// Once the countdown reaches zero, the network date is stored as the new last-spin time
-		// and the countdown restarts.
+		// Once the countdown reaches zero, the network date plus the local seconds since it arrived
+		// is stored as the new last-spin time and the countdown restarts.
 		if(GetTimeToNextSpin()<=0)
 		{
+			CurrentDate=CurrentDate.AddSeconds(Time.time-LocalTimeAtNetworkTime);
 			PlayerPrefs.SetString("last_spin_time",CurrentDate.Ticks.ToString());
 			PrevSpinValTick=CurrentDate.Ticks;
 			LocalTimeAtNetworkTime=Time.time;
@@ -475,6 +476,8 @@ public class ScPrizeGenerator {
 	
 	public void NetworkTimeObserver( System.DateTime date )
 	{
+		// The next frame takes its local time as the time this date arrived.
+		proc_once=false;
 		CurrentDate=date;
 		SetProcTimeServiceEn(true);
 
