@@ -73,7 +73,7 @@ public class ScQuestionBox
 		label=GameObject.Find(panel_path + "/btnMsgBoxOk/lbMsgBoxOk").GetComponent<UILabel>() as UILabel;
 		label.text=  buttonOk;
 		
-		label=GameObject.Find(panel_path + "/btnMsgBoxCancel/lbMsgBoxCancel").GetComponent<UILabel>() as UILabel;
+		label=cancel_button.transform.Find("lbMsgBoxCancel").GetComponent<UILabel>() as UILabel;
 		label.text=buttonNo;
 
 		if(style==E_QUESTION_BOX_BUTTON_STYLE.OK_CANCEL)
