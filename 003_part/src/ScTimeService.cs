@@ -10,6 +10,7 @@ using LostPolygon.System.Net.Sockets;
 /// </summary>
 public class ScTimeService : MonoBehaviour {
 	Thread myThread;
+	volatile bool stopped;
 	
 	System.Collections.ArrayList observers;
 
@@ -17,7 +18,7 @@ public class ScTimeService : MonoBehaviour {
 	void OnApplicationPause(bool pause){
         Debug.Log("OnApplicationPause " + pause);
         // On resume, a thread that is sleeping is woken to fetch the date again.
-        if (pause == false && this.myThread.ThreadState == ThreadState.WaitSleepJoin)
+        if (pause == false && (this.myThread.ThreadState & ThreadState.WaitSleepJoin) != 0)
         {
             this.StartService();
         }
@@ -41,6 +42,13 @@ public class ScTimeService : MonoBehaviour {
 	void Start () {
 	}
 	
+	void OnDestroy() {
+		stopped = true;
+		if (myThread != null && (myThread.ThreadState & ThreadState.Unstarted) == 0) {
+			myThread.Interrupt();
+		}
+	}
+	
 	public void AddObservers (OnReceivedCurrentDate func) {
 		observers.Add(func);
 	}
@@ -59,7 +67,7 @@ public class ScTimeService : MonoBehaviour {
 		try {			
 			// The first call starts the thread; later calls interrupt its sleep so it runs another
 			// fetch.
-			if(myThread.ThreadState == ThreadState.Unstarted){
+			if((myThread.ThreadState & ThreadState.Unstarted) != 0){
 				myThread.Start();
 			}else {
 				myThread.Interrupt();
@@ -78,18 +86,22 @@ public class ScTimeService : MonoBehaviour {
 	
 	private void CreateTimeThread() {
 		myThread = new Thread(new ThreadStart(this.NetworkTimeThreadCallback));
+		myThread.IsBackground = true;
 	}
 	
 	void NetworkTimeThreadCallback() {
-		while(true) {		
+		while(!stopped) {		
 			DateTime dt = GetFastestNISTDate();
-			if(dt != System.DateTime.MinValue){
+			if(dt != System.DateTime.MinValue && !stopped){
 			NotifyObservers(dt);
 			// After a successful fetch the thread sleeps until StartService wakes it; on failure
 			// it retries every 5 seconds.
 			StopService();
 			}else{
-				Thread.Sleep(5 * 1000);
+				try {
+					Thread.Sleep(5 * 1000);
+				}catch (ThreadInterruptedException ) {
+				}
 			}
 		}
 	}
