@@ -246,7 +246,7 @@ public class CAI9Ball : CAIPool
 			for(holeNo = 0; (holeNo < 6) && (!hitOK) ; holeNo++)
 			{
 				
-				objBallNo = ballNo;
+				objBallNo = balls[ballNo].ballNo;
 				
 				
 				float distBetweenBalls = shootMatrix[ballNo, holeNo].distCueBallToAimBall;
