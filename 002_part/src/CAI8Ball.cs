@@ -294,7 +294,7 @@ public class CAI8Ball:CAIPool
 		
 		float perpDist = Mathf.Sin (angle) * magnitude;
 		
-		return (((Mathf.Abs (perpDist) < (ballRadius*0.1f)))?true:false);
+		return (((Mathf.Abs (perpDist) < (ballRadius*0.1f)) && (angle < Mathf.PI*0.5f))?true:false);
 	}
 
 	public virtual float getDistPointFromLine(Vector3 point, Vector3 dir, Vector3 target)
