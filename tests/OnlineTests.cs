@@ -246,7 +246,8 @@ public class OnlineTests : IDisposable
 
 	/// <summary>Job 5: back at the menu after a played match, ScTimeService asks the daytime server on
 	/// this machine; the prize wheel, one of its observers, starts its countdown from that date. After
-	/// a resume, a server that does not answer is asked again 5 s later.</summary>
+	/// a resume, a server that does not answer is asked again 5 s later, or at once on another resume.
+	/// A countdown that ends 2 s after a date arrived stores that date plus the 2 s.</summary>
 	[Fact]
 	public void TimeServiceHandsTheServersDateToThePrizeWheelAndRetriesAServerThatDoesNotAnswer()
 	{
@@ -270,8 +271,14 @@ public class OnlineTests : IDisposable
 			Thread.Sleep(1000);
 			host.Run("run 1");
 			Assert.NotEqual(later.ToLocalTime().Ticks.ToString(), PlayerPrefs.GetString("last_spin_time"));
+			host.Run("send GameCenter OnApplicationPause false");
 			ScTimeService.port = port;
 			WaitFor(host, () => PlayerPrefs.GetString("last_spin_time") == later.ToLocalTime().Ticks.ToString());
+
+			Levels.daytime.clock = () => later.AddSeconds(86398);
+			host.Run("send GameCenter OnApplicationPause false");
+			WaitFor(host, () => PlayerPrefs.GetString("last_spin_time") != later.ToLocalTime().Ticks.ToString());
+			Assert.InRange(new DateTime(long.Parse(PlayerPrefs.GetString("last_spin_time"))), later.AddSeconds(86400).ToLocalTime(), later.AddSeconds(86401).ToLocalTime());
 			TestHost.NoExceptions();
 		}
 	}
