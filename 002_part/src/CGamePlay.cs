@@ -816,7 +816,7 @@ public class CGamePlay {
 		if(RuntimeServices.ToBool(tmpParams.hasRailHit)) {
 			trace.setTrace(tmpParams.lineTrace);
 		} else {
-			trace.setTrace((CLineTrace)null);
+			trace.setTrace(null);
 		}
 		var acted = true;
 		// When no ball can be potted directly, the AI pushes out softly if the rule allows it. If

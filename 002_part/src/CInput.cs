@@ -200,7 +200,7 @@ public class CInput
 			if( Input.touchCount <= 0 )
 				return new Vector2( -1, -1 );
 				
-			pos = (Vector2) (Input.touches[0]).position;
+			pos = Input.touches[0].position;
 		}
 		else if (isWindows() || isMac()) 
 			pos = Input.mousePosition;
@@ -315,11 +315,11 @@ public class CInput
 						// frame returns 0.
 						if (!start)
 						{
-							initTouchDistance = Vector2.Distance( (Vector2)Input.touches[0].position, (Vector2)Input.touches[1].position );
+							initTouchDistance = Vector2.Distance( Input.touches[0].position, Input.touches[1].position );
 							start = true;
 						}
 
-						float newDist = Vector2.Distance( (Vector2)Input.touches[0].position, (Vector2)Input.touches[1].position );				
+						float newDist = Vector2.Distance( Input.touches[0].position, Input.touches[1].position );				
 						// The amount is positive when the fingers spread and negative when they
 						// close.
 						float scrollAmount = ( newDist / initTouchDistance - 1 ) * scale;

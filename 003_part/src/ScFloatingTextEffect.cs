@@ -85,7 +85,7 @@ public class ScFloatingTextEffect : MonoBehaviour
 			text += textFinal[i];
 		}
 		
-		for(int i=(int)curDigit; i< textLen; i++)
+		for(int i=curDigit; i< textLen; i++)
 		{
 			if( textOrient == 0 )
 				text += Random.Range( 0, 10 );

@@ -1680,7 +1680,7 @@ public class ScGameCenterDataObject : MonoBehaviour
 				{
 					MP_MES_BEFORE_SHOOT value;
 					value = new MP_MES_BEFORE_SHOOT();
-					value.validity = (byte)1;
+					value.validity = 1;
 					// The counter increments on every before-shot message, so the receiver can
 					// tell successive aim updates apart.
 					value.counter = CounterBeforeShot++;
@@ -1729,7 +1729,7 @@ public class ScGameCenterDataObject : MonoBehaviour
 					{
 						MP_MES_BEFORE_SHOOT value;
 						value = new MP_MES_BEFORE_SHOOT();
-						value.validity = (byte)2;										
+						value.validity = 2;										
 						value.isShotMade = 1;
 						value.netForce = gameScript.getLastShotNetForce();
 						value.force = gameScript.getLastShotPower();

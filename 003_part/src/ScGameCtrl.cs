@@ -672,7 +672,7 @@ public class ScGameCtrl : MonoBehaviour
 	{
 		// Turns every anchor gathered in FindAllAcnhors on or off. The how-to panel turns them off
 		// so that moving the main panels off screen is not undone by anchoring.
-		for (int ind = 0; ind < (int)anchor_buff.Length; ++ind) {
+		for (int ind = 0; ind < anchor_buff.Length; ++ind) {
 			anchor_buff[ind].enabled = en;
 		}
 	}
@@ -711,7 +711,7 @@ public class ScGameCtrl : MonoBehaviour
 
 		anchor_ctrl_finish = true;
 		
-		for (int ind = 0; ind < (int)anchor_buff.Length; ++ind) {
+		for (int ind = 0; ind < anchor_buff.Length; ++ind) {
 			anchor_buff[ind].enabled = en;
 		}
 	}
@@ -2595,7 +2595,7 @@ public class ScGameCtrl : MonoBehaviour
         string message = "+" + perfStr + " " + GetKey("key_xp") + "\n" + GetAchievementString();
         ShowMessage (true, message, 1.5f);
         { 
-            int shotInd = (int)gameLogic.getGamePly().getShotIndex();
+            int shotInd = gameLogic.getGamePly().getShotIndex();
             // The shot index picks the sound. Any index of 1 or more is recorded as a shot type
             // for the player whose turn it is.
             if (shotInd == 2)

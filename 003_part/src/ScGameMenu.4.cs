@@ -382,7 +382,7 @@ public partial class ScGameMenu : MonoBehaviour
 			CenterDesiredObject("PanelPlayerList/Grid/" + index.ToString());	
 		}else {	
 			QuestionBox.AskQuestion(true, GetKey ("key_dont_have_enough_coin_for_proceed"), GetKey ("key_ok"), GetKey ("key_cancel"),
-				(MessageBoxDelegate)OkCallbackForCoinBuyForPlayer,(MessageBoxDelegate)CancelCallbackForCoinBuyForPlayer, E_QUESTION_BOX_BUTTON_STYLE.OK_CANCEL);		
+				OkCallbackForCoinBuyForPlayer,CancelCallbackForCoinBuyForPlayer, E_QUESTION_BOX_BUTTON_STYLE.OK_CANCEL);		
 		}
 		
 	}
@@ -797,7 +797,7 @@ public partial class ScGameMenu : MonoBehaviour
 	{
 		// The level index maps to a child named by a power of two: level 0 gives "x2", level 1
 		// "x4", level 2 "x8". A negative level is rejected by SetAchLevel before this is reached.
-		int multiplier = (int) 1 << (level + 1);
+		int multiplier = 1 << (level + 1);
 		string n = achievements[ind].name;
 		UISprite sprite =  GameObject.Find(n +"/level/x"+ multiplier ).GetComponent<UISprite>();
 		return sprite;

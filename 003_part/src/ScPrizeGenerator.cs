@@ -70,7 +70,7 @@ public class ScPrizeGenerator {
 	public GameObject CreateCoinPrize(int coin,int percent)
 	{
 		GameObject MyPrize=GetObject();
-		Prize MyPrizeComp=MyPrize.GetComponent<Prize>() as Prize;
+		Prize MyPrizeComp=MyPrize.GetComponent<Prize>();
 		MyPrizeComp.Init(E_PRIZE_TYPE.COIN,coin,percent);
 		return MyPrize;
 	}
@@ -78,7 +78,7 @@ public class ScPrizeGenerator {
 	public GameObject CreateSuperSpinPrize(int coin,int percent)
 	{
 		GameObject MyPrize=GetObject();
-		Prize MyPrizeComp=MyPrize.GetComponent<Prize>() as Prize;
+		Prize MyPrizeComp=MyPrize.GetComponent<Prize>();
 		MyPrizeComp.Init(E_PRIZE_TYPE.SUPER_SPIN,coin,percent);
 		return MyPrize;
 	}
@@ -86,7 +86,7 @@ public class ScPrizeGenerator {
 	public GameObject CreateSuperPowerPrize(int coin,int percent)
 	{
 		GameObject MyPrize=GetObject();
-		Prize MyPrizeComp=MyPrize.GetComponent<Prize>() as Prize;
+		Prize MyPrizeComp=MyPrize.GetComponent<Prize>();
 		MyPrizeComp.Init(E_PRIZE_TYPE.SUPER_POWER,coin,percent);
 		return MyPrize;
 	}
@@ -94,7 +94,7 @@ public class ScPrizeGenerator {
 	public GameObject CreateSuperGuidelinePrize(int coin,int percent)
 	{
 		GameObject MyPrize=GetObject();
-		Prize MyPrizeComp=MyPrize.GetComponent<Prize>() as Prize;
+		Prize MyPrizeComp=MyPrize.GetComponent<Prize>();
 		MyPrizeComp.Init(E_PRIZE_TYPE.SUPER_GUIDELINE,coin,percent);
 		return MyPrize;
 	}
@@ -112,7 +112,7 @@ public class ScPrizeGenerator {
 		
 		for(int a=0;a<prize_list.Length;a++)
 		{
-			prize=prize_list[a].GetComponent<Prize>() as Prize;
+			prize=prize_list[a].GetComponent<Prize>();
 			
 			int val=prize.GetProbabilty();
 			percents[a]=total_percent+val;
@@ -171,7 +171,7 @@ public class ScPrizeGenerator {
 	
 	public void ShowSpinButton(bool en)
 	{
-		ScTransform tr=GameObject.Find("spinButton").GetComponent<ScTransform>() as ScTransform;
+		ScTransform tr=GameObject.Find("spinButton").GetComponent<ScTransform>();
 		if(en)
 		{
 			tr.to=new Vector3(0,-192,0);
@@ -189,7 +189,7 @@ public class ScPrizeGenerator {
 	public void ShowCollectButton(bool en)
 	{
 	
-		ScTransform tr=GameObject.Find("collectButton").GetComponent<ScTransform>() as ScTransform;
+		ScTransform tr=GameObject.Find("collectButton").GetComponent<ScTransform>();
 		if(en)
 		{
 			tr.to=new Vector3(0,-192,0);
@@ -230,7 +230,7 @@ public class ScPrizeGenerator {
 		{
 			return null;
 		}
-		return PrizeList[LastPrizeInd].GetComponent<Prize>() as Prize;
+		return PrizeList[LastPrizeInd].GetComponent<Prize>();
 	}
 	
 	public void SetPrizeReceived()

@@ -67,13 +67,13 @@ public class ScQuestionBox
 			return;
 		}
 
-		UILabel label=GameObject.Find(panel_path + "/lbPrompt").GetComponent<UILabel>() as UILabel;
+		UILabel label=GameObject.Find(panel_path + "/lbPrompt").GetComponent<UILabel>();
 		label.text= str;
 		
-		label=GameObject.Find(panel_path + "/btnMsgBoxOk/lbMsgBoxOk").GetComponent<UILabel>() as UILabel;
+		label=GameObject.Find(panel_path + "/btnMsgBoxOk/lbMsgBoxOk").GetComponent<UILabel>();
 		label.text=  buttonOk;
 		
-		label=cancel_button.transform.Find("lbMsgBoxCancel").GetComponent<UILabel>() as UILabel;
+		label=cancel_button.transform.Find("lbMsgBoxCancel").GetComponent<UILabel>();
 		label.text=buttonNo;
 
 		if(style==E_QUESTION_BOX_BUTTON_STYLE.OK_CANCEL)

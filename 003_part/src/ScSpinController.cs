@@ -43,7 +43,7 @@ public class ScSpinController : MonoBehaviour
 	
 	void DestroyGridItems()
 	{
-		Transform[] trs=Grid.GetComponentsInChildren<Transform>() as Transform[];
+		Transform[] trs=Grid.GetComponentsInChildren<Transform>();
 		
 		foreach(Transform tr in trs)
 		{
@@ -59,7 +59,7 @@ public class ScSpinController : MonoBehaviour
 	{
 		// The search counts only direct children of Grid, in hierarchy order, so prize_ind matches
 		// the creation index.
-		Transform[] trs=Grid.GetComponentsInChildren<Transform>() as Transform[];
+		Transform[] trs=Grid.GetComponentsInChildren<Transform>();
 		int child_ind=0;
 		
 		foreach(Transform tr in trs)
@@ -143,7 +143,7 @@ public class ScSpinController : MonoBehaviour
 				TmpPrize=Instantiate(WinnerPrize, new Vector3(0,0,0), Quaternion.identity) as GameObject;
 			}
 			
-			Destroy(TmpPrize.GetComponent<UIPanel>() as UIPanel);
+			Destroy(TmpPrize.GetComponent<UIPanel>());
 			TmpPrize.name=cur_ind.ToString();
 			PrizeList[cur_ind]=TmpPrize;
 			
