@@ -71,37 +71,27 @@ public class CPlayerStore
 
 	public virtual int getAppMajorVersion()
 	{
-		int left2Script_result;
-		left2Script_result = getMajorVersion(appVersion);
-		return left2Script_result;
+		return getMajorVersion(appVersion);
 	}
 
 	public virtual int getAppMinorVersion()
 	{
-		int left2Script_result;
-		left2Script_result = getMinorVersion(appVersion);
-		return left2Script_result;
+		return getMinorVersion(appVersion);
 	}
 
 	public virtual int getMPCompatibleMajorVersion()
 	{
-		int left2Script_result;
-		left2Script_result = getMajorVersion(appLeastMPCompatibleVersion);
-		return left2Script_result;
+		return getMajorVersion(appLeastMPCompatibleVersion);
 	}
 
 	public virtual int getMPCompatibleMinorVersion()
 	{
-		int left2Script_result;
-		left2Script_result = getMinorVersion(appLeastMPCompatibleVersion);
-		return left2Script_result;
+		return getMinorVersion(appLeastMPCompatibleVersion);
 	}
 
 	public virtual Boolean isResetAllSavedData()
 	{
-		Boolean left2Script_result;
-		left2Script_result = resetAllSavedData;
-		return left2Script_result;
+		return resetAllSavedData;
 	}
 
 	/// <summary>
@@ -109,30 +99,26 @@ public class CPlayerStore
 	/// </summary>
 	public virtual Boolean isAiPlayer(int ind)
 	{
-		Boolean left2Script_result;
+		Boolean result;
 		if (!((ind != 6) && (ind != 7)))
 		{
-			left2Script_result = false;
+			result = false;
 		}
 		else
 		{
-			left2Script_result = true;
+			result = true;
 		}
-		return left2Script_result;
+		return result;
 	}
 
 	public virtual CPlayerUnit getPlayer(int ind)
 	{
-		CPlayerUnit left2Script_result;
-		left2Script_result = players[ind];
-		return left2Script_result;
+		return players[ind];
 	}
 
 	public virtual E_MAIN_AD getMainAd()
 	{
-		E_MAIN_AD left2Script_result;
-		left2Script_result = mainAd;
-		return left2Script_result;
+		return mainAd;
 	}
 
 	public virtual void init()
@@ -415,37 +401,27 @@ public class CPlayerStore
 
 	public virtual CCue getLocalPlayerCue()
 	{
-		CCue left2Script_result;
-		left2Script_result = getCue(players[6].getCurrentCueName());
-		return left2Script_result;
+		return getCue(players[6].getCurrentCueName());
 	}
 
 	public virtual CCue getRemotePlayerCue()
 	{
-		CCue left2Script_result;
-		left2Script_result = getCue(players[7].getCurrentCueName());
-		return left2Script_result;
+		return getCue(players[7].getCurrentCueName());
 	}
 
 	public virtual CCue getCue(String name)
 	{
-		CCue left2Script_result;
-		left2Script_result = cueStore.getCue(name);
-		return left2Script_result;
+		return cueStore.getCue(name);
 	}
 
 	public virtual CCue[] getCues()
 	{
-		CCue[] left2Script_result;
-		left2Script_result = cueStore.getCues();
-		return left2Script_result;
+		return cueStore.getCues();
 	}
 
 	public virtual CCueStore getCueStore()
 	{
-		CCueStore left2Script_result;
-		left2Script_result = cueStore;
-		return left2Script_result;
+		return cueStore;
 	}
 
 	public virtual void setMainAd(E_MAIN_AD type)
@@ -502,16 +478,12 @@ public class CPlayerStore
 
 	public virtual Boolean getHasTutorial()
 	{
-		Boolean left2Script_result;
-		left2Script_result = hasTutorial;
-		return left2Script_result;
+		return hasTutorial;
 	}
 
 	public virtual Boolean getVersionChange()
 	{
-		Boolean left2Script_result;
-		left2Script_result = versionChange;
-		return left2Script_result;
+		return versionChange;
 	}
 
 	public virtual void setVersionChange(Boolean en)
@@ -547,9 +519,7 @@ public class CPlayerStore
 
 	public virtual int isFreeAppClicked(int ind)
 	{
-		int left2Script_result;
-		left2Script_result = players[6].freeApp1Clicked;
-		return left2Script_result;
+		return players[6].freeApp1Clicked;
 	}
 
 	public virtual void setFreeAppClicked(int ind)
@@ -560,9 +530,7 @@ public class CPlayerStore
 
 	public virtual Boolean isAdRemoved()
 	{
-		Boolean left2Script_result;
-		left2Script_result = PlayerPrefs.GetInt("local_player_ad_removed") == 1 ? true : false;
-		return left2Script_result;
+		return PlayerPrefs.GetInt("local_player_ad_removed") == 1 ? true : false;
 	}
 
 	public virtual void setAdRemoved()
@@ -577,9 +545,7 @@ public class CPlayerStore
 
 	public virtual String getVersion()
 	{
-		String left2Script_result;
-		left2Script_result = PlayerPrefs.GetString("local_player_version");
-		return left2Script_result;
+		return PlayerPrefs.GetString("local_player_version");
 	}
 
 	public virtual void setVersion(String ver)
@@ -592,9 +558,7 @@ public class CPlayerStore
 	/// </summary>
 	public virtual Boolean getFirstEnterace()
 	{
-		Boolean left2Script_result;
-		left2Script_result = PlayerPrefs.GetInt("local_player_first_enterancex") == 0;
-		return left2Script_result;
+		return PlayerPrefs.GetInt("local_player_first_enterancex") == 0;
 	}
 
 	public virtual void setFirstEnterace()
@@ -604,9 +568,7 @@ public class CPlayerStore
 
 	public virtual Boolean getCueUpgradeCorrection()
 	{
-		Boolean left2Script_result;
-		left2Script_result = PlayerPrefs.GetInt("local_player_cue_upgrade_correction") == 1;
-		return left2Script_result;
+		return PlayerPrefs.GetInt("local_player_cue_upgrade_correction") == 1;
 	}
 
 	public virtual void setCueUpgradeCorrection()
@@ -639,65 +601,51 @@ public class CPlayerStore
 
     public virtual String getPhotoPath(int no)
     {
-        String left2Script_result;
+        String result;
         if (players[no].useUserPhoto == 0)
         {
-            left2Script_result = players[no].gameCenterPhotoPath;
+            result = players[no].gameCenterPhotoPath;
         }
         else
         {
-            left2Script_result = players[no].userPhotoPath;
+            result = players[no].userPhotoPath;
         }
-        return left2Script_result;
+        return result;
     }
 
     public virtual String getPhotoPathGameCenter(int no)
     {
-        String left2Script_result;
-        left2Script_result = players[no].gameCenterPhotoPath;
-        return left2Script_result;
+        return players[no].gameCenterPhotoPath;
     }
 
 	public virtual int getMatchCount(int no)
 	{
-		int left2Script_result;
-		left2Script_result = players[no].matchCount;
-		return left2Script_result;
+		return players[no].matchCount;
 	}
 
     public virtual String getPhotoPathUser(int no)
     {
-        String left2Script_result;
-        left2Script_result = players[no].userPhotoPath;
-        return left2Script_result;
+        return players[no].userPhotoPath;
     }
 
 	public virtual int getCount()
 	{
-		int left2Script_result;
-		left2Script_result = playerCount;
-		return left2Script_result;
+		return playerCount;
 	}
 
 	public virtual Boolean IsPlayerUnlocked(int no)
 	{
-		Boolean left2Script_result;
-		left2Script_result = players[no].isUnlocked;
-		return left2Script_result;
+		return players[no].isUnlocked;
 	}
 
 	public virtual int GetUnlockLevel(int no)
 	{
-		int left2Script_result;
-		left2Script_result = players[no].unlockedAtLevel;
-		return left2Script_result;
+		return players[no].unlockedAtLevel;
 	}
 
 	public virtual String getAvatarSpriteName(int no)
 	{
-		String left2Script_result;
-		left2Script_result = players[no].playerSprite;
-		return left2Script_result;
+		return players[no].playerSprite;
 	}
 
 	public virtual void setPlayerName(int no, String name)
@@ -717,16 +665,12 @@ public class CPlayerStore
 
 	public virtual String getInfo(int no)
 	{
-		String left2Script_result;
-		left2Script_result = players[no].info;
-		return left2Script_result;
+		return players[no].info;
 	}
 
 	public virtual Single getPrice(int no)
 	{
-		Single left2Script_result;
-		left2Script_result = players[no].price;
-		return left2Script_result;
+		return players[no].price;
 	}
 
 	/// <summary>
@@ -735,30 +679,26 @@ public class CPlayerStore
 	/// </summary>
 	public virtual int getAvatarIndFromName(String name)
 	{
-		int left2Script_result = 0;
+		int result = 0;
 		int i;
 		for(i=0;i<playerCount;i++ ) {
 			if (players[i].playerName == name)
 			{
-				left2Script_result = i;
+				result = i;
 				break;
 			}
 		}
-		return left2Script_result;
+		return result;
 	}
 
 	public virtual String getAvatarName(int no)
 	{
-		String left2Script_result;
-		left2Script_result = players[no].playerName;
-		return left2Script_result;
+		return players[no].playerName;
 	}
 
 	public virtual E_GAME_AI_SKILL getSkill(int no)
 	{
-		E_GAME_AI_SKILL left2Script_result;
-		left2Script_result = players[no].skill;
-		return left2Script_result;
+		return players[no].skill;
 	}
 
 	public virtual void setSkill(int no, E_GAME_AI_SKILL sk)
@@ -801,52 +741,52 @@ public class CPlayerStore
 	/// </summary>
 	public virtual int getSkillPoint(E_GAME_AI_SKILL skill)
 	{
-		int left2Script_result;
+		int result;
 		if (skill == E_GAME_AI_SKILL.GAME_AI_SKILL_JUNIOR)
 		{
-			left2Script_result = 500;
+			result = 500;
 		}
 		else if (skill == E_GAME_AI_SKILL.GAME_AI_SKILL_AMETEUR)
 		{
-			left2Script_result = 750;
+			result = 750;
 		}
 		else if (skill == E_GAME_AI_SKILL.GAME_AI_SKILL_SKILLED)
 		{
-			left2Script_result = 1000;
+			result = 1000;
 		}
 		else if (skill == E_GAME_AI_SKILL.GAME_AI_SKILL_PRO)
 		{
-			left2Script_result = 1250;
+			result = 1250;
 		}
 		else if (skill == E_GAME_AI_SKILL.GAME_AI_SKILL_SHARK)
 		{
-			left2Script_result = 1500;
+			result = 1500;
 		}
 		else if (skill == E_GAME_AI_SKILL.GAME_AI_SKILL_EXPERT)
 		{
-			left2Script_result = 1750;
+			result = 1750;
 		}
 		else if (skill == E_GAME_AI_SKILL.GAME_AI_SKILL_ELITE)
 		{
-			left2Script_result = 2000;
+			result = 2000;
 		}
 		else if (skill == E_GAME_AI_SKILL.GAME_AI_SKILL_MASTER)
 		{
-			left2Script_result = 2100;
+			result = 2100;
 		}
 		else if (skill == E_GAME_AI_SKILL.GAME_AI_SKILL_GRAND_MASTER)
 		{
-			left2Script_result = 2300;
+			result = 2300;
 		}
 		else if (skill == E_GAME_AI_SKILL.GAME_AI_SKILL_MAGNIFICIENT)
 		{
-			left2Script_result = 2500;
+			result = 2500;
 		}
 		else
 		{
-			left2Script_result = 0;
+			result = 0;
 		}
-		return left2Script_result;
+		return result;
 	}
 
 	/// <summary>
@@ -854,9 +794,7 @@ public class CPlayerStore
 	/// </summary>
 	public virtual String getPlayerPrefName(int no)
 	{
-		String left2Script_result;
-		left2Script_result = RuntimeServices.op_Addition("Player", no);
-		return left2Script_result;
+		return RuntimeServices.op_Addition("Player", no);
 	}
 
 	public virtual void setLocalPlayerName(String str)
@@ -866,16 +804,12 @@ public class CPlayerStore
 
 	public virtual String getLocalPlayerName()
 	{
-		String left2Script_result;
-		left2Script_result = localPlayerName;
-		return left2Script_result;
+		return localPlayerName;
 	}
 
 	public virtual Single getXpSoFar(int no)
 	{
-		Single left2Script_result;
-		left2Script_result = players[no].xpSoFar;
-		return left2Script_result;
+		return players[no].xpSoFar;
 	}
 
 	public virtual void setPlayerXpInc(int no, Single val)
@@ -899,44 +833,32 @@ public class CPlayerStore
 
 	public virtual Single getLastXpInc(int no)
 	{
-		Single left2Script_result;
-		left2Script_result = players[no].lastXpInc;
-		return left2Script_result;
+		return players[no].lastXpInc;
 	}
 
 	public virtual Single getPlayerXpInc(int no)
 	{
-		Single left2Script_result;
-		left2Script_result = players[no].xpInc;
-		return left2Script_result;
+		return players[no].xpInc;
 	}
 
 	public virtual Single getLocalPlayerXpInc()
 	{
-		Single left2Script_result;
-		left2Script_result = players[6].xpInc;
-		return left2Script_result;
+		return players[6].xpInc;
 	}
 
 	public virtual Single getRemotePlayerXpInc()
 	{
-		Single left2Script_result;
-		left2Script_result = players[7].xpInc;
-		return left2Script_result;
+		return players[7].xpInc;
 	}
 
 	public virtual Single getPlayerXp(int no)
 	{
-		Single left2Script_result;
-		left2Script_result = players[no].xp;
-		return left2Script_result;
+		return players[no].xp;
 	}
 
 	public virtual Single getLocalPlayerXp()
 	{
-		Single left2Script_result;
-		left2Script_result = players[6].xp;
-		return left2Script_result;
+		return players[6].xp;
 	}
 
 	/// <summary>
@@ -971,37 +893,27 @@ public class CPlayerStore
 
 	public virtual CPerformance getPerformace(int no)
 	{
-		CPerformance left2Script_result;
-		left2Script_result = players[no].performance;
-		return left2Script_result;
+		return players[no].performance;
 	}
 
 	public virtual int getLevel(int no)
 	{
-		int left2Script_result;
-		left2Script_result = players[no].level;
-		return left2Script_result;
+		return players[no].level;
 	}
 
 	public virtual int getCoin(int no)
 	{
-		int left2Script_result;
-		left2Script_result = players[no].coin;
-		return left2Script_result;
+		return players[no].coin;
 	}
 
 	public virtual int getCoinIncFromClub(int no)
 	{
-		int left2Script_result;
-		left2Script_result = players[no].coinIncDueToClub;
-		return left2Script_result;
+		return players[no].coinIncDueToClub;
 	}
 
 	public virtual int getCoinIncFromXp(int no)
 	{
-		int left2Script_result;
-		left2Script_result = players[no].coinIncDueToXp;
-		return left2Script_result;
+		return players[no].coinIncDueToXp;
 	}
 
 	/// <summary>
@@ -1016,9 +928,7 @@ public class CPlayerStore
 
 	public virtual int getOrbitalRunDownloaded(int no)
 	{
-		int left2Script_result;
-		left2Script_result = players[no].orbitalRunDownloaded;
-		return left2Script_result;
+		return players[no].orbitalRunDownloaded;
 	}
 
 	public virtual void setOrbitalRunDownloaded(int no, int val)
@@ -1032,9 +942,7 @@ public class CPlayerStore
 	/// </summary>
 	public virtual float getLocalPlayerCoinRunOutElpTime()
 	{
-		float left2Script_result;
-		left2Script_result = isNetTimeAvailable ? players[6].computeCoinRunOutTimeElp(netTime) : -1;
-		return left2Script_result;
+		return isNetTimeAvailable ? players[6].computeCoinRunOutTimeElp(netTime) : -1;
 	}
 
 	public virtual void setCoin(int no, int val)
@@ -1066,9 +974,7 @@ public class CPlayerStore
 
 	public virtual int getCoinGainSoFar(int no)
 	{
-		int left2Script_result;
-		left2Script_result = players[no].coinSoFar;
-		return left2Script_result;
+		return players[no].coinSoFar;
 	}
 
 	/// <summary>
@@ -1076,27 +982,23 @@ public class CPlayerStore
 	/// </summary>
 	public virtual Single getXpRequiredForNextLevel(int level)
 	{
-		Single left2Script_result;
+		Single result;
 		if (level >= MAX_LEVEL)
 		{
 			level = MAX_LEVEL;
 		}
-		left2Script_result = getLevelCost(level);
-		return left2Script_result;
+		result = getLevelCost(level);
+		return result;
 	}
 
 	public virtual Single getXpRequiredForNextLevelForPlayer(int no)
 	{
-		Single left2Script_result;
-		left2Script_result = getXpRequiredForNextLevel((players[no].level+1));
-		return left2Script_result;
+		return getXpRequiredForNextLevel((players[no].level+1));
 	}
 
 	public virtual int getMaxLevel()
 	{
-		int left2Script_result;
-		left2Script_result = MAX_LEVEL;
-		return left2Script_result;
+		return MAX_LEVEL;
 	}
 
 	public virtual void onSetEnd()
@@ -1141,9 +1043,7 @@ public class CPlayerStore
 
 	public virtual Single getXpMultip(int no)
 	{
-		Single left2Script_result;
-		left2Script_result = players[no].xpMutiplier;
-		return left2Script_result;
+		return players[no].xpMutiplier;
 	}
 
 	/// <summary>
@@ -1152,26 +1052,24 @@ public class CPlayerStore
 	/// </summary>
 	public virtual Single getLevelCompletionPercent(int no)
 	{
-		Single left2Script_result;
+		Single result;
 		if (players[no].level == MAX_LEVEL)
 		{
-			left2Script_result = 100.0f;
+			result = 100.0f;
 		}
 		else
 		{
 			Single xpForNextLevel = getXpRequiredForNextLevel((players[no].level+1));
 			Single xpToTheLevel = getXpRequiredForNextLevel(players[no].level);
-			left2Script_result = (players[no].xpSoFar-xpToTheLevel)/(xpForNextLevel-xpToTheLevel)*100.0f;
+			result = (players[no].xpSoFar-xpToTheLevel)/(xpForNextLevel-xpToTheLevel)*100.0f;
 		}
-		return left2Script_result;
+		return result;
 	}
 
 	public virtual int getNextLevel(int no)
 	{
-		int left2Script_result;
 		// Capped so the next level never exceeds MAX_LEVEL.
-		left2Script_result = (players[no].level != MAX_LEVEL) ? (players[no].level+1) : MAX_LEVEL;
-		return left2Script_result;
+		return (players[no].level != MAX_LEVEL) ? (players[no].level+1) : MAX_LEVEL;
 	}
 
 	/// <summary>
@@ -1214,7 +1112,7 @@ public class CPlayerStore
 	/// </summary>
 	public virtual Single getLevelCost(int level)
 	{
-		Single left2Script_result;
+		Single result;
 		int i;
 		Single cost = 0;
 		for(i=0;i<levelPartCount;i++ ) {
@@ -1228,8 +1126,8 @@ public class CPlayerStore
 				cost += levelParts[i].getTotalXp();
 			}
 		}
-		left2Script_result = cost;
-		return left2Script_result;
+		result = cost;
+		return result;
 	}
 
 	public virtual void printAllLevelCosts()
@@ -1368,9 +1266,7 @@ public class CPlayerStore
 	/// </summary>
 	public virtual int getFreeCoinSessionCount(int id)
 	{
-		int left2Script_result;
-		left2Script_result = (id == 6) ? players[id].freeCoinSessionCount : 0;
-		return left2Script_result;
+		return (id == 6) ? players[id].freeCoinSessionCount : 0;
 	}
 
 	/// <summary>
@@ -1379,18 +1275,18 @@ public class CPlayerStore
 	/// </summary>
 	public virtual Boolean resetFreeCoinSessionCount(int id)
 	{
-		Boolean left2Script_result;
+		Boolean result;
 		if (id == 6)
 		{
 			players[id].freeCoinSessionCount = players[id].freeCoinSessionCountMax;
 			players[id].save();
-			left2Script_result = true;
+			result = true;
 		}
 		else
 		{
-			left2Script_result = false;
+			result = false;
 		}
-		return left2Script_result;
+		return result;
 	}
 
 	/// <summary>
@@ -1399,7 +1295,7 @@ public class CPlayerStore
 	/// </summary>
 	public virtual Boolean consumeFreeCoinSessionCount(int id)
 	{
-		Boolean left2Script_result;
+		Boolean result;
 		if (id == 6)
 		{
 			--players[id].freeCoinSessionCount;
@@ -1408,20 +1304,18 @@ public class CPlayerStore
 				players[id].freeCoinSessionCount = 0;
 			}
 			players[id].save();
-			left2Script_result = true;
+			result = true;
 		}
 		else
 		{
-			left2Script_result = false;
+			result = false;
 		}
-		return left2Script_result;
+		return result;
 	}
 
 	public virtual Boolean getAppRated()
 	{
-		Boolean left2Script_result;
-		left2Script_result = (players[6].isAppRated == 0)?false:true;
-		return left2Script_result;
+		return (players[6].isAppRated == 0)?false:true;
 	}
 
 	public virtual void setTutorialWatched()
@@ -1432,9 +1326,7 @@ public class CPlayerStore
 
 	public virtual Boolean getTutorialWatched()
 	{
-		Boolean left2Script_result;
-		left2Script_result = (!RuntimeServices.ToBool(players[6].isTutorialWatched))?false:true;
-		return left2Script_result;
+		return (!RuntimeServices.ToBool(players[6].isTutorialWatched))?false:true;
 	}
 
 	public virtual void setAppRated()
@@ -1451,16 +1343,12 @@ public class CPlayerStore
 
 	public virtual int getCoinForReview()
 	{
-		int left2Script_result;
-		left2Script_result = 0;
-		return left2Script_result;
+		return 0;
 	}
 
 	public virtual int getCoinForVideoWatch()
 	{
-		int left2Script_result;
-		left2Script_result = 25;
-		return left2Script_result;
+		return 25;
 	}
 
 	/// <summary>
@@ -1470,11 +1358,11 @@ public class CPlayerStore
 	/// </summary>
 	public virtual Boolean askAppRate()
 	{
-		Boolean left2Script_result;
+		Boolean result;
 		Boolean isShown = false;
 		if (players[6].isAppRated != 0)
 		{
-			left2Script_result = false;
+			result = false;
 		}
 		else
 		{
@@ -1499,9 +1387,9 @@ public class CPlayerStore
 				players[6].lastRateAppAsk = curGameCnt;
 				players[6].save();
 			}
-			left2Script_result = isShown;
+			result = isShown;
 		}
-		return left2Script_result;
+		return result;
 	}
 
 	/// <summary>
