@@ -100,7 +100,7 @@ public class CPlayerStore
 	public virtual Boolean isAiPlayer(int ind)
 	{
 		Boolean result;
-		if (!((ind != 6) && (ind != 7)))
+		if (!((ind != (int)E_PLAYER_IND.PLAYER_IND_MAIN) && (ind != (int)E_PLAYER_IND.PLAYER_IND_REMOTE)))
 		{
 			result = false;
 		}
@@ -189,24 +189,24 @@ public class CPlayerStore
 		players[15].xpMutiplier = 32.0f;
 		setInfo(15, "Xavier is grand master of billard\nExtremely difficult to defeat him!\nGet Ready for Crying!");
 		players[15].playerInd = 15;
-		players[6].playerName = "LocalPlayer";
-		players[6].playerSprite = "avatar3";
-		players[6].skill = E_GAME_AI_SKILL.GAME_AI_SKILL_SKILLED;
-		players[6].isUnlocked = false;
-		players[6].unlockedAtLevel = 0;
-		players[6].price = 0;
-		players[6].xpMutiplier = 1.0f;
-		players[6].useUserPhoto = 0;
-		players[6].playerInd = 6;
-		players[7].playerName = "RemotePlayer";
-		players[7].playerSprite = "avatar2";
-		players[7].skill = E_GAME_AI_SKILL.GAME_AI_SKILL_SKILLED;
-		players[7].isUnlocked = true;
-		players[7].unlockedAtLevel = 0;
-		players[7].price = 0;
-		players[7].xpMutiplier = 1.0f;
-		players[7].useUserPhoto = 0;
-		players[7].playerInd = 7;
+		players[(int)E_PLAYER_IND.PLAYER_IND_MAIN].playerName = "LocalPlayer";
+		players[(int)E_PLAYER_IND.PLAYER_IND_MAIN].playerSprite = "avatar3";
+		players[(int)E_PLAYER_IND.PLAYER_IND_MAIN].skill = E_GAME_AI_SKILL.GAME_AI_SKILL_SKILLED;
+		players[(int)E_PLAYER_IND.PLAYER_IND_MAIN].isUnlocked = false;
+		players[(int)E_PLAYER_IND.PLAYER_IND_MAIN].unlockedAtLevel = 0;
+		players[(int)E_PLAYER_IND.PLAYER_IND_MAIN].price = 0;
+		players[(int)E_PLAYER_IND.PLAYER_IND_MAIN].xpMutiplier = 1.0f;
+		players[(int)E_PLAYER_IND.PLAYER_IND_MAIN].useUserPhoto = 0;
+		players[(int)E_PLAYER_IND.PLAYER_IND_MAIN].playerInd = (int)E_PLAYER_IND.PLAYER_IND_MAIN;
+		players[(int)E_PLAYER_IND.PLAYER_IND_REMOTE].playerName = "RemotePlayer";
+		players[(int)E_PLAYER_IND.PLAYER_IND_REMOTE].playerSprite = "avatar2";
+		players[(int)E_PLAYER_IND.PLAYER_IND_REMOTE].skill = E_GAME_AI_SKILL.GAME_AI_SKILL_SKILLED;
+		players[(int)E_PLAYER_IND.PLAYER_IND_REMOTE].isUnlocked = true;
+		players[(int)E_PLAYER_IND.PLAYER_IND_REMOTE].unlockedAtLevel = 0;
+		players[(int)E_PLAYER_IND.PLAYER_IND_REMOTE].price = 0;
+		players[(int)E_PLAYER_IND.PLAYER_IND_REMOTE].xpMutiplier = 1.0f;
+		players[(int)E_PLAYER_IND.PLAYER_IND_REMOTE].useUserPhoto = 0;
+		players[(int)E_PLAYER_IND.PLAYER_IND_REMOTE].playerInd = (int)E_PLAYER_IND.PLAYER_IND_REMOTE;
 		j = 9;
 		players[j].playerName = "Dorian";
 		players[j].playerSprite = "marlo";
@@ -363,9 +363,9 @@ public class CPlayerStore
 		int levelSoFar;
 		// Unlocking uses the local player's loaded level, so it must come after the load loop.
 		// Slots 6 and 7 are not opponents and are skipped.
-		levelSoFar = getLevel(6);
+		levelSoFar = getLevel((int)E_PLAYER_IND.PLAYER_IND_MAIN);
 		for(i=0;i<playerCount;i++ ) {
-			if ((i == 6) || (i == 7))
+			if ((i == (int)E_PLAYER_IND.PLAYER_IND_MAIN) || (i == (int)E_PLAYER_IND.PLAYER_IND_REMOTE))
 			{
 				continue;
 			}
@@ -396,17 +396,17 @@ public class CPlayerStore
 
 	public virtual void setLocalPlayerCue(String name)
 	{
-		players[6].setCurrentCueName(name);
+		players[(int)E_PLAYER_IND.PLAYER_IND_MAIN].setCurrentCueName(name);
 	}
 
 	public virtual CCue getLocalPlayerCue()
 	{
-		return getCue(players[6].getCurrentCueName());
+		return getCue(players[(int)E_PLAYER_IND.PLAYER_IND_MAIN].getCurrentCueName());
 	}
 
 	public virtual CCue getRemotePlayerCue()
 	{
-		return getCue(players[7].getCurrentCueName());
+		return getCue(players[(int)E_PLAYER_IND.PLAYER_IND_REMOTE].getCurrentCueName());
 	}
 
 	public virtual CCue getCue(String name)
@@ -519,13 +519,13 @@ public class CPlayerStore
 
 	public virtual int isFreeAppClicked(int ind)
 	{
-		return players[6].freeApp1Clicked;
+		return players[(int)E_PLAYER_IND.PLAYER_IND_MAIN].freeApp1Clicked;
 	}
 
 	public virtual void setFreeAppClicked(int ind)
 	{
-		players[6].freeApp1Clicked = 1;
-		players[6].save();
+		players[(int)E_PLAYER_IND.PLAYER_IND_MAIN].freeApp1Clicked = 1;
+		players[(int)E_PLAYER_IND.PLAYER_IND_MAIN].save();
 	}
 
 	public virtual Boolean isAdRemoved()
@@ -819,7 +819,7 @@ public class CPlayerStore
 
 	public virtual void setLocalPlayerXpInc(Single val)
 	{
-		players[6].xpInc += val;
+		players[(int)E_PLAYER_IND.PLAYER_IND_MAIN].xpInc += val;
 	}
 
 	/// <summary>
@@ -828,7 +828,7 @@ public class CPlayerStore
 	/// </summary>
 	public virtual void setRemotePlayerXpIncAbsolute(Single val)
 	{
-		players[7].xpInc = val;
+		players[(int)E_PLAYER_IND.PLAYER_IND_REMOTE].xpInc = val;
 	}
 
 	public virtual Single getLastXpInc(int no)
@@ -843,12 +843,12 @@ public class CPlayerStore
 
 	public virtual Single getLocalPlayerXpInc()
 	{
-		return players[6].xpInc;
+		return players[(int)E_PLAYER_IND.PLAYER_IND_MAIN].xpInc;
 	}
 
 	public virtual Single getRemotePlayerXpInc()
 	{
-		return players[7].xpInc;
+		return players[(int)E_PLAYER_IND.PLAYER_IND_REMOTE].xpInc;
 	}
 
 	public virtual Single getPlayerXp(int no)
@@ -858,7 +858,7 @@ public class CPlayerStore
 
 	public virtual Single getLocalPlayerXp()
 	{
-		return players[6].xp;
+		return players[(int)E_PLAYER_IND.PLAYER_IND_MAIN].xp;
 	}
 
 	/// <summary>
@@ -942,7 +942,7 @@ public class CPlayerStore
 	/// </summary>
 	public virtual float getLocalPlayerCoinRunOutElpTime()
 	{
-		return isNetTimeAvailable ? players[6].computeCoinRunOutTimeElp(netTime) : -1;
+		return isNetTimeAvailable ? players[(int)E_PLAYER_IND.PLAYER_IND_MAIN].computeCoinRunOutTimeElp(netTime) : -1;
 	}
 
 	public virtual void setCoin(int no, int val)
@@ -950,7 +950,7 @@ public class CPlayerStore
 		// Only the local player, dropping from 25 or more to below 25, records a run-out time.
 		// That time is recorded only when network time is known, so a drop while offline is never
 		// timed.
-		if (((no == 6) && (players[no].coin >= 25)) && (val < 25))
+		if (((no == (int)E_PLAYER_IND.PLAYER_IND_MAIN) && (players[no].coin >= 25)) && (val < 25))
 		{
 			players[no].coin = val;
 			if (isNetTimeAvailable)
@@ -1021,7 +1021,7 @@ public class CPlayerStore
 					players[i].level = j;
 					// Only the local player triggers the level callback, once for every level
 					// passed during the jump.
-					if (i == 6)
+					if (i == (int)E_PLAYER_IND.PLAYER_IND_MAIN)
 					{
 						gameLogic.onLevelUpdate(players[i].level);
 					}
@@ -1031,7 +1031,7 @@ public class CPlayerStore
 		// Unlocking runs after levels are updated, so an opponent becomes available in the same
 		// set-end that reaches its unlock level.
 		for(i=0;i<playerCount;i++ ) {
-			if ((players[6].level >= players[i].unlockedAtLevel) && ((i != 6) && (!players[i].isUnlocked)))
+			if ((players[(int)E_PLAYER_IND.PLAYER_IND_MAIN].level >= players[i].unlockedAtLevel) && ((i != (int)E_PLAYER_IND.PLAYER_IND_MAIN) && (!players[i].isUnlocked)))
 			{
 				players[i].isUnlocked = true;
 				Debug.Log(RuntimeServices.op_Addition("Player is Unlocked: ", players[i].playerName));
@@ -1154,7 +1154,7 @@ public class CPlayerStore
 		int cnt = 0;
 		int i;
 		for(i=0;i<playerCount;i++ ) {
-			if ((i == 6) || (i == 7))
+			if ((i == (int)E_PLAYER_IND.PLAYER_IND_MAIN) || (i == (int)E_PLAYER_IND.PLAYER_IND_REMOTE))
 			{
 				continue;
 			}
@@ -1266,7 +1266,7 @@ public class CPlayerStore
 	/// </summary>
 	public virtual int getFreeCoinSessionCount(int id)
 	{
-		return (id == 6) ? players[id].freeCoinSessionCount : 0;
+		return (id == (int)E_PLAYER_IND.PLAYER_IND_MAIN) ? players[id].freeCoinSessionCount : 0;
 	}
 
 	/// <summary>
@@ -1276,7 +1276,7 @@ public class CPlayerStore
 	public virtual Boolean resetFreeCoinSessionCount(int id)
 	{
 		Boolean result;
-		if (id == 6)
+		if (id == (int)E_PLAYER_IND.PLAYER_IND_MAIN)
 		{
 			players[id].freeCoinSessionCount = players[id].freeCoinSessionCountMax;
 			players[id].save();
@@ -1296,7 +1296,7 @@ public class CPlayerStore
 	public virtual Boolean consumeFreeCoinSessionCount(int id)
 	{
 		Boolean result;
-		if (id == 6)
+		if (id == (int)E_PLAYER_IND.PLAYER_IND_MAIN)
 		{
 			--players[id].freeCoinSessionCount;
 			if (players[id].freeCoinSessionCount < 0)
@@ -1315,30 +1315,30 @@ public class CPlayerStore
 
 	public virtual Boolean getAppRated()
 	{
-		return (players[6].isAppRated == 0)?false:true;
+		return (players[(int)E_PLAYER_IND.PLAYER_IND_MAIN].isAppRated == 0)?false:true;
 	}
 
 	public virtual void setTutorialWatched()
 	{
-		players[6].isTutorialWatched = 1;
-		players[6].save();
+		players[(int)E_PLAYER_IND.PLAYER_IND_MAIN].isTutorialWatched = 1;
+		players[(int)E_PLAYER_IND.PLAYER_IND_MAIN].save();
 	}
 
 	public virtual Boolean getTutorialWatched()
 	{
-		return (!RuntimeServices.ToBool(players[6].isTutorialWatched))?false:true;
+		return (!RuntimeServices.ToBool(players[(int)E_PLAYER_IND.PLAYER_IND_MAIN].isTutorialWatched))?false:true;
 	}
 
 	public virtual void setAppRated()
 	{
-		players[6].isAppRated = 1;
-		players[6].save();
+		players[(int)E_PLAYER_IND.PLAYER_IND_MAIN].isAppRated = 1;
+		players[(int)E_PLAYER_IND.PLAYER_IND_MAIN].save();
 	}
 
 	public virtual void resetAppRated()
 	{
-		players[6].isAppRated = 0;
-		players[6].save();
+		players[(int)E_PLAYER_IND.PLAYER_IND_MAIN].isAppRated = 0;
+		players[(int)E_PLAYER_IND.PLAYER_IND_MAIN].save();
 	}
 
 	public virtual int getCoinForReview()
@@ -1360,14 +1360,14 @@ public class CPlayerStore
 	{
 		Boolean result;
 		Boolean isShown = false;
-		if (players[6].isAppRated != 0)
+		if (players[(int)E_PLAYER_IND.PLAYER_IND_MAIN].isAppRated != 0)
 		{
 			result = false;
 		}
 		else
 		{
-			int prevGameCnt = players[6].lastRateAppAsk;
-			int curGameCnt = players[6].matchCount;
+			int prevGameCnt = players[(int)E_PLAYER_IND.PLAYER_IND_MAIN].lastRateAppAsk;
+			int curGameCnt = players[(int)E_PLAYER_IND.PLAYER_IND_MAIN].matchCount;
 			if (prevGameCnt == 0)
 			{
 				if (curGameCnt >= 2)
@@ -1384,8 +1384,8 @@ public class CPlayerStore
 			}
 			if (isShown)
 			{
-				players[6].lastRateAppAsk = curGameCnt;
-				players[6].save();
+				players[(int)E_PLAYER_IND.PLAYER_IND_MAIN].lastRateAppAsk = curGameCnt;
+				players[(int)E_PLAYER_IND.PLAYER_IND_MAIN].save();
 			}
 			result = isShown;
 		}
@@ -1397,7 +1397,7 @@ public class CPlayerStore
 	/// </summary>
 	public virtual void delayAskReview()
 	{
-		players[6].lastRateAppAsk = players[6].matchCount;
-		players[6].save();
+		players[(int)E_PLAYER_IND.PLAYER_IND_MAIN].lastRateAppAsk = players[(int)E_PLAYER_IND.PLAYER_IND_MAIN].matchCount;
+		players[(int)E_PLAYER_IND.PLAYER_IND_MAIN].save();
 	}
 }

@@ -280,7 +280,7 @@ public class CPlayerUnit
         userPhotoPath = path;
         // Only the unit at index 6 writes the path straight to PlayerPrefs; other units keep it in
         // memory until save().
-        if (playerInd == 6)
+        if (playerInd == (int)E_PLAYER_IND.PLAYER_IND_MAIN)
             PlayerPrefs.SetString(playerName + "_userPhotoPath", userPhotoPath);
     }
     //called only when user change profile
@@ -288,14 +288,14 @@ public class CPlayerUnit
     {
         gameCenterPhotoPath = path;
         // Indices 6 and 7 persist the Game Center photo immediately.
-        if (playerInd == 6 || playerInd == 7)
+        if (playerInd == (int)E_PLAYER_IND.PLAYER_IND_MAIN || playerInd == (int)E_PLAYER_IND.PLAYER_IND_REMOTE)
             PlayerPrefs.SetString(playerName + "_gameCenterPhotoPath", gameCenterPhotoPath);
     }
 
     public virtual void setUseUserPhoto(int en)
     {
         useUserPhoto = en;
-        if ((playerInd == 6))
+        if ((playerInd == (int)E_PLAYER_IND.PLAYER_IND_MAIN))
             PlayerPrefs.SetInt(playerName + "_useUserPhoto", useUserPhoto);
     }
 

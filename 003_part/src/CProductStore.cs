@@ -264,27 +264,27 @@ public class CProductStore {
 		case E_PRODUCT_ID.PRODUCT_ID_COIN_LEVELA: {
 			// Adds the pack amount to the coin count stored under slot 6, e.g. 1200 held plus
 			// level A gives 1700.
-			GameAchv.PlayerStore.getObject().setCoin(6, COIN_LEVEL_A + GameAchv.PlayerStore.getObject().getCoin(6));
+			GameAchv.PlayerStore.getObject().setCoin((int)E_PLAYER_IND.PLAYER_IND_MAIN, COIN_LEVEL_A + GameAchv.PlayerStore.getObject().getCoin((int)E_PLAYER_IND.PLAYER_IND_MAIN));
 			break;
 		}		
 		case E_PRODUCT_ID.PRODUCT_ID_COIN_LEVELB: {
-			GameAchv.PlayerStore.getObject().setCoin(6, COIN_LEVEL_B + GameAchv.PlayerStore.getObject().getCoin(6));
+			GameAchv.PlayerStore.getObject().setCoin((int)E_PLAYER_IND.PLAYER_IND_MAIN, COIN_LEVEL_B + GameAchv.PlayerStore.getObject().getCoin((int)E_PLAYER_IND.PLAYER_IND_MAIN));
 			break;
 		}
 		case E_PRODUCT_ID.PRODUCT_ID_COIN_LEVELC: {
-			GameAchv.PlayerStore.getObject().setCoin(6, COIN_LEVEL_C + GameAchv.PlayerStore.getObject().getCoin(6));
+			GameAchv.PlayerStore.getObject().setCoin((int)E_PLAYER_IND.PLAYER_IND_MAIN, COIN_LEVEL_C + GameAchv.PlayerStore.getObject().getCoin((int)E_PLAYER_IND.PLAYER_IND_MAIN));
 			break;
 		}
 		case E_PRODUCT_ID.PRODUCT_ID_COIN_LEVELD: {
-			GameAchv.PlayerStore.getObject().setCoin(6, COIN_LEVEL_D + GameAchv.PlayerStore.getObject().getCoin(6));
+			GameAchv.PlayerStore.getObject().setCoin((int)E_PLAYER_IND.PLAYER_IND_MAIN, COIN_LEVEL_D + GameAchv.PlayerStore.getObject().getCoin((int)E_PLAYER_IND.PLAYER_IND_MAIN));
 			break;
 		}
 		case E_PRODUCT_ID.PRODUCT_ID_COIN_LEVELE: {
-			GameAchv.PlayerStore.getObject().setCoin(6, COIN_LEVEL_E + GameAchv.PlayerStore.getObject().getCoin(6));
+			GameAchv.PlayerStore.getObject().setCoin((int)E_PLAYER_IND.PLAYER_IND_MAIN, COIN_LEVEL_E + GameAchv.PlayerStore.getObject().getCoin((int)E_PLAYER_IND.PLAYER_IND_MAIN));
 			break;
 		}
 		case E_PRODUCT_ID.PRODUCT_ID_COIN_LEVELF: {
-			GameAchv.PlayerStore.getObject().setCoin(6, COIN_LEVEL_F + GameAchv.PlayerStore.getObject().getCoin(6));
+			GameAchv.PlayerStore.getObject().setCoin((int)E_PLAYER_IND.PLAYER_IND_MAIN, COIN_LEVEL_F + GameAchv.PlayerStore.getObject().getCoin((int)E_PLAYER_IND.PLAYER_IND_MAIN));
 			break;
 		}
 		//players
@@ -305,7 +305,7 @@ public class CProductStore {
 		}
 		case E_PRODUCT_ID.PRODUCT_ID_REMOVE_AD: {
 			// Ad removal also grants COIN_LEVEL_A coins.
-			GameAchv.PlayerStore.getObject().setCoin(6, COIN_LEVEL_A + GameAchv.PlayerStore.getObject().getCoin(6));
+			GameAchv.PlayerStore.getObject().setCoin((int)E_PLAYER_IND.PLAYER_IND_MAIN, COIN_LEVEL_A + GameAchv.PlayerStore.getObject().getCoin((int)E_PLAYER_IND.PLAYER_IND_MAIN));
 			break;
 		}
 		}

@@ -1305,8 +1305,8 @@ public class ScGameCenterDataObject : MonoBehaviour
 
     public void ManageStartup()
     {
-		string MyNetworkID = GlobalVar.PlayerStore.getObject().getPlayer(6).networkID;
-		string RemNetworkID = GlobalVar.PlayerStore.getObject().getPlayer(7).networkID;
+		string MyNetworkID = GlobalVar.PlayerStore.getObject().getPlayer((int)E_PLAYER_IND.PLAYER_IND_MAIN).networkID;
+		string RemNetworkID = GlobalVar.PlayerStore.getObject().getPlayer((int)E_PLAYER_IND.PLAYER_IND_REMOTE).networkID;
 		//assumng that neither IDs are same
 		if(string.Compare(MyNetworkID, RemNetworkID) >= 0)
 		{
@@ -2136,7 +2136,7 @@ public class ScGameCenterDataObject : MonoBehaviour
 
 	public static void SendPlayerInfo()
 	{
-		CPlayerUnit player = GlobalVar.PlayerStore.getObject().getPlayer(6);
+		CPlayerUnit player = GlobalVar.PlayerStore.getObject().getPlayer((int)E_PLAYER_IND.PLAYER_IND_MAIN);
 		MP_MES_PLAYER_INFO msg;
 		msg = new MP_MES_PLAYER_INFO();
         // during multiplayer, coin value should not increase and this is displayed at runtime

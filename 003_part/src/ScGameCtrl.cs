@@ -1274,7 +1274,7 @@ public class ScGameCtrl : MonoBehaviour
 		// Refunds one club entrance fee to player index 6.
 		int clubEntrance = GameAchv.GetClubStore().Clubs[(int)gameData.getClubInd()].EntranceFee;
 		
-		GameAchv.PlayerStore.getObject().setCoinInc(6, clubEntrance, true);
+		GameAchv.PlayerStore.getObject().setCoinInc((int)E_PLAYER_IND.PLAYER_IND_MAIN, clubEntrance, true);
 	}
 	
 	public string GetKey(string key)
@@ -1315,7 +1315,7 @@ public class ScGameCtrl : MonoBehaviour
 
 		HandleCoinLoss ();
 		if (HasCoinLossThreat ()) {
-			GameAchv.PlayerStore.getObject ().setPlayerLost (6);
+			GameAchv.PlayerStore.getObject ().setPlayerLost ((int)E_PLAYER_IND.PLAYER_IND_MAIN);
 
 		}
 
@@ -2280,13 +2280,13 @@ public class ScGameCtrl : MonoBehaviour
 			// immadiated is true. && binds before ||.
 			if (gameLogic.getGamePly().getSetFinished() && Time.time - lastPublishTime > 5.0f || immadiated) {
 				// Index 6 is the player-store slot used for local totals here.
-				gameCenterScript.PublishScore(E_LEADER_BOARD_ID.TOTAL_XP, (int)GameAchv.PlayerStore.getObject().getXpSoFar(6));
-				gameCenterScript.PublishScore(E_LEADER_BOARD_ID.LEVEL, GameAchv.PlayerStore.getObject().getLevel(6));
-				gameCenterScript.PublishScore(E_LEADER_BOARD_ID.WIN_COUNT, GameAchv.PlayerStore.getObject().getPlayer(6).winCount);
-				gameCenterScript.PublishScore(E_LEADER_BOARD_ID.NICE_SHOT_COUNT, GameAchv.PlayerStore.getObject().getPlayer(6).niceShotCount);
-				gameCenterScript.PublishScore(E_LEADER_BOARD_ID.GREAT_SHOT_COUNT, GameAchv.PlayerStore.getObject().getPlayer(6).greatShotCount);
-				gameCenterScript.PublishScore(E_LEADER_BOARD_ID.FANTASTIC_SHOT_COUNT, GameAchv.PlayerStore.getObject().getPlayer(6).fantasticShotCount);
-				gameCenterScript.PublishScore(E_LEADER_BOARD_ID.IMPOSSIBLE_SHOT_COUNT, GameAchv.PlayerStore.getObject().getPlayer(6).impossibleShotCount);
+				gameCenterScript.PublishScore(E_LEADER_BOARD_ID.TOTAL_XP, (int)GameAchv.PlayerStore.getObject().getXpSoFar((int)E_PLAYER_IND.PLAYER_IND_MAIN));
+				gameCenterScript.PublishScore(E_LEADER_BOARD_ID.LEVEL, GameAchv.PlayerStore.getObject().getLevel((int)E_PLAYER_IND.PLAYER_IND_MAIN));
+				gameCenterScript.PublishScore(E_LEADER_BOARD_ID.WIN_COUNT, GameAchv.PlayerStore.getObject().getPlayer((int)E_PLAYER_IND.PLAYER_IND_MAIN).winCount);
+				gameCenterScript.PublishScore(E_LEADER_BOARD_ID.NICE_SHOT_COUNT, GameAchv.PlayerStore.getObject().getPlayer((int)E_PLAYER_IND.PLAYER_IND_MAIN).niceShotCount);
+				gameCenterScript.PublishScore(E_LEADER_BOARD_ID.GREAT_SHOT_COUNT, GameAchv.PlayerStore.getObject().getPlayer((int)E_PLAYER_IND.PLAYER_IND_MAIN).greatShotCount);
+				gameCenterScript.PublishScore(E_LEADER_BOARD_ID.FANTASTIC_SHOT_COUNT, GameAchv.PlayerStore.getObject().getPlayer((int)E_PLAYER_IND.PLAYER_IND_MAIN).fantasticShotCount);
+				gameCenterScript.PublishScore(E_LEADER_BOARD_ID.IMPOSSIBLE_SHOT_COUNT, GameAchv.PlayerStore.getObject().getPlayer((int)E_PLAYER_IND.PLAYER_IND_MAIN).impossibleShotCount);
 				lastPublishTime = Time.time;
 			}
 		}
@@ -2879,7 +2879,7 @@ public class ScGameCtrl : MonoBehaviour
             textModification.lbStatVal = XpGamePlayVal; 
 			// The starting total is the current XP minus all three gains, so the count-up ends at
 			// the current XP.
-			textModification.lbTargetVal.text = string.Format ("{0:0.0}", GameAchv.PlayerStore.getObject().getPlayerXp(6) - (XpBaseTotal + XpClubAdded + XpPlayerAdded));
+			textModification.lbTargetVal.text = string.Format ("{0:0.0}", GameAchv.PlayerStore.getObject().getPlayerXp((int)E_PLAYER_IND.PLAYER_IND_MAIN) - (XpBaseTotal + XpClubAdded + XpPlayerAdded));
 			textModification.Enable(GetKey("key_xp_from_game_play"), XpBaseTotal, speed, true);
 			gameMusic.playClip(E_CLIP_ID.POINT_ADD);
         }
@@ -3014,9 +3014,9 @@ public class ScGameCtrl : MonoBehaviour
 			text_effect_for_coin.lbStatText = GameObject.Find("PanelGameResultCoin/PanelStat/lbStatTextClub").GetComponent<UILabel>();
 
 			text_effect_for_coin.lbTargetVal = GameObject.Find("PanelGameResultCoin/totalCoinPlayer1").GetComponent<UILabel>();
-			int xp_coin = GameAchv.PlayerStore.getObject().getCoinIncFromClub(6);
-			int gameply_coin = GameAchv.PlayerStore.getObject().getCoinIncFromXp(6);
-			int tot_coin = GameAchv.PlayerStore.getObject().getCoin(6);
+			int xp_coin = GameAchv.PlayerStore.getObject().getCoinIncFromClub((int)E_PLAYER_IND.PLAYER_IND_MAIN);
+			int gameply_coin = GameAchv.PlayerStore.getObject().getCoinIncFromXp((int)E_PLAYER_IND.PLAYER_IND_MAIN);
+			int tot_coin = GameAchv.PlayerStore.getObject().getCoin((int)E_PLAYER_IND.PLAYER_IND_MAIN);
 			// The count-up starts from the total minus both gains. For example, a total of 500,
 			// club 40 and XP 10 start it at 450.
 			int solid_club_coin = tot_coin - (xp_coin + gameply_coin);
@@ -3030,7 +3030,7 @@ public class ScGameCtrl : MonoBehaviour
 			
 		} else if (anim_coin_result_state == E_ANIM_RESULT_STATE_COIN.ANIM_RESULT_STATE_COIN_FROM_XP) {
 			if (text_effect_for_coin.IsComplete()) {
-				int xp_coin = GameAchv.PlayerStore.getObject().getCoinIncFromXp(6);
+				int xp_coin = GameAchv.PlayerStore.getObject().getCoinIncFromXp((int)E_PLAYER_IND.PLAYER_IND_MAIN);
 				anim_coin_result_state = E_ANIM_RESULT_STATE_COIN.ANIM_RESULT_STATE_XP_COIN_WAIT;
 				
 				text_effect_for_coin.lbStatVal = GameObject.Find("PanelGameResultCoin/PanelStat/lbStatValGamePlay").GetComponent<UILabel>();
@@ -3375,7 +3375,7 @@ public class ScGameCtrl : MonoBehaviour
             return;
         // Unlocks the next locked club once local level 6 reaches its required level. -1 means no
         // club is left locked.
-        if (playerStore.getObject().getLevel(6) >= levelForUnlock)
+        if (playerStore.getObject().getLevel((int)E_PLAYER_IND.PLAYER_IND_MAIN) >= levelForUnlock)
         {
             // Club Unlocked
             int unlocked_pool = GameAchv.GetClubStore().UnlockCurrentLockedClub();
@@ -4659,7 +4659,7 @@ public class ScGameCtrl : MonoBehaviour
         {
             // Slot 6 holds the local photo path and slot 7 the remote one. An empty path falls
             // back to sprites right away.
-            string path = playerStore.getObject().getPhotoPath(6);
+            string path = playerStore.getObject().getPhotoPath((int)E_PLAYER_IND.PLAYER_IND_MAIN);
             if (path != string.Empty)
             {
                 // Uses the async load when supported. Both paths end in the loaded or failed
@@ -4687,7 +4687,7 @@ public class ScGameCtrl : MonoBehaviour
 				return;
 			}
 
-            string path = playerStore.getObject().getPhotoPath(7);
+            string path = playerStore.getObject().getPhotoPath((int)E_PLAYER_IND.PLAYER_IND_REMOTE);
             if (path != string.Empty)
             {
 				if (Etc.IsAsyncTextureLoadingSupported ()) {
@@ -4885,7 +4885,7 @@ public class ScGameCtrl : MonoBehaviour
 	{
 		// After more than one match, blue, green and red are picked about a third each.
 		// Range(0,90) gives 0..89, so 0..30 gives blue. Before that the table is always blue.
-		if (GameAchv.PlayerStore.getObject ().getMatchCount (6) > 1) {
+		if (GameAchv.PlayerStore.getObject ().getMatchCount ((int)E_PLAYER_IND.PLAYER_IND_MAIN) > 1) {
 			int rn = UnityEngine.Random.Range(0, 90);
 
 			if (rn <= 30) {

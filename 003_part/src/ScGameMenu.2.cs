@@ -226,7 +226,7 @@ public partial class ScGameMenu : MonoBehaviour {
 	void SetGameType(E_GAME_TYPE type) {
 		// Only acts while one of the match setup panels is visible, because the labels looked up
 		// below exist only there.
-		if((NGUITools.GetActive(panels[panelNoMainMatchPlayClassic]) == false) && (NGUITools.GetActive(panels[9]) == false) ) {
+		if((NGUITools.GetActive(panels[panelNoMainMatchPlayClassic]) == false) && (NGUITools.GetActive(panels[panelNoGameCenter]) == false) ) {
 			return;
 		}
 		
@@ -348,7 +348,7 @@ public partial class ScGameMenu : MonoBehaviour {
 			// In multiplayer, slot 1 takes its name from player 7 in the store rather than from
 			// the selected avatar.
 			playerNames[0] = GameCenter.GetPlayerAliasForID(GameCenter.GetLocalPlayerName());
-			playerNames[1] = GameAchv.PlayerStore.getObject().getPlayer(7).playerName;	
+			playerNames[1] = GameAchv.PlayerStore.getObject().getPlayer((int)E_PLAYER_IND.PLAYER_IND_REMOTE).playerName;	
 		}
 		
 		Debug.Log("AvatarSelected" + avatarsSelected);
@@ -454,7 +454,7 @@ public partial class ScGameMenu : MonoBehaviour {
 		LevelToBeLoaded = level;
 		
 		NGUITools.SetActive(GameObject.Find("Background"),false);
-		ActivatePanel(5,true);
+		ActivatePanel(panelNoLoading,true);
 		LoadLevelOnClick = true;	
 	}
 	
@@ -468,7 +468,7 @@ public partial class ScGameMenu : MonoBehaviour {
 		  EndSpriteAnimation();	
 		}
 		SetGameInitParams();
-	    ActivatePanel(0,true);
+	    ActivatePanel(panelNoMainMenu,true);
 		ShowMainMenuLevelAndCoin(true);
 		GameMusic.playClip(E_CLIP_ID.BACK_TO_MAIN_MENU);
 	}
@@ -492,7 +492,7 @@ public partial class ScGameMenu : MonoBehaviour {
 				  ActivatePanel(panelNoMainMatchPlayClassic,true);
 				break;	
 		    default:
-			      ActivatePanel(9,true);
+			      ActivatePanel(panelNoGameCenter,true);
 		        break;
 	    }
 	}
@@ -611,7 +611,7 @@ public partial class ScGameMenu : MonoBehaviour {
 	}
 	
 	void onSelectPlayers() {
-	    ActivatePanel(4,true);
+	    ActivatePanel(panelNoPlayerAvatar,true);
 		LoadAllAiPlayers();
 		CenterMostValuableOpponent();
 	}
@@ -648,7 +648,7 @@ public partial class ScGameMenu : MonoBehaviour {
 			  showSelectedAvatarThumbs();
 			  DisplayMatchParams();
 		  } else {
-			  ActivatePanel(9,true);
+			  ActivatePanel(panelNoGameCenter,true);
 		      UISprite clubIcon = GameObject.Find("btnClub/Background").GetComponent<UISprite>();
 		      clubIcon.spriteName = GameAchv.GetClubStore().GetSpriteName((int)clubInd);
 		      showSelectedAvatarThumbs();		
@@ -659,7 +659,7 @@ public partial class ScGameMenu : MonoBehaviour {
 		    } else if(menuGameSelectionMode == E_MENU_GAME_SELECTION_MODE.SELECTION_MODE_SINGLE_PLAYER_PRACTICE) {
 			     ActivatePanel(panelNoMainMatchPlayClassic,true);
 		    } else {
-			     ActivatePanel(9,true);
+			     ActivatePanel(panelNoGameCenter,true);
 		    }
 		}
 	}
@@ -708,7 +708,7 @@ public partial class ScGameMenu : MonoBehaviour {
 	}
 
 	void OnClickHowTo() {
-		ActivatePanel(6,true);
+		ActivatePanel(panelNoHowTo,true);
 	}
 	
 	void onSliderValueChanged(float val) {
@@ -780,7 +780,7 @@ public partial class ScGameMenu : MonoBehaviour {
 		   gameType = type;
 		   ShowSinglePlayerMatchWindow();
 		} else {
-		   ActivatePanel(9,true);
+		   ActivatePanel(panelNoGameCenter,true);
 		   SetGameType(type);
 		   OnChooseClub();
 		}
@@ -929,11 +929,11 @@ public partial class ScGameMenu : MonoBehaviour {
 	}
 	
 	CPlayerUnit GetLocalPlayer() {
-	  return GetPlayer(6);	
+	  return GetPlayer((int)E_PLAYER_IND.PLAYER_IND_MAIN);	
 	}
 	
 	int GetCoin() {
-		return GameAchv.PlayerStore.getObject().getCoin(6);
+		return GameAchv.PlayerStore.getObject().getCoin((int)E_PLAYER_IND.PLAYER_IND_MAIN);
 	}
 	
 	void  PlayerUnlockCloseCallback() {
@@ -945,7 +945,7 @@ public partial class ScGameMenu : MonoBehaviour {
 		int coin_to_deduct = GetPlayer(player_wanted_unlock).getUnlockPrice();
 		// Coins are deducted from store slot 6, the local player, without another balance check.
 		// The balance was checked in OnClikcPlayerUnlockWithCoin before the prompt was shown.
-		GameAchv.PlayerStore.getObject().setCoin(6,GameAchv.PlayerStore.getObject().getCoin(6)-coin_to_deduct);
+		GameAchv.PlayerStore.getObject().setCoin((int)E_PLAYER_IND.PLAYER_IND_MAIN,GameAchv.PlayerStore.getObject().getCoin((int)E_PLAYER_IND.PLAYER_IND_MAIN)-coin_to_deduct);
 		GetPlayer(player_wanted_unlock).setUnlocked(true);
 		GameMusic.playClip(E_CLIP_ID.PLAYER_UNLOCK);
 		ShowMessage(true,GetKey("key_you_unlocked_player") + " :" + GetPlayer(player_wanted_unlock).getName());

@@ -124,7 +124,7 @@ public partial class ScGameMenu : MonoBehaviour {
 	private void onClickAvatarBack()
 	{
 		if (CheckReqiredAvatarSelect () == true) {
-			ActivatePanel(3, true);
+			ActivatePanel(panelNoSinglePlayer, true);
 			finalizeAvatarSelect();
 			showSelectedAvatarThumbs();
 			resetAllAvatars();
@@ -173,7 +173,7 @@ public partial class ScGameMenu : MonoBehaviour {
 	private void ActivatePlayerMenu()
 	{
 		SourcePanelForPlayer = GetActivePanel ();
-		ActivatePanel (4, true);
+		ActivatePanel (panelNoPlayerAvatar, true);
 		ShowHidePlayerObjects ();
 	}
 	
@@ -244,12 +244,12 @@ public partial class ScGameMenu : MonoBehaviour {
 			lb1.text = GetKey ("key_you");
 			// Player slot 6 holds the local player's coins and level. Slot 7 is used for the
 			// remote or simulated opponent.
-			lb3.text = string.Empty + GamePlayerStore.getObject ().getCoin (6);
+			lb3.text = string.Empty + GamePlayerStore.getObject ().getCoin ((int)E_PLAYER_IND.PLAYER_IND_MAIN);
 			
 		} else if (gamePlayerType == E_GAME_PLAYER_TYPE.PLAYER_TYPE_TWO_PLAYER_OFFLINE) {
 			lb1.text = GetKey ("key_you");
 			lb2.text = GamePlayerStore.getObject ().getAvatarName (avatarsSelected [1]);
-			lb3.text = string.Empty + GamePlayerStore.getObject ().getCoin (6);
+			lb3.text = string.Empty + GamePlayerStore.getObject ().getCoin ((int)E_PLAYER_IND.PLAYER_IND_MAIN);
 			lb4.text = string.Empty + GamePlayerStore.getObject ().getCoin (avatarsSelected [1]);
 		} else if (gamePlayerType == E_GAME_PLAYER_TYPE.PLAYER_TYPE_TWO_PLAYER_ONLINE) {
 			lb1.text = GetKey ("key_you");
@@ -257,7 +257,7 @@ public partial class ScGameMenu : MonoBehaviour {
 		} else if (gamePlayerType == E_GAME_PLAYER_TYPE.PLAYER_TYPE_REAL_TO_AI) {
 			lb1.text = GetKey ("key_you");
 			lb2.text = GamePlayerStore.getObject ().getAvatarName (avatarsSelected [1]);
-			lb3.text = string.Empty + GamePlayerStore.getObject ().getCoin (6);
+			lb3.text = string.Empty + GamePlayerStore.getObject ().getCoin ((int)E_PLAYER_IND.PLAYER_IND_MAIN);
 			lb4.text = string.Empty + GamePlayerStore.getObject ().getCoin (avatarsSelected [1]);
 		} else if (gamePlayerType == E_GAME_PLAYER_TYPE.PLAYER_TYPE_AI_TO_AI) {
 			lb1.text = GamePlayerStore.getObject().getAvatarName(avatarsSelected[0]);
@@ -274,9 +274,9 @@ public partial class ScGameMenu : MonoBehaviour {
 	
 	private void OnClickStore()
 	{
-		// Ignores the click while panel 7 is already active, so the store is not opened a second
-		// time on top of itself.
-		if (NGUITools.GetActive (panels [7]))
+		// Ignores the click while the store panel is already active, so the store is not opened a
+		// second time on top of itself.
+		if (NGUITools.GetActive (panels [panelNoBuy]))
 			return;
 		
 		ActivateStore (0, GetKey ("key_buy_coin"), false);
@@ -284,7 +284,7 @@ public partial class ScGameMenu : MonoBehaviour {
 	
 	private void OnClickCredits()
 	{
-		ActivatePanel (8, true);
+		ActivatePanel (panelNoCredits, true);
 	}
 	
 	private string GetFirstLoginString()
@@ -394,36 +394,36 @@ public partial class ScGameMenu : MonoBehaviour {
 	private void ShowAchvData()
 	{	
 		UILabel lb = GameObject.Find ("PanelSummary/lbCoin").GetComponent <UILabel >();
-		lb.text = GameAchv.PlayerStore.getObject().getCoin (6).ToString();	
+		lb.text = GameAchv.PlayerStore.getObject().getCoin ((int)E_PLAYER_IND.PLAYER_IND_MAIN).ToString();	
 		
 		
 		lb = GameObject.Find ("PanelSummary/lbLevel").GetComponent <UILabel >();
-		lb.text = GameAchv.PlayerStore.getObject().getLevel(6).ToString();
+		lb.text = GameAchv.PlayerStore.getObject().getLevel((int)E_PLAYER_IND.PLAYER_IND_MAIN).ToString();
 		
 		lb = GameObject.Find ("PanelSummary/lbLevelNext").GetComponent <UILabel >();
-		lb.text = GetKey ("key_level") + " " + GameAchv.PlayerStore.getObject().getNextLevel(6).ToString() + " /" + GameAchv.PlayerStore.getObject().getMaxLevel();
+		lb.text = GetKey ("key_level") + " " + GameAchv.PlayerStore.getObject().getNextLevel((int)E_PLAYER_IND.PLAYER_IND_MAIN).ToString() + " /" + GameAchv.PlayerStore.getObject().getMaxLevel();
 		
 		lb = GameObject.Find ("PanelSummary/lbXp").GetComponent <UILabel >();
-		lb.text = ((int)GameAchv.PlayerStore.getObject().getXpSoFar(6)).ToString();
+		lb.text = ((int)GameAchv.PlayerStore.getObject().getXpSoFar((int)E_PLAYER_IND.PLAYER_IND_MAIN)).ToString();
 		
 		
 		lb = GameObject.Find ("PanelSummary/lbXpNext").GetComponent <UILabel >();
-		lb.text = ((int)GameAchv.PlayerStore.getObject().getXpRequiredForNextLevelForPlayer(6)).ToString();
+		lb.text = ((int)GameAchv.PlayerStore.getObject().getXpRequiredForNextLevelForPlayer((int)E_PLAYER_IND.PLAYER_IND_MAIN)).ToString();
 		
 		UIFilledSprite sprite = GameObject.Find ("PanelSummary/levelUpSlider").GetComponent <UIFilledSprite > ();
-		float percent  = GameAchv.PlayerStore.getObject().getLevelCompletionPercent(6);
+		float percent  = GameAchv.PlayerStore.getObject().getLevelCompletionPercent((int)E_PLAYER_IND.PLAYER_IND_MAIN);
 		// The store gives a percentage from 0 to 100, while NGUI fill expects 0 to 1. For example,
 		// 75 becomes a fill of 0.75.
 		sprite.fillAmount = percent / 100.0f;
 		Debug.Log ("sprite.fillAmount = percent / 100.0f : " +  percent);
 		
-		CPlayerUnit unit = GameAchv.PlayerStore.getObject().getPlayer(6);
+		CPlayerUnit unit = GameAchv.PlayerStore.getObject().getPlayer((int)E_PLAYER_IND.PLAYER_IND_MAIN);
 	}
 	
 	private void ShowLevelProgress()
 	{
 		UIFilledSprite sprite = GameObject.Find ("panelLevelProgress/progress").GetComponent <UIFilledSprite > ();
-		float percent  = GameAchv.PlayerStore.getObject().getLevelCompletionPercent(6);
+		float percent  = GameAchv.PlayerStore.getObject().getLevelCompletionPercent((int)E_PLAYER_IND.PLAYER_IND_MAIN);
 		sprite.fillAmount = percent / 100.0f;
 	}
 	
@@ -495,7 +495,7 @@ public partial class ScGameMenu : MonoBehaviour {
 		
 		GameObject.Find ("LbName2").GetComponent <UILabel > ().text = string.Empty;
 		
-		ResetPlayerPhotoForGameCenter (7);
+		ResetPlayerPhotoForGameCenter ((int)E_PLAYER_IND.PLAYER_IND_REMOTE);
 		ResetRemotePlayerAvatarsAndTextures();
 		
 		// The state must be set before the matchmaking request so HandleFindMPGame begins polling
@@ -552,12 +552,12 @@ public partial class ScGameMenu : MonoBehaviour {
 	
 	public void SetMPPlayerText(bool reset)
 	{
-		CPlayerUnit unit = GameAchv.PlayerStore.getObject ().getPlayer(6);
+		CPlayerUnit unit = GameAchv.PlayerStore.getObject ().getPlayer((int)E_PLAYER_IND.PLAYER_IND_MAIN);
 		
 		MPLocalPlayerLevel.GetComponent <UILabel > ().text = unit.level.ToString();
 		MPLocalPlayerCoin.GetComponent <UILabel > ().text = unit.coin.ToString();
 		
-		unit = GameAchv.PlayerStore.getObject ().getPlayer(7);
+		unit = GameAchv.PlayerStore.getObject ().getPlayer((int)E_PLAYER_IND.PLAYER_IND_REMOTE);
 		
 		if (reset == false) {
 			if (GameCenterData.GetHasOtherPlayerInfo (IsAndroid ())) {
@@ -651,7 +651,7 @@ public partial class ScGameMenu : MonoBehaviour {
 				findMPGameResult = true;
 				String name = GameCenter.GetPlayerAliasForID(playerIDs[0]);
 				UILabel lb = GameObject.Find ("LbName1").GetComponent <UILabel > ();
-				unit = GameAchv.PlayerStore.getObject().getPlayer(6);
+				unit = GameAchv.PlayerStore.getObject().getPlayer((int)E_PLAYER_IND.PLAYER_IND_MAIN);
 				unit.playerName = name;
 				unit.networkID = playerIDs[0];
 				if (lb != null) {
@@ -660,7 +660,7 @@ public partial class ScGameMenu : MonoBehaviour {
 				
 				name = GameCenter.GetPlayerAliasForID(playerIDs[1]);
 				lb = GameObject.Find ("LbName2").GetComponent <UILabel > ();
-				unit = GameAchv.PlayerStore.getObject().getPlayer(7);
+				unit = GameAchv.PlayerStore.getObject().getPlayer((int)E_PLAYER_IND.PLAYER_IND_REMOTE);
 				unit.playerName = name;
 				unit.networkID = playerIDs[1];
 				
@@ -697,7 +697,7 @@ public partial class ScGameMenu : MonoBehaviour {
 		{
 			if (GameCenterData.GetHasOtherPlayerInfo(IsAndroid())) {
 				
-				unit = GameAchv.PlayerStore.getObject().getPlayer(7);
+				unit = GameAchv.PlayerStore.getObject().getPlayer((int)E_PLAYER_IND.PLAYER_IND_REMOTE);
 				
 				SetMPPlayerText (false);
 				
@@ -706,7 +706,7 @@ public partial class ScGameMenu : MonoBehaviour {
 				SetMpMatchStatText("key_match_about_to_start");
 				
 				if (IsAndroid ()) {
-					unit = GameAchv.PlayerStore.getObject().getPlayer(7);
+					unit = GameAchv.PlayerStore.getObject().getPlayer((int)E_PLAYER_IND.PLAYER_IND_REMOTE);
 					unit.playerName = GameCenterData.GetRemotePlayerDisplayName ();
 					UILabel lb = GameObject.Find ("LbName2").GetComponent <UILabel > ();
 					if (lb != null) {
@@ -808,27 +808,27 @@ public partial class ScGameMenu : MonoBehaviour {
 		win_percent = UnityEngine.Random.Range ((int)skill * 7, (int)skill * 10);
 		xp = GameAchv.PlayerStore.getObject().getXpRequiredForNextLevel(level);
 		
-		GameAchv.PlayerStore.getObject().setSkill(7, skill);
-		GameAchv.PlayerStore.getObject().setLevel(7, level);
-		GameAchv.PlayerStore.getObject().setXp(7, xp);
+		GameAchv.PlayerStore.getObject().setSkill((int)E_PLAYER_IND.PLAYER_IND_REMOTE, skill);
+		GameAchv.PlayerStore.getObject().setLevel((int)E_PLAYER_IND.PLAYER_IND_REMOTE, level);
+		GameAchv.PlayerStore.getObject().setXp((int)E_PLAYER_IND.PLAYER_IND_REMOTE, xp);
 		
 		// Games played grow with level. Coins follow played × 500 × win% / 100. For example, level
 		// 24 and a roll of 50 give 290 games played, and with 30% that is 43500 coins.
 		int played =  level*10+UnityEngine.Random.Range (0, 100);
-		GameAchv.PlayerStore.getObject().setGamePlayed(7, played);
-		GameAchv.PlayerStore.getObject().setPotCount(7, level*100+UnityEngine.Random.Range (0, 100));
-		GameAchv.PlayerStore.getObject().setCoin(7, (int)((float) (played*500) * win_percent / 100.0f));
+		GameAchv.PlayerStore.getObject().setGamePlayed((int)E_PLAYER_IND.PLAYER_IND_REMOTE, played);
+		GameAchv.PlayerStore.getObject().setPotCount((int)E_PLAYER_IND.PLAYER_IND_REMOTE, level*100+UnityEngine.Random.Range (0, 100));
+		GameAchv.PlayerStore.getObject().setCoin((int)E_PLAYER_IND.PLAYER_IND_REMOTE, (int)((float) (played*500) * win_percent / 100.0f));
 		
 		// The win streak is a random whole number from -1 to 9.
-		GameAchv.PlayerStore.getObject().setWinStreak(7, UnityEngine.Random.Range (-1, 10));
-		GameAchv.PlayerStore.getObject().setWinPercent (7, win_percent);
+		GameAchv.PlayerStore.getObject().setWinStreak((int)E_PLAYER_IND.PLAYER_IND_REMOTE, UnityEngine.Random.Range (-1, 10));
+		GameAchv.PlayerStore.getObject().setWinPercent ((int)E_PLAYER_IND.PLAYER_IND_REMOTE, win_percent);
 		
 		MPRemotePlayerLevel.GetComponent <UILabel > ().text = level.ToString();
 		MPRemotePlayerCoin.GetComponent <UILabel >().text = coin.ToString();
 		// The simulated opponent gets a numeric "id" name so it looks like a network player.
 		string name = "id" + UnityEngine.Random.Range (500, 1000000).ToString();
 		GameObject.Find ("LbName2").GetComponent <UILabel > ().text = name;
-		GameAchv.PlayerStore.getObject().setPlayerName(7, name);
+		GameAchv.PlayerStore.getObject().setPlayerName((int)E_PLAYER_IND.PLAYER_IND_REMOTE, name);
 	}
 	
 	private void startMpLocalGame()
@@ -842,7 +842,7 @@ public partial class ScGameMenu : MonoBehaviour {
 		
 		// The simulated opponent keeps the avatar the search animation was showing when it
 		// stopped. It uses the same index that changeLocalMpAvatar cycles.
-		GameAchv.PlayerStore.getObject().setAvatarSpriteName(7, "avatar" + (mp_avatar_sprite_ind + 1));
+		GameAchv.PlayerStore.getObject().setAvatarSpriteName((int)E_PLAYER_IND.PLAYER_IND_REMOTE, "avatar" + (mp_avatar_sprite_ind + 1));
 		
 		onClickStartGame();
 	}

@@ -982,7 +982,7 @@ public partial class ScGameMenu : MonoBehaviour
 		// In the macOS editor the game type is unlocked directly, with no purchase step.
 		if (Application.platform == RuntimePlatform.OSXEditor){
 			GameAchv.GetGameTypeStore().SetUnlocked(no);
-			ActivatePanel(1, true);
+			ActivatePanel(panelNoGameType, true);
 		}
 		if (!IsGameTypeAvailable ( no )) {
 			BuyGameType(no);
@@ -1039,7 +1039,7 @@ public partial class ScGameMenu : MonoBehaviour
 	void ActivateStore( int panel_no_source ,string text, bool show_mes )
 	{
 		
-		ActivatePanel ( 7, true);
+		ActivatePanel ( panelNoBuy, true);
 		SetLabel ( "BuyRemoveAd/Label",GetKey ("key_buy_remove_ad")+ "\n" +  GameStoreKit.GetFormattedPrice(E_PRODUCT_ID.PRODUCT_ID_REMOVE_AD)  ); 
 		panelBuySource = panel_no_source;
 		if ( show_mes)

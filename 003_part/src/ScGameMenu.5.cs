@@ -441,8 +441,8 @@ public partial class ScGameMenu : MonoBehaviour
         if (SpriteAnimateEn == false)
             return;
 
-        // The preview only advances while panels[3] is visible.
-        if (NGUITools.GetActive(panels[3]))
+        // The preview only advances while the single player panel is visible.
+        if (NGUITools.GetActive(panels[panelNoSinglePlayer]))
         {
             if (sprites_to_be_animated == null)
                 return;
@@ -535,8 +535,8 @@ public partial class ScGameMenu : MonoBehaviour
 
         float time = GameAchv.PlayerStore.getObject().getLocalPlayerCoinRunOutElpTime();
 
-        // The countdown is only shown and awarded while the main panel, panels[0], is active.
-        if (!NGUITools.GetActive(panels[0]))
+        // The countdown is only shown and awarded while the main panel is active.
+        if (!NGUITools.GetActive(panels[panelNoMainMenu]))
             return;
 
         int cnt_a = GameAchv.PlayerStore.getObject().getFreeCoinSessionCount((int)E_PLAYER_IND.PLAYER_IND_MAIN);

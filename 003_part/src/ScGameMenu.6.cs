@@ -227,7 +227,7 @@ public partial class ScGameMenu : MonoBehaviour
 		ResetTypeWriteEffect( "PanelStatEx/title");
 		// Player slot 6 is the one read and written for the local player's stats, coins and XP
 		// throughout this class.
-		CPlayerUnit player = GameAchv.PlayerStore.getObject().getPlayer(6);
+		CPlayerUnit player = GameAchv.PlayerStore.getObject().getPlayer((int)E_PLAYER_IND.PLAYER_IND_MAIN);
 		
 		SetLabelInt( "StatLineOverAll/lbMatchCount", player.matchCount);
 		SetLabelInt( "StatLineOverAll/lbWinCount", player.winCount);
@@ -307,7 +307,7 @@ public partial class ScGameMenu : MonoBehaviour
 	
 	void BackToStoreMenu()
 	{
-		ActivatePanel( 7, true);
+		ActivatePanel( panelNoBuy, true);
 	}
 	
 	/// <summary>
@@ -469,7 +469,7 @@ public partial class ScGameMenu : MonoBehaviour
 		if( ad_shown == true)
 		{
 			int free_coins = GameAchv.PlayerStore.getObject().getCoinForVideoWatch();
-			GameAchv.PlayerStore.getObject().setCoin( 6, free_coins + GameAchv.PlayerStore.getObject().getCoin( 6));
+			GameAchv.PlayerStore.getObject().setCoin( (int)E_PLAYER_IND.PLAYER_IND_MAIN, free_coins + GameAchv.PlayerStore.getObject().getCoin( (int)E_PLAYER_IND.PLAYER_IND_MAIN));
 			RefreshMainMenuCoin();
 			ShowVideoCoinEarning();
 		}
@@ -565,7 +565,7 @@ public partial class ScGameMenu : MonoBehaviour
 	/// </summary>
 	void ShowSinglePlayerMatchWindow()
 	{
-		ActivatePanel( 3, true);
+		ActivatePanel( panelNoSinglePlayer, true);
 		SetGameType( gameType);
 		OnChooseClub();
 		DisplayMatchParams();
@@ -706,17 +706,17 @@ public partial class ScGameMenu : MonoBehaviour
 		if( progress_show_en == false)
 			return;
 		
-		int cur_level = GameAchv.PlayerStore.getObject().getPlayer( 6).level;
+		int cur_level = GameAchv.PlayerStore.getObject().getPlayer( (int)E_PLAYER_IND.PLAYER_IND_MAIN).level;
 		
 		long cur_req_xp = (long)GameAchv.PlayerStore.getObject().getXpRequiredForNextLevel( cur_level);
-		long  match_req_xp = (long)GameAchv.PlayerStore.getObject().getXpRequiredForNextLevelForPlayer( 6);
+		long  match_req_xp = (long)GameAchv.PlayerStore.getObject().getXpRequiredForNextLevelForPlayer( (int)E_PLAYER_IND.PLAYER_IND_MAIN);
 		
-		int cur_player_xp = (int)GameAchv.PlayerStore.getObject().getPlayerXp( 6);
+		int cur_player_xp = (int)GameAchv.PlayerStore.getObject().getPlayerXp( (int)E_PLAYER_IND.PLAYER_IND_MAIN);
 		
 		// XP still needed to reach the next level, measured against the player's current total.
 		int req_xp = (int)match_req_xp - (int)cur_player_xp;
 		
-		int match_xp = GameAchv.PlayerStore.getObject().getNextLevel( 6);
+		int match_xp = GameAchv.PlayerStore.getObject().getNextLevel( (int)E_PLAYER_IND.PLAYER_IND_MAIN);
 		
 		// Progress inside the current level. Example: the level starts at 1000 XP, the next level
 		// is at 1500 and the player has 1200, so 200 out of 500 gives tp = 40.
@@ -763,7 +763,7 @@ public partial class ScGameMenu : MonoBehaviour
 	
 	bool IsAllLevelCompleted()
 	{
-		int cur_level = GameAchv.PlayerStore.getObject().getPlayer( 6).level;
+		int cur_level = GameAchv.PlayerStore.getObject().getPlayer( (int)E_PLAYER_IND.PLAYER_IND_MAIN).level;
 		if( cur_level >= GameAchv.PlayerStore.getObject().getMaxLevel())
 		{
 			return true;
@@ -774,7 +774,7 @@ public partial class ScGameMenu : MonoBehaviour
 	void OnClickEntPlay()
 	{
 		GameAchv.PlayerStore.getObject().setHasTutorial( true);
-		ActivatePanel( 0, true);
+		ActivatePanel( panelNoMainMenu, true);
 	}
 	
 	void OnClickEntTutorial()
@@ -813,7 +813,7 @@ public partial class ScGameMenu : MonoBehaviour
 	{
 		if( freeAppAskPerSession == false
 			&& GameAchv.PlayerStore.getObject().isFreeAppClicked( 0) == 0 
-			&& GameAchv.PlayerStore.getObject().getPlayer(6).matchCount % 5 == 0
+			&& GameAchv.PlayerStore.getObject().getPlayer((int)E_PLAYER_IND.PLAYER_IND_MAIN).matchCount % 5 == 0
 			&& Time.time - load_time > 3)
 		{
 			ActivatePanel( panelNoFreeApps, true);
@@ -868,9 +868,9 @@ public partial class ScGameMenu : MonoBehaviour
 		
 		// Adds a fixed 100 coins, stores the download flag, and hides the offer. Because of that
 		// flag, ShowHideFreeCoinForOrbitalRunDownload keeps the offer hidden on later visits.
-		GameAchv.PlayerStore.getObject().setCoin( 6, 100 + GameAchv.PlayerStore.getObject().getCoin( 6));
+		GameAchv.PlayerStore.getObject().setCoin( (int)E_PLAYER_IND.PLAYER_IND_MAIN, 100 + GameAchv.PlayerStore.getObject().getCoin( (int)E_PLAYER_IND.PLAYER_IND_MAIN));
 		RefreshMainMenuCoin();
-		GameAchv.PlayerStore.getObject().setOrbitalRunDownloaded( 6, 1);
+		GameAchv.PlayerStore.getObject().setOrbitalRunDownloaded( (int)E_PLAYER_IND.PLAYER_IND_MAIN, 1);
 		ShowHideFreeCoinForOrbitalRunDownload();
 		
 		ShowMessage( true, GetKey( "key_coin_addition") + ":\n" + "+100 " + GetKey( "key_coins"));
@@ -882,7 +882,7 @@ public partial class ScGameMenu : MonoBehaviour
 		if( GameObject.Find( "freeDownloadOrbitalRun") == null)
 			return;
 		
-		if( GameAchv.PlayerStore.getObject().getOrbitalRunDownloaded( 6) == 1)
+		if( GameAchv.PlayerStore.getObject().getOrbitalRunDownloaded( (int)E_PLAYER_IND.PLAYER_IND_MAIN) == 1)
 		{
 			NGUITools.SetActive( GameObject.Find( "freeDownloadOrbitalRun"), false);
 		}
@@ -1103,7 +1103,7 @@ public partial class ScGameMenu : MonoBehaviour
 	
 	void OnClickSetCueParams()
 	{
-		GamePlayerStore.getObject().getPlayer( 6).save();
+		GamePlayerStore.getObject().getPlayer( (int)E_PLAYER_IND.PLAYER_IND_MAIN).save();
 		Back();
 	}
 	

@@ -173,7 +173,7 @@ public partial class ScGameMenu : MonoBehaviour {
     }
 
     public void OnClickNotificationStore() {
-        this.ActivatePanel(7, true);
+        this.ActivatePanel(panelNoBuy, true);
     }
 
     public void OnNotificationScaleFinished() {
@@ -197,7 +197,7 @@ public partial class ScGameMenu : MonoBehaviour {
         if (Prize.GetPrizeType() == E_PRIZE_TYPE.COIN) {
             GameAchv.PlayerStore.getObject().setCoin((int)E_PLAYER_IND.PLAYER_IND_MAIN, GameAchv.PlayerStore.getObject().getCoin((int)E_PLAYER_IND.PLAYER_IND_MAIN) + Prize.GetQuantity());
         }
-        ActivatePanel(0, true);
+        ActivatePanel(panelNoMainMenu, true);
         RefreshMainMenuCoin();
         PrizeGenerator.SetPrizeReceived();
     }
@@ -209,7 +209,7 @@ public partial class ScGameMenu : MonoBehaviour {
     }
 
     public void TimeToSpinGetter(string val) {
-        if (GetActivePanel() == 0) { 
+        if (GetActivePanel() == panelNoMainMenu) { 
             SetLabel("btnSpin/timeToNextSpin", val);
         }
     }

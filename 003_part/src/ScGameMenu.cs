@@ -636,7 +636,7 @@ public partial class ScGameMenu: MonoBehaviour
 	/// </summary>
 	public void HandlePlayerCueUpgradeForOlderPlayers()
 	{
-		int level = GameAchv.PlayerStore.getObject().getLevel(6);
+		int level = GameAchv.PlayerStore.getObject().getLevel((int)E_PLAYER_IND.PLAYER_IND_MAIN);
         
         if( GameAchv.PlayerStore.getObject().getCueUpgradeCorrection() == false )
         {
@@ -681,7 +681,7 @@ public partial class ScGameMenu: MonoBehaviour
 
 		if( !cue_level_auto_correct_start )
 		{
-			if( GetActivePanel() == 0)
+			if( GetActivePanel() == panelNoMainMenu)
 			{
 				cue_level_auto_correct_start = true;
 				cue_level_auto_corrected_time = Time.time;
@@ -711,7 +711,7 @@ public partial class ScGameMenu: MonoBehaviour
 
     public void RefreshMainMenuCoin()
     {
-        int coin = GameAchv.PlayerStore.getObject().getCoin(6) ;
+        int coin = GameAchv.PlayerStore.getObject().getCoin((int)E_PLAYER_IND.PLAYER_IND_MAIN) ;
 
         mainMenuCoinLabel.text = coin.ToString();
  
@@ -719,14 +719,14 @@ public partial class ScGameMenu: MonoBehaviour
 
     /// <summary>
     /// With check true, the coin label still refreshes but the level is skipped while the main menu
-    /// panel is hidden. Start passes false because panels[0] has not been looked up at that point.
+    /// panel is hidden. Start passes false because the main panel has not been looked up at that point.
     /// </summary>
     private void ShowMainMenuLevelAndCoin( bool check = true )
     {
         RefreshMainMenuCoin();
-        if( !NGUITools.GetActive( panels[0] ) && check ) 
+        if( !NGUITools.GetActive( panels[panelNoMainMenu] ) && check ) 
             return;
-        int level = GameAchv.PlayerStore.getObject().getLevel(6);
+        int level = GameAchv.PlayerStore.getObject().getLevel((int)E_PLAYER_IND.PLAYER_IND_MAIN);
 
         GameObject.Find("lbLocalPlayerLevel").GetComponent<UILabel>().text = level.ToString();
     }

@@ -56,8 +56,8 @@ public class ScAchivement : Prime31.MonoBehaviourGUI
         // again once they are.
         CueEventHandler.Init(CuePresenter, PlayerStore, QuestionBox, null, GameMenu);
 
-        ClubStore.CheckClubState(PlayerStore.getObject().getLevel(6));
-        TotalCoin = PlayerStore.getObject().getCoin(6);
+        ClubStore.CheckClubState(PlayerStore.getObject().getLevel((int)E_PLAYER_IND.PLAYER_IND_MAIN));
+        TotalCoin = PlayerStore.getObject().getCoin((int)E_PLAYER_IND.PLAYER_IND_MAIN);
         Debug.Log("TotalCoin: " + TotalCoin);
     }
 
@@ -112,7 +112,7 @@ public class ScAchivement : Prime31.MonoBehaviourGUI
         {
             XpStore.AcquireForNextMultiplier(ind);
             TotalCoin -= RequiredCoin;
-            PlayerStore.getObject().setCoin(6, TotalCoin);
+            PlayerStore.getObject().setCoin((int)E_PLAYER_IND.PLAYER_IND_MAIN, TotalCoin);
             requred_coin = 0;
             return true;
         }
@@ -142,7 +142,7 @@ public class ScAchivement : Prime31.MonoBehaviourGUI
 
     public int GetTotalCoin()
     {
-        TotalCoin = PlayerStore.getObject().getCoin(6);
+        TotalCoin = PlayerStore.getObject().getCoin((int)E_PLAYER_IND.PLAYER_IND_MAIN);
         return TotalCoin;
     }
 
@@ -171,12 +171,12 @@ public class ScAchivement : Prime31.MonoBehaviourGUI
         int total_coin = GetTotalCoin();
         // Practice mode always costs 10 coins, matching the check in IsPracticeModeAccessible; the
         // balance is written without a lower bound.
-        PlayerStore.getObject().setCoin(6, total_coin - 10);
+        PlayerStore.getObject().setCoin((int)E_PLAYER_IND.PLAYER_IND_MAIN, total_coin - 10);
         GetTotalCoin();
     }
     public void ConsumeCarrerModeCoin(int coin)
     {
-        PlayerStore.getObject().setCoin(6, PlayerStore.getObject().getCoin(6) - coin);
+        PlayerStore.getObject().setCoin((int)E_PLAYER_IND.PLAYER_IND_MAIN, PlayerStore.getObject().getCoin((int)E_PLAYER_IND.PLAYER_IND_MAIN) - coin);
         GetTotalCoin();
     }
 
