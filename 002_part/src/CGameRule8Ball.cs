@@ -51,75 +51,75 @@ public class CGameRule8Ball : CGameRule
 
     public override void setupRack(Rect rect)
     {
-        int[] array = new int[15];
-        int num2;
-        num2 = default(int);
-        int num3;
-        num3 = default(int);
+        int[] rackSlots = new int[15];
+        int rowSteps;
+        rowSteps = default(int);
+        int zSteps;
+        zSteps = default(int);
         // Each rack slot packs two step counts: the low four bits step along this slanted row
         // direction and bits 8 to 11 step along the z axis. Both counts must stay within 0 to 15.
-        Vector3 vector = new Vector3(1f, 0f, -Mathf.Tan(0.5235988f));
-        Vector3 vector2 = new Vector3(0f, 0f, 1f);
-        Vector3 vector3;
-        vector3 = default(Vector3);
-        int num4;
-        num4 = default(int);
+        Vector3 rowDir = new Vector3(1f, 0f, -Mathf.Tan(0.5235988f));
+        Vector3 zDir = new Vector3(0f, 0f, 1f);
+        Vector3 apex;
+        apex = default(Vector3);
+        int i;
+        i = default(int);
         float cueBallRadius = gameLogic.getCueBallRadius();
         // This adds a gap of one thousandth of a radius per ball, so neighbouring balls start just
         // apart and not overlapping. With radius 1 each step is 2 × 1.001 = 2.002.
-        float num5 = cueBallRadius * 0.001f;
-        vector.Normalize();
-        vector2.Normalize();
+        float gap = cueBallRadius * 0.001f;
+        rowDir.Normalize();
+        zDir.Normalize();
         // Entry i is the slot for ball i+1, so this table fixes which ball sits where in the
         // triangle. Ball 1 (entry 0) sits at the apex offset (0,0).
-        array[0] = 0;
-        array[1] = 3 | (3 << 8);
-        array[2] = 1 | (1 << 8);
-        array[3] = 4;
-        array[4] = 2;
-        array[5] = 4 | (3 << 8);
-        array[6] = 3 | (1 << 8);
-        array[7] = 2 | (1 << 8);
-        array[8] = 4 | (1 << 8);
-        array[9] = 1;
-        array[10] = 3 | (2 << 8);
-        array[11] = 4 | (2 << 8);
-        array[12] = 4 | (4 << 8);
-        array[13] = 2 | (2 << 8);
-        array[14] = 3;
-        vector3 = rect.center;
+        rackSlots[0] = 0;
+        rackSlots[1] = 3 | (3 << 8);
+        rackSlots[2] = 1 | (1 << 8);
+        rackSlots[3] = 4;
+        rackSlots[4] = 2;
+        rackSlots[5] = 4 | (3 << 8);
+        rackSlots[6] = 3 | (1 << 8);
+        rackSlots[7] = 2 | (1 << 8);
+        rackSlots[8] = 4 | (1 << 8);
+        rackSlots[9] = 1;
+        rackSlots[10] = 3 | (2 << 8);
+        rackSlots[11] = 4 | (2 << 8);
+        rackSlots[12] = 4 | (4 << 8);
+        rackSlots[13] = 2 | (2 << 8);
+        rackSlots[14] = 3;
+        apex = rect.center;
         // The apex sits a quarter of the table width to the right of centre, on the opposite side
         // from the break area set in setTableParams.
-        vector3.x += rect.width / 4f;
+        apex.x += rect.width / 4f;
         // Every racked ball takes the cue ball's height, so the rack lies on the same plane as the
         // cue ball.
         float y = gameLogic.getBalls().getBallPosition(0).y + 0f;
         // Colliders are turned off and bodies made kinematic before any ball is moved. Without
         // this, balls moved one by one could push against balls not yet moved.
-        for (num4 = 0; num4 < 15; num4++)
+        for (i = 0; i < 15; i++)
         {
-            gameLogic.getBalls().getRigidBody(num4 + 1).collider.enabled = false;
-            gameLogic.getBalls().getRigidBody(num4 + 1).isKinematic = true;
+            gameLogic.getBalls().getRigidBody(i + 1).collider.enabled = false;
+            gameLogic.getBalls().getRigidBody(i + 1).isKinematic = true;
         }
-        for (num4 = 0; num4 < 15; num4++)
+        for (i = 0; i < 15; i++)
         {
             // For example, entry 1 = 3 | (3 << 8) gives 3 steps along the row and 3 along z, so
             // ball 2 lands at the apex plus 3·2.002r on each axis.
-            num2 = array[num4] & 0xF;
-            num3 = (array[num4] >> 8) & 0xF;
-            Vector3 vector4 = vector3 + (float)num2 * vector * 2f * (cueBallRadius + num5) + (float)num3 * vector2 * 2f * (cueBallRadius + num5);
-            vector4.y = y;
-            gameLogic.getBalls().setBallPosition(num4 + 1, vector4);
+            rowSteps = rackSlots[i] & 0xF;
+            zSteps = (rackSlots[i] >> 8) & 0xF;
+            Vector3 pos = apex + (float)rowSteps * rowDir * 2f * (cueBallRadius + gap) + (float)zSteps * zDir * 2f * (cueBallRadius + gap);
+            pos.y = y;
+            gameLogic.getBalls().setBallPosition(i + 1, pos);
         }
         // Physics is only turned back on once every ball is placed. Velocities are then zeroed so
         // no motion from before the rack carries over.
-        for (num4 = 0; num4 < 15; num4++)
+        for (i = 0; i < 15; i++)
         {
-            gameLogic.getBalls().getRigidBody(num4 + 1).collider.enabled = true;
-            gameLogic.getBalls().getRigidBody(num4 + 1).isKinematic = false;
-            gameLogic.getBalls().getRigidBody(num4 + 1).velocity = Vector3.zero;
-            gameLogic.getBalls().getRigidBody(num4 + 1).angularVelocity = Vector3.zero;
-            gameLogic.getBalls().getRigidBody(num4 + 1).renderer.enabled = true;
+            gameLogic.getBalls().getRigidBody(i + 1).collider.enabled = true;
+            gameLogic.getBalls().getRigidBody(i + 1).isKinematic = false;
+            gameLogic.getBalls().getRigidBody(i + 1).velocity = Vector3.zero;
+            gameLogic.getBalls().getRigidBody(i + 1).angularVelocity = Vector3.zero;
+            gameLogic.getBalls().getRigidBody(i + 1).renderer.enabled = true;
         }
     }
 
@@ -130,7 +130,7 @@ public class CGameRule8Ball : CGameRule
     /// </summary>
     public virtual bool isValidFirstCueBallHit(CCollisionWrap col)
     {
-        bool flag = isSolidBall(col.noneCueBall);
+        bool isSolid = isSolidBall(col.noneCueBall);
         if (targetBallType == E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_NONE)
         {
             if (col.isBlackBall)
@@ -139,7 +139,7 @@ public class CGameRule8Ball : CGameRule
             }
             return true;
         }
-        if (targetBallType == E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_SOLID && flag)
+        if (targetBallType == E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_SOLID && isSolid)
         {
             return true;
         }
@@ -162,16 +162,16 @@ public class CGameRule8Ball : CGameRule
     /// </summary>
     public virtual bool isValidFirstDrop(CCollisionWrap col)
     {
-        bool flag = isSolidBall(col.ball1);
+        bool isSolid = isSolidBall(col.ball1);
         if (targetBallType == E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_NONE)
         {
             return true;
         }
-        if (targetBallType == E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_SOLID && flag)
+        if (targetBallType == E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_SOLID && isSolid)
         {
             return true;
         }
-        if (targetBallType == E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_STRIP && !flag)
+        if (targetBallType == E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_STRIP && !isSolid)
         {
             return true;
         }
@@ -273,34 +273,34 @@ public class CGameRule8Ball : CGameRule
     {
         CCollisionWrap cCollisionWrap;
         cCollisionWrap = null;
-        int num;
-        num = default(int);
-        bool flag = false;
-        bool flag2 = false;
-        int num2 = 0;
-        int num3 = 0;
+        int i;
+        i = default(int);
+        bool cueBallScratch = false;
+        bool blackBallPotted = false;
+        int ballsOnRail = 0;
+        int railHitCount = 0;
         // There is one rail-hit counter per object ball 1 to 15, indexed by ball number minus one.
-        int num4 = 15;
-        int[] array = new int[num4];
-        int num5 = 0;
-        // num6 is the first ball the cue ball touched and num7 is the first non-black ball potted.
-        // Both are -1 until seen.
-        int num6 = -1;
-        int num7 = -1;
+        int objectBallCount = 15;
+        int[] railHits = new int[objectBallCount];
+        int potCount = 0;
+        // firstHitBall is the first ball the cue ball touched and firstPottedBall is the first
+        // non-black ball potted. Both are -1 until seen.
+        int firstHitBall = -1;
+        int firstPottedBall = -1;
         // Set when the game is decided in this shot. It makes the no-hit and break checks below be
         // skipped.
-        bool flag3 = false;
-        for (num = 0; num < num4; num++)
+        bool gameDecided = false;
+        for (i = 0; i < objectBallCount; i++)
         {
-            array[num] = 0;
+            railHits[i] = 0;
         }
         // These per-shot pot counts feed handleFirstValidShoot, so they must be reset here before
         // each evaluation.
         solidBallPottedCnt = 0;
         stripBallPottedCnt = 0;
-        for (num = 0; num < collisionHist.length; num++)
+        for (i = 0; i < collisionHist.length; i++)
         {
-            object obj = collisionHist[num];
+            object obj = collisionHist[i];
             if (!(obj is CCollisionWrap))
             {
                 // History entries may arrive as other runtime types and are converted before the
@@ -321,19 +321,19 @@ public class CGameRule8Ball : CGameRule
                 }
                 if (cCollisionWrap.cueBallDropHole)
                 {
-                    flag = true;
+                    cueBallScratch = true;
                 }
                 if (cCollisionWrap.blackBallDropHole)
                 {
-                    flag2 = true;
+                    blackBallPotted = true;
                 }
                 if (!cCollisionWrap.blackBallDropHole)
                 {
-                    if (num7 == -1)
+                    if (firstPottedBall == -1)
                     {
-                        num7 = cCollisionWrap.ball1;
+                        firstPottedBall = cCollisionWrap.ball1;
                     }
-                    num5++;
+                    potCount++;
                 }
                 else if (!cueBallHittedABall)
                 {
@@ -342,12 +342,12 @@ public class CGameRule8Ball : CGameRule
             }
             else if (cCollisionWrap.collisionType == E_COLLISION_TYPE.COLLISON_TYPE_BALL_TO_RAIL)
             {
-                num3++;
+                railHitCount++;
                 if (!cCollisionWrap.cueBallHitRail)
                 {
                     // Only object-ball rail contacts are counted. ball1 must be 1 to 15 here or
                     // the index goes out of range.
-                    array[cCollisionWrap.ball1 - 1] = array[cCollisionWrap.ball1 - 1] + 1;
+                    railHits[cCollisionWrap.ball1 - 1] = railHits[cCollisionWrap.ball1 - 1] + 1;
                 }
             }
             else if (cCollisionWrap.collisionType == E_COLLISION_TYPE.COLLISON_TYPE_BALL_TO_BALL)
@@ -361,48 +361,48 @@ public class CGameRule8Ball : CGameRule
                         cueBallFirstHitAngle = cCollisionWrap.collisionAngle;
                     }
                     cueBallHittedABall = true;
-                    if (num6 == -1)
+                    if (firstHitBall == -1)
                     {
-                        num6 = cCollisionWrap.noneCueBall;
+                        firstHitBall = cCollisionWrap.noneCueBall;
                     }
                 }
             }
-            else if (cCollisionWrap.collisionType == E_COLLISION_TYPE.COLLISON_TYPE_CUE_BALL_JUMP && num6 == -1)
+            else if (cCollisionWrap.collisionType == E_COLLISION_TYPE.COLLISON_TYPE_CUE_BALL_JUMP && firstHitBall == -1)
             {
                 jumpDetected = true;
             }
         }
-        // num2 becomes the number of distinct object balls that reached a rail, which the break
+        // ballsOnRail becomes the number of distinct object balls that reached a rail, which the break
         // check below needs.
-        for (num = 0; num < num4; num++)
+        for (i = 0; i < objectBallCount; i++)
         {
-            if (array[num] != 0)
+            if (railHits[i] != 0)
             {
-                num2++;
+                ballsOnRail++;
             }
         }
         // On a cue ball scratch, pot and hit validity are not examined. A scratch that also pots
         // the black loses the game.
-        if (flag)
+        if (cueBallScratch)
         {
             setFaul(true, "key_cue_ball_scratch");
-            if (flag2)
+            if (blackBallPotted)
             {
                 setFaul(true, "key_black_ball_scratch");
                 setGameLoss(true);
-                flag3 = true;
+                gameDecided = true;
             }
         }
         else
         {
-            for (num = 0; num < collisionHist.length; num++)
+            for (i = 0; i < collisionHist.length; i++)
             {
-                object obj2 = collisionHist[num];
-                if (!(obj2 is CCollisionWrap))
+                object obj = collisionHist[i];
+                if (!(obj is CCollisionWrap))
                 {
-                    obj2 = global::Boo.Lang.Runtime.RuntimeServices.Coerce(obj2, typeof(CCollisionWrap));
+                    obj = global::Boo.Lang.Runtime.RuntimeServices.Coerce(obj, typeof(CCollisionWrap));
                 }
-                cCollisionWrap = (CCollisionWrap)obj2;
+                cCollisionWrap = (CCollisionWrap)obj;
                 if (cCollisionWrap.cueBallHitOther && !firstHitDetected)
                 {
                     firstHitDetected = true;
@@ -429,12 +429,12 @@ public class CGameRule8Ball : CGameRule
                                 if (firstShoot)
                                 {
                                     setGameWon(true);
-                                    flag3 = true;
+                                    gameDecided = true;
                                     break;
                                 }
                                 if (checkBlackBallDrop(cCollisionWrap))
                                 {
-                                    flag3 = true;
+                                    gameDecided = true;
                                     break;
                                 }
                             }
@@ -443,7 +443,7 @@ public class CGameRule8Ball : CGameRule
                         {
                             if (checkBlackBallDrop(cCollisionWrap))
                             {
-                                flag3 = true;
+                                gameDecided = true;
                                 break;
                             }
                             setBallPotted(true);
@@ -454,7 +454,7 @@ public class CGameRule8Ball : CGameRule
                     }
                     else if (checkBlackBallDrop(cCollisionWrap))
                     {
-                        flag3 = true;
+                        gameDecided = true;
                         break;
                     }
                 }
@@ -464,15 +464,15 @@ public class CGameRule8Ball : CGameRule
                     if (cCollisionWrap.isBlackBall)
                     {
                         setGameLoss(true);
-                        flag3 = true;
+                        gameDecided = true;
                         break;
                     }
                 }
             }
         }
-        // If nothing non-black was potted, num7 stays -1, so any hit counts as a combination. With
+        // If nothing non-black was potted, firstPottedBall stays -1, so any hit counts as a combination. With
         // no hit and no pot, both are -1 and the result is false.
-        if (num6 != num7)
+        if (firstHitBall != firstPottedBall)
         {
             combinationalShotDetected = true;
         }
@@ -482,9 +482,9 @@ public class CGameRule8Ball : CGameRule
         }
         // The base evaluation runs after the local flags are set, so it sees this shot's
         // combination and pot count.
-        lastBallPotCnt = num5;
+        lastBallPotCnt = potCount;
         base.evalShootResult(collisionHist, curPlayer, turn);
-        if (flag3)
+        if (gameDecided)
         {
             firstShoot = false;
             return;
@@ -495,7 +495,7 @@ public class CGameRule8Ball : CGameRule
         }
         // A break that pots nothing must send at least four different object balls to a rail, or
         // it is a foul.
-        if (firstShoot && !isFaul && !getBallPotted() && num2 < 4)
+        if (firstShoot && !isFaul && !getBallPotted() && ballsOnRail < 4)
         {
             setFaul(true, "key_invalid_break_shot__not_enough_rail_hit");
         }

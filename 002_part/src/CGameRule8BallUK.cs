@@ -53,66 +53,66 @@ public class CGameRule8BallUK : CGameRule
 
     public override void setupRack(Rect rect)
     {
-        int[] array = new int[15];
-        int num2;
-        num2 = default(int);
-        int num3;
-        num3 = default(int);
+        int[] rackSlots = new int[15];
+        int rowSteps;
+        rowSteps = default(int);
+        int zSteps;
+        zSteps = default(int);
         // The low four bits step along this slanted row direction, and bits 8 to 11 step along z.
-        Vector3 vector = new Vector3(1f, 0f, -Mathf.Tan(0.5235988f));
-        Vector3 vector2 = new Vector3(0f, 0f, 1f);
-        Vector3 vector3;
-        vector3 = default(Vector3);
-        int num4;
-        num4 = default(int);
+        Vector3 rowDir = new Vector3(1f, 0f, -Mathf.Tan(0.5235988f));
+        Vector3 zDir = new Vector3(0f, 0f, 1f);
+        Vector3 apex;
+        apex = default(Vector3);
+        int i;
+        i = default(int);
         float cueBallRadius = gameLogic.getCueBallRadius();
         // This adds a gap of one thousandth of a radius per ball. With radius 1 each step is
         // 2.002.
-        float num5 = cueBallRadius * 0.001f;
-        vector.Normalize();
-        vector2.Normalize();
-        array[0] = 0;
-        array[1] = 3 | (3 << 8);
-        array[2] = 1 | (1 << 8);
-        array[3] = 4;
-        array[4] = 2;
-        array[5] = 4 | (3 << 8);
-        array[6] = 3 | (1 << 8);
-        array[7] = 2 | (1 << 8);
-        array[8] = 4 | (1 << 8);
-        array[9] = 1;
-        array[10] = 3 | (2 << 8);
-        array[11] = 4 | (2 << 8);
-        array[12] = 4 | (4 << 8);
-        array[13] = 2 | (2 << 8);
-        array[14] = 3;
-        vector3 = rect.center;
+        float gap = cueBallRadius * 0.001f;
+        rowDir.Normalize();
+        zDir.Normalize();
+        rackSlots[0] = 0;
+        rackSlots[1] = 3 | (3 << 8);
+        rackSlots[2] = 1 | (1 << 8);
+        rackSlots[3] = 4;
+        rackSlots[4] = 2;
+        rackSlots[5] = 4 | (3 << 8);
+        rackSlots[6] = 3 | (1 << 8);
+        rackSlots[7] = 2 | (1 << 8);
+        rackSlots[8] = 4 | (1 << 8);
+        rackSlots[9] = 1;
+        rackSlots[10] = 3 | (2 << 8);
+        rackSlots[11] = 4 | (2 << 8);
+        rackSlots[12] = 4 | (4 << 8);
+        rackSlots[13] = 2 | (2 << 8);
+        rackSlots[14] = 3;
+        apex = rect.center;
         // The apex sits a quarter of the table width right of centre, away from the break area.
-        vector3.x += rect.width / 4f;
+        apex.x += rect.width / 4f;
         float y = gameLogic.getBalls().getBallPosition(0).y + 0f;
         // Physics is disabled while balls are moved so they do not collide mid-placement. It is
         // restored with zero velocity once all fifteen are placed.
-        for (num4 = 0; num4 < 15; num4++)
+        for (i = 0; i < 15; i++)
         {
-            gameLogic.getBalls().getRigidBody(num4 + 1).collider.enabled = false;
-            gameLogic.getBalls().getRigidBody(num4 + 1).isKinematic = true;
+            gameLogic.getBalls().getRigidBody(i + 1).collider.enabled = false;
+            gameLogic.getBalls().getRigidBody(i + 1).isKinematic = true;
         }
-        for (num4 = 0; num4 < 15; num4++)
+        for (i = 0; i < 15; i++)
         {
             // For example, 4 | (3 << 8) gives 4 row steps and 3 z steps.
-            num2 = array[num4] & 0xF;
-            num3 = (array[num4] >> 8) & 0xF;
-            Vector3 vector4 = vector3 + (float)num2 * vector * 2f * (cueBallRadius + num5) + (float)num3 * vector2 * 2f * (cueBallRadius + num5);
-            vector4.y = y;
-            gameLogic.getBalls().setBallPosition(num4 + 1, vector4);
+            rowSteps = rackSlots[i] & 0xF;
+            zSteps = (rackSlots[i] >> 8) & 0xF;
+            Vector3 pos = apex + (float)rowSteps * rowDir * 2f * (cueBallRadius + gap) + (float)zSteps * zDir * 2f * (cueBallRadius + gap);
+            pos.y = y;
+            gameLogic.getBalls().setBallPosition(i + 1, pos);
         }
-        for (num4 = 0; num4 < 15; num4++)
+        for (i = 0; i < 15; i++)
         {
-            gameLogic.getBalls().getRigidBody(num4 + 1).collider.enabled = true;
-            gameLogic.getBalls().getRigidBody(num4 + 1).isKinematic = false;
-            gameLogic.getBalls().getRigidBody(num4 + 1).velocity = Vector3.zero;
-            gameLogic.getBalls().getRigidBody(num4 + 1).angularVelocity = Vector3.zero;
-            gameLogic.getBalls().getRigidBody(num4 + 1).renderer.enabled = true;
+            gameLogic.getBalls().getRigidBody(i + 1).collider.enabled = true;
+            gameLogic.getBalls().getRigidBody(i + 1).isKinematic = false;
+            gameLogic.getBalls().getRigidBody(i + 1).velocity = Vector3.zero;
+            gameLogic.getBalls().getRigidBody(i + 1).angularVelocity = Vector3.zero;
+            gameLogic.getBalls().getRigidBody(i + 1).renderer.enabled = true;
         }
     }
 
@@ -122,7 +122,7 @@ public class CGameRule8BallUK : CGameRule
     /// </summary>
     public virtual bool isValidFirstCueBallHit(CCollisionWrap col)
     {
-        bool flag = isSolidBall(col.noneCueBall);
+        bool isSolid = isSolidBall(col.noneCueBall);
         if (targetBallType == E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_NONE)
         {
             if (col.isBlackBall)
@@ -131,7 +131,7 @@ public class CGameRule8BallUK : CGameRule
             }
             return true;
         }
-        if (targetBallType == E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_SOLID && flag)
+        if (targetBallType == E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_SOLID && isSolid)
         {
             return true;
         }
@@ -148,16 +148,16 @@ public class CGameRule8BallUK : CGameRule
 
     public virtual bool isValidFirstDrop(CCollisionWrap col)
     {
-        bool flag = isSolidBall(col.ball1);
+        bool isSolid = isSolidBall(col.ball1);
         if (targetBallType == E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_NONE)
         {
             return true;
         }
-        if (targetBallType == E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_SOLID && flag)
+        if (targetBallType == E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_SOLID && isSolid)
         {
             return true;
         }
-        if (targetBallType == E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_STRIP && !flag)
+        if (targetBallType == E_TARGET_BALL_TYPE.TARGET_BALL_TYPE_STRIP && !isSolid)
         {
             return true;
         }
@@ -244,30 +244,30 @@ public class CGameRule8BallUK : CGameRule
     {
         CCollisionWrap cCollisionWrap;
         cCollisionWrap = null;
-        int num;
-        num = default(int);
-        bool flag = false;
-        bool flag2 = false;
-        int num2 = 0;
-        int num3 = 0;
-        int num4 = 15;
-        int[] array = new int[num4];
-        int num5 = 0;
-        // num6 is the first ball hit and num7 is the first non-black ball potted; both are -1
-        // until seen.
-        int num6 = -1;
-        int num7 = -1;
-        bool flag3 = false;
-        for (num = 0; num < num4; num++)
+        int i;
+        i = default(int);
+        bool cueBallScratch = false;
+        bool blackBallPotted = false;
+        int ballsOnRail = 0;
+        int railHitCount = 0;
+        int objectBallCount = 15;
+        int[] railHits = new int[objectBallCount];
+        int potCount = 0;
+        // firstHitBall is the first ball hit and firstPottedBall is the first non-black ball potted;
+        // both are -1 until seen.
+        int firstHitBall = -1;
+        int firstPottedBall = -1;
+        bool gameDecided = false;
+        for (i = 0; i < objectBallCount; i++)
         {
-            array[num] = 0;
+            railHits[i] = 0;
         }
         // These are reset per shot because handleFirstValidShoot reads them.
         solidBallPottedCnt = 0;
         stripBallPottedCnt = 0;
-        for (num = 0; num < collisionHist.length; num++)
+        for (i = 0; i < collisionHist.length; i++)
         {
-            object obj = collisionHist[num];
+            object obj = collisionHist[i];
             if (!(obj is CCollisionWrap))
             {
                 obj = global::Boo.Lang.Runtime.RuntimeServices.Coerce(obj, typeof(CCollisionWrap));
@@ -286,19 +286,19 @@ public class CGameRule8BallUK : CGameRule
                 }
                 if (cCollisionWrap.cueBallDropHole)
                 {
-                    flag = true;
+                    cueBallScratch = true;
                 }
                 if (cCollisionWrap.blackBallDropHole)
                 {
-                    flag2 = true;
+                    blackBallPotted = true;
                 }
                 if (!cCollisionWrap.blackBallDropHole)
                 {
-                    if (num7 == -1)
+                    if (firstPottedBall == -1)
                     {
-                        num7 = cCollisionWrap.ball1;
+                        firstPottedBall = cCollisionWrap.ball1;
                     }
-                    num5++;
+                    potCount++;
                 }
                 else if (!cueBallHittedABall)
                 {
@@ -307,11 +307,11 @@ public class CGameRule8BallUK : CGameRule
             }
             else if (cCollisionWrap.collisionType == E_COLLISION_TYPE.COLLISON_TYPE_BALL_TO_RAIL)
             {
-                num3++;
+                railHitCount++;
                 if (!cCollisionWrap.cueBallHitRail)
                 {
-                    // ball1 must be 1 to 15 here, since the array index is ball number minus one.
-                    array[cCollisionWrap.ball1 - 1] = array[cCollisionWrap.ball1 - 1] + 1;
+                    // ball1 must be 1 to 15 here, since the railHits index is ball number minus one.
+                    railHits[cCollisionWrap.ball1 - 1] = railHits[cCollisionWrap.ball1 - 1] + 1;
                 }
             }
             else if (cCollisionWrap.collisionType == E_COLLISION_TYPE.COLLISON_TYPE_BALL_TO_BALL)
@@ -323,47 +323,47 @@ public class CGameRule8BallUK : CGameRule
                         cueBallFirstHitAngle = cCollisionWrap.collisionAngle;
                     }
                     cueBallHittedABall = true;
-                    if (num6 == -1)
+                    if (firstHitBall == -1)
                     {
-                        num6 = cCollisionWrap.noneCueBall;
+                        firstHitBall = cCollisionWrap.noneCueBall;
                     }
                 }
             }
-            else if (cCollisionWrap.collisionType == E_COLLISION_TYPE.COLLISON_TYPE_CUE_BALL_JUMP && num6 == -1)
+            else if (cCollisionWrap.collisionType == E_COLLISION_TYPE.COLLISON_TYPE_CUE_BALL_JUMP && firstHitBall == -1)
             {
                 jumpDetected = true;
             }
         }
-        // num2 counts distinct object balls that reached a rail.
-        for (num = 0; num < num4; num++)
+        // ballsOnRail counts distinct object balls that reached a rail.
+        for (i = 0; i < objectBallCount; i++)
         {
-            if (array[num] != 0)
+            if (railHits[i] != 0)
             {
-                num2++;
+                ballsOnRail++;
             }
         }
         // A cue ball pot is reported under the table scratch key here. If the black also dropped,
         // the game is lost.
-        if (flag)
+        if (cueBallScratch)
         {
             setFaul(true, "key_table_scratch");
-            if (flag2)
+            if (blackBallPotted)
             {
                 setFaul(true, "key_black_ball_scratch");
                 setGameLoss(true);
-                flag3 = true;
+                gameDecided = true;
             }
         }
         else
         {
-            for (num = 0; num < collisionHist.length; num++)
+            for (i = 0; i < collisionHist.length; i++)
             {
-                object obj2 = collisionHist[num];
-                if (!(obj2 is CCollisionWrap))
+                object obj = collisionHist[i];
+                if (!(obj is CCollisionWrap))
                 {
-                    obj2 = global::Boo.Lang.Runtime.RuntimeServices.Coerce(obj2, typeof(CCollisionWrap));
+                    obj = global::Boo.Lang.Runtime.RuntimeServices.Coerce(obj, typeof(CCollisionWrap));
                 }
-                cCollisionWrap = (CCollisionWrap)obj2;
+                cCollisionWrap = (CCollisionWrap)obj;
                 if (cCollisionWrap.cueBallHitOther && !firstHitDetected)
                 {
                     firstHitDetected = true;
@@ -389,12 +389,12 @@ public class CGameRule8BallUK : CGameRule
                                 if (firstShoot)
                                 {
                                     setGameWon(true);
-                                    flag3 = true;
+                                    gameDecided = true;
                                     break;
                                 }
                                 if (checkBlackBallDrop(cCollisionWrap))
                                 {
-                                    flag3 = true;
+                                    gameDecided = true;
                                     break;
                                 }
                             }
@@ -403,7 +403,7 @@ public class CGameRule8BallUK : CGameRule
                         {
                             if (checkBlackBallDrop(cCollisionWrap))
                             {
-                                flag3 = true;
+                                gameDecided = true;
                                 break;
                             }
                             setBallPotted(true);
@@ -412,7 +412,7 @@ public class CGameRule8BallUK : CGameRule
                     }
                     else if (checkBlackBallDrop(cCollisionWrap))
                     {
-                        flag3 = true;
+                        gameDecided = true;
                         break;
                     }
                 }
@@ -422,14 +422,14 @@ public class CGameRule8BallUK : CGameRule
                     if (cCollisionWrap.isBlackBall)
                     {
                         setGameLoss(true);
-                        flag3 = true;
+                        gameDecided = true;
                         break;
                     }
                 }
             }
         }
-        // With no non-black pot, num7 is -1, so any hit marks a combination.
-        if (num6 != num7)
+        // With no non-black pot, firstPottedBall is -1, so any hit marks a combination.
+        if (firstHitBall != firstPottedBall)
         {
             combinationalShotDetected = true;
         }
@@ -437,9 +437,9 @@ public class CGameRule8BallUK : CGameRule
         {
             combinationalShotDetected = false;
         }
-        lastBallPotCnt = num5;
+        lastBallPotCnt = potCount;
         base.evalShootResult(collisionHist, curPlayer, turn);
-        if (flag3)
+        if (gameDecided)
         {
             firstShoot = false;
             return;
@@ -449,7 +449,7 @@ public class CGameRule8BallUK : CGameRule
             setFaul(true, "key_no_hit");
         }
         // A break with no pot needs at least four different balls at a rail.
-        if (firstShoot && !isFaul && !getBallPotted() && num2 < 4)
+        if (firstShoot && !isFaul && !getBallPotted() && ballsOnRail < 4)
         {
             setFaul(true, "key_invalid_break_shot__not_enough_rail_hit");
         }
