@@ -463,11 +463,11 @@ public class CPlayerStore
 	{
 		if (hasTutorial)
 		{
-			PlayerPrefs.SetInt("_hasTutorial", 1);
+			PlayerPrefs.SetInt("_hasTutorial", 0);
 		}
 		else
 		{
-			PlayerPrefs.SetInt("_hasTutorial", 0);
+			PlayerPrefs.SetInt("_hasTutorial", 1);
 		}
 	}
 
