@@ -111,6 +111,7 @@ public class MenuTests
 			Assert.Equal(2, Application.loadedLevel);
 			Assert.Equal(70, Coins());
 			Assert.Equal(E_GAME_TYPE.GAME_TYPE_3_CUSHION, GameData().getGameType());
+			Assert.Equal(E_CLUB_IND.CLUB_IND_MOSCOW, GameData().getClubInd());
 			Assert.Equal(new[] { "You", "Will" }, GameData().getPlayerNames());
 			TestHost.NoExceptions();
 		}

@@ -4,8 +4,8 @@ public partial class ScGameMenu : MonoBehaviour {
 
 	void ActivatePanel(int no, bool active, bool modify_navigation) {
 		bool handled = false;	
-		// activePanel is set before the navigation check, so GetActivePanel() below already
-		// returns the new panel number.
+		// GetActivePanel() reads which panel is shown, so below it still returns the panel being
+		// left.
 		if(active == true) {
 			activePanel = no;
 		}
@@ -404,9 +404,7 @@ public partial class ScGameMenu : MonoBehaviour {
 		    // The practice coin is consumed only after the accessibility check passes.
 		    GameAchv.ConsumePracticeModeCoin();		
 		} else if(gamePlayerType == E_GAME_PLAYER_TYPE.PLAYER_TYPE_REAL_TO_AI) {
-			// The club is forced to amateur first, so the cyber test below is always true and the
-			// career fee is always charged.
-			clubInd = E_CLUB_IND.CLUB_IND_LONDON;
+			// The career fee is charged for every club but the cyber one.
 			if(clubInd != E_CLUB_IND.CLUB_IND_VIRTUAL) {
 				GameAchv.ConsumeCarrerModeCoin(GetAiModeCoinPriceAmount());
 			} else {
